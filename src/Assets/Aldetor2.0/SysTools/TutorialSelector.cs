@@ -1,0 +1,28 @@
+using UnityEngine;
+
+
+namespace aldetor
+{	
+    public class TutorialSelector : MonoBehaviour
+    {
+        public Transform	Target;
+		
+
+        private Camera mainCamera;
+
+		void OnEnable()
+		{
+			this.mainCamera = Camera.main;
+		}
+
+        // Update is called once per frame
+        void Update()
+        {
+			if(Target)
+			{
+            	Vector3 cpos = mainCamera.WorldToScreenPoint(Target.position);
+            	this.transform.position = cpos;
+			}
+        } //Update
+    }
+}

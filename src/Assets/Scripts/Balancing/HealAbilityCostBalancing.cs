@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/*
+* Skript zum Speichern der Cost-Balancing Variablen
+*/
+
+namespace aldetor.balancing
+{
+    public class HealAbilityCostBalancing : CostBalancing
+    {
+
+        public override BalancingDataType GetBalancingDataType()
+        {
+            return BalancingDataType.HealAbilityCost;
+        }
+    }
+}

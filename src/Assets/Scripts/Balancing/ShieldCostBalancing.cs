@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/*
+* Skript zum Speichern der Cost-Balancing Variablen
+*/
+
+namespace aldetor.balancing
+{
+    public class ShieldCostBalancing : CostBalancing
+    {
+
+        public override BalancingDataType GetBalancingDataType()
+        {
+            return BalancingDataType.ShieldCost;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace aldetor
+{
+  public class IncWeaponBehaviour : MonoBehaviour
+  {
+    void OnTriggerEnter()
+    {
+      PooledObjectManager.ReleaseManagedObject(gameObject);
+    }
+
+  }
+}

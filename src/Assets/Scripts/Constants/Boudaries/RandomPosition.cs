@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace aldetor.environment
+{
+    public class RandomPosition : MonoBehaviour
+    {
+        public float Distance;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MissileTargetWeapon : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

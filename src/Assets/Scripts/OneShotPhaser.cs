@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace aldetor
+{
+    public class OneShotPhaser : MonoBehaviour, IPrefetchable, IOneShotWeapon
+    {
+        public UniqueId ProjectilePrefab;
+        public float Damage;
+        
+        void OnEnable()
+        {
+
+        }
+
+        public void Shoot()
+        {
+            GameObject obj = PooledObjectManager.GetManagedObjectById(ProjectilePrefab.ID, transform.position, transform.rotation);
+            Projectile proj = obj.GetComponent<Projectile>();
+            proj.SetDamage(Damage, DamageType.Projectile);
+        }
+        
+        public List<PrefetchInfo> GetPrefetchObjects()
+        {
+            List<PrefetchInfo> result = new List<PrefetchInfo>() {
+                new PrefetchInfo() { Prefab = this.ProjectilePrefab, Count = 1 }
+            };
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace aldetor
+{
+    /// <summary>
+    /// Path environment.
+    /// </summary>
+    public class PathEnvironment : MonoBehaviour
+    {
+        public PathSide Side;
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections.Generic;
+using aldetor;
+
+namespace aldetor
+{
+public class RandomExplosions : MonoBehaviour
+{
+    public float MinFrequency = 0.5f;
+    public float MaxFrequency = 1.0f;
+    public List<GameSpeedParticles> explosions;
+    private float timeElapsed;
+
+	// Use this for initialization
+	void Start ()
+	{
+	    var expls = GetComponentsInChildren<GameSpeedParticles>();
+        explosions.Clear();
+	    for (int i = 0; i < expls.Length; i++)
+	    {
+	        expls[i].gameObject.SetActive(false);
+            explosions.Add(expls[i]);
+	    }
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+        timeElapsed -= Time.deltaTime*TimeManager.TimeScale;
+
+        if (timeElapsed < 0.0f)
+        {
+            timeElapsed += UnityEngine.Random.Range(MinFrequency, MaxFrequency);
+            int idx = UnityEngine.Random.Range(0, explosions.Count);
+            var expl = explosions[idx];
+            expl.gameObject.SetActive(true);
+            expl.ParticlesStopped += OnParticlesStopped;           
+        }
+
+	}
+
+    void OnParticlesStopped(GameObject _gameObject)
+    {
+        _gameObject.SetActive(false);
+    }
+}
+}

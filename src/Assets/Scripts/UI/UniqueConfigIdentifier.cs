@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace aldetor
+{
+    public class UniqueConfigIdentifierAttribute : PropertyAttribute
+    {
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace aldetor
+{
+    public class CollectedCreditsCondition : IGameCondition
+    {
+        public GameConditionNumericComparator comparator;
+        public long Value;
+
+
+        public bool Evaluate()
+        {
+            long val = StatisticsManager.Instance.CollectedCredits;
+            return comparator.eval(val, Value);
+        }
+
+        public SerializableData Serialize()
+        {
+            SerializableData data = new SerializableData();
+            data.PushInt((int)GameConditionType.CollectedCredits);
+            data.PushInt((int)this.comparator);
+            data.PushLong(this.Value);
+            return data;
+        }
+
+        public void Deserialize(SerializableData _data)
+        {
+            this.comparator = (GameConditionNumericComparator)_data.ReadInt();
+            this.Value = _data.ReadLong();
+        }
+    }
+}

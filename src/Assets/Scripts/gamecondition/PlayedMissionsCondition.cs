@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace aldetor
+{
+    [System.Serializable]
+    public class PlayedMissionsCondition : IGameCondition
+    {
+        public GameConditionNumericComparator comparator;
+        public int Value;
+
+
+        public bool Evaluate()
+        {
+            int val = MissionManager.Instance.GetPlayCount();
+
+            return comparator.eval(val, Value);
+        }
+
+        public SerializableData Serialize()
+        {
+            SerializableData data = new SerializableData();
+            data.PushInt((int)GameConditionType.PlayedMissions);
+            data.PushInt((int)this.comparator);
+            data.PushInt(this.Value);
+            return data;
+        }
+
+        public void Deserialize(SerializableData _data)
+        {
+            this.comparator = (GameConditionNumericComparator)_data.ReadInt();
+            this.Value = _data.ReadInt();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace aldetor
+{
+    public class UniqueId : MonoBehaviour {
+        public string ID;
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace aldetor
+{
+    [CreateAssetMenu(menuName = "AldeTor/ShipLevelType")]
+    public class ShipLevelConfig : ScriptableObject {
+
+	    public ShipLevelType Type;
+
+        public string Name;
+
+        public Sprite Icon;
+
+
+        [TextArea()]
+        public string Description;
+    }
+}

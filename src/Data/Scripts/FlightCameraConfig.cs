@@ -1,0 +1,19 @@
+using UnityEngine;
+namespace aldetor
+{
+    
+    [CreateAssetMenu()]
+    public class FlightCameraConfig : ScriptableObject, ISanityCheck
+    {
+        public Vector3 cameraOffset;
+        public Vector3 cameraRotation;
+
+        public bool DoSanityCheck()
+        {
+            bool ok = true;
+
+            return ok;
+        }
+
+    }
+}

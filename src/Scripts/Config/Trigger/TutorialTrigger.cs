@@ -1,0 +1,169 @@
+using UnityEngine;
+
+namespace aldetor
+{
+    public class TutorialEventTrigger : BaseTrigger
+    {
+        public bool ShowPopup = false;
+        public string Text;
+        public bool PauseGame;
+
+        public bool Modal = false;
+        private TutorialPopup popup;
+        private bool triggered = false;
+        private TouchController touchController;
+        public bool ShowMarker = true;
+        public UniqueId TriggerObject;
+        public Vector2 ViewPortMin;
+        public Vector2 ViewPortMax;
+
+        void OnEnable()
+        {
+            popup = Object.FindObjectOfType<TutorialPopup>();
+            touchController = Object.FindObjectOfType<TouchController>();
+        }
+
+        void ClosePopup()
+        {
+            touchController.OnNextTouch -= ClosePopup;
+        }
+
+
+        void Update()
+        {
+            if (triggered)
+            {
+                GameObject[] ene = EnemyManager.Instance.GetSelectableEnemy(ViewPortMin, ViewPortMax);
+
+                for(int i = 0; i < ene.Length; ++i)
+                {
+                    UniqueId enemy = ene[i].GetComponent<UniqueId>();
+
+                    if (enemy.ID.Equals(TriggerObject.ID))
+                    {
+                        if (ShowMarker)
+                        {
+                            popup.SelectObject(enemy.gameObject);
+                        }
+
+                        if (PauseGame)
+                        {
+                            touchController.PauseGameTutorial();
+                        }
+
+                        if (Modal)
+                        {
+                            touchController.OnNextTouch += ClosePopup;
+                        }
+
+                        gameObject.SetActive(false);
+                        break;
+                    }
+                }
+            }
+        }
+
+        void OnTriggerEnter(Collider _collider)
+        {
+            if (!triggered)
+            {
+                triggered = true;
+            }
+        }
+    }
+
+    public class TutorialTrigger : BaseTrigger
+    {
+        public bool ShowPopup;
+        public string Text;
+        public Sprite TutorialSprite;
+        public TutorialPopupPosition PopupPosition;
+        public bool PauseGame = false;
+        public bool StoryMode = false;
+        public bool WaitForTrigger = false;
+        public UniqueId TriggerObject;
+        public Vector2 SearchViewportMin;
+        public Vector2 SearchViewportMax;
+        public bool ShowMarker = false;
+        public bool Modal = false;
+        private TutorialPopup popup;
+        private bool triggered = false;
+        private TouchController touchController;
+        private bool waitForObject = false;
+
+        void OnEnable()
+        {
+            popup = Object.FindObjectOfType<TutorialPopup>();
+            touchController = Object.FindObjectOfType<TouchController>();
+        }
+        
+
+        void Update()
+        {
+            if (waitForObject)
+            {
+                GameObject[] selectableEnemy = EnemyManager.Instance.GetSelectableEnemy(SearchViewportMin, SearchViewportMax);
+                for (int i = 0; i < selectableEnemy.Length; ++i)
+                {
+                    UniqueId enemy = selectableEnemy[i].GetComponent<UniqueId>();
+                    if (enemy.ID.Equals(TriggerObject.ID))
+                    {
+                        if (ShowMarker)
+                        {
+                            processPopupData(enemy.gameObject);
+                        }
+                        else
+                        {
+                            processPopupData();
+                        }
+                        waitForObject = false;
+                        break;
+                    }
+                }
+            }
+        }
+
+        void ClosePopup()
+        {
+            touchController.OnNextTouch -= ClosePopup;
+        }
+        void processPopupData(GameObject _selectedObj = null)
+        {
+            if(ShowPopup){
+                if (_selectedObj != null)
+                {
+                    popup.SelectObject(_selectedObj);
+                }
+				if(Modal){
+					touchController.OnNextTouch += ClosePopup;
+				}
+                if (PauseGame)
+                {
+                    touchController.PauseGameTutorial();
+                }
+            }
+
+            if (StoryMode)
+            {
+                touchController.IgnoreTouches();
+                LevelManager.Instance.Player.DeactivateWeapons();
+            }
+        }
+
+        void OnTriggerEnter(Collider _collider)
+        {
+            if (!triggered)
+            {
+                triggered = true;                
+                if (!WaitForTrigger)
+                {
+                    processPopupData();
+                }
+                else
+                {
+                    waitForObject = true;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace aldetor.server
+{
+    public class Server
+    {
+        public Server()
+        {
+        }
+    }
+}

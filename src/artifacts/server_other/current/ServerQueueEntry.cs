@@ -1,0 +1,9 @@
+namespace aldetor.server
+{
+    public class ServerQueueEntry
+    {
+        public string url;
+        public bool post;
+        public byte[] data;
+    }
+}

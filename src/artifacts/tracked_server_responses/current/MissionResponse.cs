@@ -1,0 +1,8 @@
+namespace aldetor.server.response
+{
+    [System.Serializable]
+    public class MissionResponse: IServerResponse
+    {
+        public MissionResponseData mission;
+    }
+}

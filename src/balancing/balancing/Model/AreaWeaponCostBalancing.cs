@@ -1,0 +1,12 @@
+namespace aldetor.balancing
+{
+    public class AreaWeaponCostBalancing : CostBalancing
+    {
+
+        public override BalancingDataType GetBalancingDataType()
+        {
+            return BalancingDataType.AreaWeaponCost;
+        }
+    }
+
+}

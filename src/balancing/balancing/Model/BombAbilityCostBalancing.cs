@@ -1,0 +1,12 @@
+namespace aldetor.balancing
+{
+    public class BombAbilityCostBalancing : CostBalancing
+    {
+
+        public override BalancingDataType GetBalancingDataType()
+        {
+            return BalancingDataType.BombAbilityCost;
+        }
+    }
+
+}
