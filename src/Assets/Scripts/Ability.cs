@@ -1,4 +1,5 @@
 using UnityEngine;
+using aldetor.ui;
 
 namespace aldetor
 {

@@ -59,7 +59,7 @@ namespace aldetor
 			}
 		}
 		
-		public string ReadStateString(string _key, string _default)
+		public string ReadStateString(string _key, string _default = null)
 		{
 			if (state.ContainsKey (_key)) {
 				return (string)state[_key];
@@ -68,7 +68,7 @@ namespace aldetor
 			}
 		}
 		
-		public int ReadStateInt(string _key, int _default)
+		public int ReadStateInt(string _key, int _default = 0)
 		{
 			if (state.ContainsKey (_key)) {
 				return (int)state[_key];

@@ -39,7 +39,7 @@ namespace aldetor
 
 		public bool CheckQuest(PointsManager _pointsMgr, MissionMetaInformation _meta, MissionQuestType _type)
 		{
-			if (_type == MissionQuestType.All_Enemies) {
+			if (_type == MissionQuestType.Enemies_100_percent) {
 				return _pointsMgr.DestroyedEnemies >= _meta.EnemyCount;
 			} else if (_type == MissionQuestType.Enemies_60_percent) {
 				return _pointsMgr.DestroyedEnemies >= _meta.EnemyCount * 0.6f;

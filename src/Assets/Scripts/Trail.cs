@@ -4,7 +4,7 @@ using aldetor;
 
 namespace aldetor
 {
-    struct PointWithTime
+    public struct PointWithTime
     {
         public float time;
         public Vector3 point;

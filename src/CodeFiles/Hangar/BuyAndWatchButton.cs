@@ -1,5 +1,4 @@
 using UnityEngine;
-using AldeTorUI;
 using UnityEngine.UI;
 using System;
 

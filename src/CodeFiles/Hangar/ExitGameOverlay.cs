@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using aldetor.util;
-using AldeTorUI;
 using UnityEngine.UI;
-using aldetor.core;
 
 namespace aldetor.ui.hangar
 {

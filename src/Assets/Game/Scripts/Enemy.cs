@@ -111,7 +111,85 @@ namespace aldetor
 				speed = Vector3.Lerp(speed, speedAsObject, 0.5f * TimeManager.TimeScale);
 			}
 			lastPosition = currentPosition;
-			lastPosition Valid_placeholder_removed = true;
+			lastPositionValid = true;
+		}
+
+		void Awake()
+		{
+			destructible = GetComponent<Destructible>();
+			if(renderer == null || renderer.Length == 0) {
+				rendererComp = GetComponentInChildren<MeshRenderer>();
+				materialId = MaterialManager.Instance.RegisterEnemyMaterial(rendererComp.sharedMaterial);
+			} else {
+				materialIds = new int[renderer.Length];
+				for(int i = 0; i < renderer.Length; i++) {
+					materialIds[i] = MaterialManager.Instance.RegisterEnemyMaterial(renderer[i].sharedMaterial);
+				}
+			}
+		}
+
+		void OnEnable()
+		{
+			active = true;
+			exploded = false;
+			lastPositionValid = false;
+			speed = Vector3.zero;
+			hitColor = false;
+			hitColorEasing = null;
+			updateMaterial();
+			destructible.OnDamage += onDamage;
+			destructible.OnExplosion += onExplosion;
+		}
+
+		void OnDisable()
+		{
+			active = false;
+			destructible.OnDamage -= onDamage;
+			destructible.OnExplosion -= onExplosion;
+		}
+
+		// flash in the hit color for a moment
+		private void onDamage(GameObject _obj)
+		{
+			hitColor = true;
+			hitColorEasing = new ValueEasing(0f, 1f, 0.1f, SplineEasing.Linear);
+			updateMaterial();
+		}
+
+		private void onExplosion(GameObject _obj)
+		{
+			exploded = true;
+			LevelManager.Instance.AddPoints(Points);
+		}
+
+		/// <summary>
+		/// Sets the balancing level and the mission category and lets the balancing aware components re-read it.
+		/// </summary>
+		public void SetLevel(int _level, MissionCategory _category)
+		{
+			level = _level;
+			balancing.SetCategory(_category);
+			balancing.SetGlobalLevel(_level);
+			GameUtil.NotifyBalancingAware(gameObject);
+		}
+
+		public BalancingProvider GetBalancing()
+		{
+			return balancing;
+		}
+
+		public bool DoSanityCheck()
+		{
+			bool result = true;
+			if(gameObject.layer != LayerMask.NameToLayer("Enemy")) {
+				Debug.LogWarning("An Enemy should be in Physics-Layer 'Enemy'.", gameObject);
+				result = false;
+			}
+			if(!GetComponent<Destructible>()) {
+				Debug.LogWarning("An Enemy needs a Destructible!", gameObject);
+				result = false;
+			}
+			return result;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using aldetor.ui;
 using aldetor.ui.settings;
 
 namespace aldetor

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Text;
-using aldetor.localization;
 using aldetor.balancing;
 
 namespace aldetor.server

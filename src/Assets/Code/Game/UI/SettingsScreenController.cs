@@ -196,14 +196,14 @@ namespace aldetor {
 		}
 
 		void updateStatusText() {
-			TextField.text = "System Info:" + Environment.NewLine + Environment.NewLine;
-			TextField.text += "Model: " + SystemInfo.deviceModel + Environment.NewLine;
-			TextField.text += "Screen: " + Screen.width + "x" + Screen.height + Environment.NewLine;
+			TextField.text = "System Info:" + System.Environment.NewLine + System.Environment.NewLine;
+			TextField.text += "Model: " + SystemInfo.deviceModel + System.Environment.NewLine;
+			TextField.text += "Screen: " + Screen.width + "x" + Screen.height + System.Environment.NewLine;
 			TextField.text += "Active Resolution: " + Screen.currentResolution.width + "x" +
-			                  Screen.currentResolution.height + Environment.NewLine;
-			TextField.text += "Device year: " + QualityManager.Instance.GetDeviceYear() + Environment.NewLine;
-			TextField.text += "OSVersion: " + SystemInfo.operatingSystem + Environment.NewLine;
-			TextField.text += "GfxName: " + SystemInfo.graphicsDeviceName + Environment.NewLine;
+			                  Screen.currentResolution.height + System.Environment.NewLine;
+			TextField.text += "Device year: " + QualityManager.Instance.GetDeviceYear() + System.Environment.NewLine;
+			TextField.text += "OSVersion: " + SystemInfo.operatingSystem + System.Environment.NewLine;
+			TextField.text += "GfxName: " + SystemInfo.graphicsDeviceName + System.Environment.NewLine;
 		}
 
 		public override void Init(object _data) {

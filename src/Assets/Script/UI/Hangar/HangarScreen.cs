@@ -421,7 +421,7 @@ namespace aldetor.ui.hangar
 
         void Update()
         {
-            if (touchController.TouchState != SimpleTouchController.EState.NONE)
+            if (touchController.TouchState != TouchState.None)
             {
                 hangarShipComp.StopRotation();
                 hangarShipComp.Rotate(-touchController.TouchDelta.x / Screen.width * 180.0f);

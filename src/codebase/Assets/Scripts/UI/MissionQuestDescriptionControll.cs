@@ -23,7 +23,7 @@ namespace aldetor
 
             string retVal = string.Empty;
 
-            if (_type == MissionQuestType.KILL_ALL)
+            if (_type == MissionQuestType.Enemies_100_percent)
             {
                 retVal = "Kill 100 % Enemies";
             }

@@ -325,7 +325,7 @@ namespace aldetor.ui.shiplevel
 
 		private void Update()
 		{
-			if(simpletTouchController.TouchState != SimpleTouchController.State.NoClick)
+			if(simpletTouchController.TouchState != TouchState.None)
 			{
 				hangarShipComp.StopRotation();
 				hangarShipComp.Rotate((-simpletTouchController.TouchDelta.x/Screen.width) * 180);

@@ -57,7 +57,7 @@ namespace aldetor.ui.ability
 
         void Update()
         {
-            if (touchController.TouchState != SimpleTouchController.State.Ended)
+            if (touchController.TouchState != TouchState.None)
             {
                 hangarShipComp.StopRotation();
                 hangarShipComp.Rotate(-touchController.TouchDelta.x / Screen.width * 180.0f);

@@ -2,14 +2,10 @@ using CoLib;
 using aldetor;
 using aldetor.balancing;
 using aldetor.environment;
-using aldetor.gameplay;
-using aldetor.gameplay.gameobject;
 using aldetor.server;
 using aldetor.server.command;
 using aldetor.telemetry;
 using aldetor.ui;
-using aldetor.ui.in_game;
-using aldetor.ui.screen;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -114,7 +110,7 @@ namespace aldetor
         public void addHudElemForEnemy(GameObject _obj)
         {
             GameObject obj = PooledObjectManager.GetManagedObjectById(HealthHUD.ID, Vector3.zero, Quaternion.identity);
-            obj.GetComponent<EnemyHealthBar>().SetTarget(_obj.GetComponent<gameobject.Destructible>());
+            obj.GetComponent<EnemyHealthBar>().SetTarget(_obj.GetComponent<Destructible>());
             InGameOverlaysController.Instance.AttachToHealthBarLayer(obj.transform);
             healthBars.Add(_obj, obj);
         }
@@ -134,7 +130,7 @@ namespace aldetor
             EnemyManager.Instance.SetEnemyHighlight(_on);
         }
 
-        private Dictionary<int, gameobject.Destructible> enemies = new Dictionary<int, gameobject.Destructible>();
+        private Dictionary<int, Destructible> enemies = new Dictionary<int, Destructible>();
 
         private void spawnColectableInternal(UniqueId _objectId, Vector3 _pos, int _count)
         {

@@ -1,0 +1,178 @@
+// The config assets (ScriptableObjects) the game loads from Resources, with the ids of stubs/GameServer (see /work/coord/IDS.md).
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Audio;
+using aldetor;
+using aldetor.balancing;
+
+namespace Example
+{
+	public static class Configs
+	{
+		static readonly int[] BaseCost = { 0, 0, 100, 200, 400, 800 }, WeaponCost = { 0, 0, 150, 300, 600, 1200 }, TechWait = { 0, 0, 0, 60, 300, 900 };
+		static readonly int[] AbilityCost = { 0, 0, 200, 400 }, AbilityWait = { 0, 0, 60, 300 };
+
+		/// <summary>The tutorial mission (StartupScreen.TutorialLevel).</summary>
+		public static MissionConfig Tutorial;
+
+		static T Make<T>(string _name, string _path = "Config") where T : ScriptableObject
+		{
+			T t = ScriptableObject.CreateInstance<T>();
+			t.name = _name;
+			Engine.AddResource(_path, t);
+			return t;
+		}
+
+		public static void Create(int _port, bool _live)
+		{
+			var client = Make<ClientInfoConfig>("ClientInfo");
+			client.version = 1;
+			client.serverVersion = 1;
+			client.ClientBuildType = _live ? ClientInfoConfig.BuildType.Live : ClientInfoConfig.BuildType.Debug;
+			client.cheatsAllowed = true;
+			client.serverList = new ServerInfoList { servers = new List<ServerInfo> { new ServerInfo {
+				Name = "Local", Type = _live ? ServerInfoType.Live : ServerInfoType.Editor, URL = "http://127.0.0.1:" + _port } } };
+
+			var heal = Ability("93bd241e-3c71-4ed4-9aa4-fe1319a08fe3", ConsumableAbilityType.Heal, "Heal", 50, 0, 0);
+			var bomb = Ability("ability_bomb", ConsumableAbilityType.Bomb, "Bomb", 75, 300, 0);
+			var shift = Ability("ability_timeshift", ConsumableAbilityType.TimeShift, "Time Shift", 100, 600, 300);
+
+			var ship = Make<ShipConfig>("Falcon");
+			ship.Name = "Falcon";
+			ship.id = "falcon";
+			ship.enabledOnServer = true;
+			ship.Abilities = new[] { heal, bomb, shift };
+			ship.AreaWeaponUnlock = new ShipConfig.UnlockLevelConfig { Cost = 500, Wait = 0 };
+			ship.SecondaryWeaponUnlock = new ShipConfig.UnlockLevelConfig { Cost = 1000, Wait = 120 };
+			ship.TechLevels = new ShipConfig.TechLevelConfig[0];
+			ship.FocusWeapon = ship.AreaWeapon = ship.SecondaryWeapon = new ShipConfig.PlayerWeaponLevelConfig[0];
+			ship.Balancing = new PlayerBalancingProvider();
+			ship.Balancing.data.AddRange(new Balancing[] {
+				Cost(new ShieldCostBalancing(), BaseCost), Cost(new EnergyCostBalancing(), BaseCost), Cost(new MagnetCostBalancing(), BaseCost),
+				Cost(new FocusWeaponCostBalancing(), WeaponCost), Cost(new AreaWeaponCostBalancing(), WeaponCost), Cost(new SecondaryWeaponCostBalancing(), WeaponCost),
+				Wait(new ShieldWaitBalancing(), TechWait), Wait(new EnergyWaitBalancing(), TechWait), Wait(new MagnetWaitBalancing(), TechWait),
+				Wait(new FocusWeaponWaitBalancing(), TechWait), Wait(new AreaWeaponWaitBalancing(), TechWait), Wait(new SecondaryWeaponWaitBalancing(), TechWait),
+				Cost(new HealAbilityCostBalancing(), AbilityCost), Cost(new BombAbilityCostBalancing(), AbilityCost), Cost(new TimeShiftAbilityCostBalancing(), AbilityCost),
+				Wait(new HealAbilityWaitBalancing(), AbilityWait), Wait(new BombAbilityWaitBalancing(), AbilityWait), Wait(new TimeShiftAbilityWaitBalancing(), AbilityWait) });
+
+			string[] levels = { "Shield", "Energy", "Magnet", "Focus Weapon", "Area Weapon", "Secondary Weapon" };
+			ShipLevelType[] types = { ShipLevelType.Shield, ShipLevelType.Energy, ShipLevelType.Magnet, ShipLevelType.FocusWeapon, ShipLevelType.AreaWeapon, ShipLevelType.SecondaryWeapon };
+			for (int i = 0; i < types.Length; i++)
+			{
+				var l = Make<ShipLevelConfig>(levels[i]);
+				l.Type = types[i];
+				l.Name = l.Description = levels[i];
+			}
+
+			Tutorial = Mission("tutorial", "Tutorial", null, heal, bomb);
+			Tutorial.TutorialMission = true;
+			var m3 = Mission("mission3", "Mission3", null, heal, bomb);
+			var m2 = Mission("mission2", "Mission2", m3, heal, bomb);
+			var m1 = Mission("mission1", "Mission1", m2, heal, bomb);
+			m1.FirstMission = true;
+			m2.NeededQuests = 1;
+			m3.NeededQuests = 2;
+
+			string[] quests = { "Destroy 60% of the enemies", "Destroy all enemies", "Destroy all beacons", "Take no damage" };
+			for (int q = 0; q < quests.Length; q++)
+			{
+				var c = Make<MissionQuestConfig>("Quest" + q);
+				c.Type = (MissionQuestType)q;
+				c.Name = quests[q];
+			}
+
+			var rating = Make<RatingConfig>("Rating");
+			rating.Mission = m1;
+			rating.waitTime = 86400;
+			rating.maxRetries = 3;
+
+			Shop("credits_small", true, 1000);
+			Shop("credits_large", true, 5000);
+			Shop("credit_doubler", false, 0);
+
+			var first = Make<AchievementConfig>("first_victory");
+			first.conditions = new GameConditionList();
+			first.conditions.conditions.Add(new MissionCompletedCondition { Mission = m1, Category = MissionCategory.EASY, comparator = GameConditionBooleanComparator.isTrue });
+			var hunter = Make<AchievementConfig>("enemy_hunter");
+			hunter.conditions = new GameConditionList();
+			hunter.conditions.conditions.Add(new KilledEnemiesCondition { comparator = GameConditionNumericComparator.greaterOrEqual, Value = 1000 });
+			first.Id = first.GooglePlayId = "first_victory";
+			hunter.Id = hunter.GooglePlayId = "enemy_hunter";
+
+			LeaderboardConfig.LeaderboardType[] boards = { LeaderboardConfig.LeaderboardType.OverallPoints, LeaderboardConfig.LeaderboardType.KilledEnemies, LeaderboardConfig.LeaderboardType.CollectedCredits };
+			foreach (var b in boards)
+			{
+				var l = Make<LeaderboardConfig>(b.ToString());
+				l.Type = b;
+				l.GoogleLeaderboardId = b.ToString();
+			}
+
+			var quality = Make<QualitySettingConfig>("Default", "Config/QualitySettings/Android");
+			quality.Name = "Default";
+			quality.DefaultSetting = true;
+			quality.AntiAlias = AntiAliasSetting.None;
+			quality.ExplosionQuality = ExplosionQuality.High;
+			quality.CollectableQuality = CollectableQuality.High;
+			quality.WeaponHitQuality = WeaponHitQuality.High;
+
+			Engine.AddResource("config", new AudioMixer { name = "Mixer" });
+		}
+
+		static ConsumableAbilityConfig Ability(string _id, ConsumableAbilityType _type, string _name, int _item, int _unlock, int _wait)
+		{
+			var a = Make<ConsumableAbilityConfig>(_name);
+			a.id = _id;
+			a.Type = _type;
+			a.Name = _name;
+			a.Description = a.UpgradeDescription = _name;
+			a.ItemCost = _item;
+			a.UnlockCost = _unlock;
+			a.UnlockWait = _wait;
+			return a;
+		}
+
+		static MissionConfig Mission(string _id, string _scene, MissionConfig _next, ConsumableAbilityConfig _heal, ConsumableAbilityConfig _bomb)
+		{
+			var m = Make<MissionConfig>(_id);
+			m.id = _id;
+			m.Name = m.SceneId = _scene;
+			m.enabledOnServer = !_id.Equals("tutorial");
+			m.NextMission = _next;
+			m.CurrencyReward = new[] { 100, 150, 200, 300 };
+			m.CurrencyBossRewards = new[] { 50, 75, 100, 150 };
+			m.pointRewards = new[] { 100, 200, 300, 400 };
+			for (int c = 0; c < 4; c++)
+			{
+				int n = c < 2 ? 1 : 2;
+				m.rewards[c] = new MissionQuestRewardList { rewards = new[] {
+					new RewardEntry { Type = RewardType.Currency, Amount = 25 * (c + 1) },
+					new RewardEntry { Type = RewardType.Ability, Amount = n, Ability = _heal },
+					new RewardEntry { Type = RewardType.Currency, Amount = 50 * (c + 1) },
+					new RewardEntry { Type = RewardType.Ability, Amount = n, Ability = _bomb } } };
+			}
+			return m;
+		}
+
+		static void Shop(string _id, bool _consumable, int _credits)
+		{
+			var s = Make<ShopEntryConfig>(_id);
+			s.ShopId = s.GoogleShopId = s.AppleShopId = _id;
+			s.EnabledInGame = true;
+			s.IsConsumable = _consumable;
+			s.Rewards = new List<RewardEntry>();
+			if (_credits > 0) s.Rewards.Add(new RewardEntry { Type = RewardType.Currency, Amount = _credits });
+		}
+
+		static Balancing Cost(CostBalancing _b, int[] _values)
+		{
+			for (int i = 0; i < _values.Length; i++) _b.costs.Set(i, _values[i]);
+			return _b;
+		}
+
+		static Balancing Wait(WaitBalancing _b, int[] _values)
+		{
+			for (int i = 0; i < _values.Length; i++) _b.waitTime.Set(i, _values[i]);
+			return _b;
+		}
+	}
+}

@@ -1,0 +1,59 @@
+// The host's part that Unity does: sets up configs, scenes and the first scene; the commands a user (or a test) gives between frames.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Example
+{
+	public static class Host
+	{
+		/// <summary>The fixed frame step in seconds.</summary>
+		public const float Step = 1f / 30f;
+
+		/// <summary>Resets the engine, registers config assets (game server on 127.0.0.1:_port, a Live build if _live) and scenes, and loads "LoadingScene" (built on the next Engine.Step).</summary>
+		public static void Setup(int _port, bool _live)
+		{
+			Engine.Reset();
+			Configs.Create(_port, _live);
+			Scenes.Register();
+			SceneManager.LoadScene("LoadingScene");
+		}
+
+		/// <summary>Invokes the active, interactable Button on the active GameObject named _name; false if there is none.</summary>
+		public static bool Click(string _name)
+		{
+			foreach (var b in Object.FindObjectsOfType<Button>())
+				if (b.name == _name && b.isActiveAndEnabled && b.IsInteractable())
+				{
+					b.onClick.Invoke();
+					return true;
+				}
+			return false;
+		}
+
+		/// <summary>Puts a finger on the screen at (_x, _y) pixels, or moves it there.</summary>
+		public static void Touch(float _x, float _y) => Input.SetTouch(new Vector2(_x, _y));
+
+		public static void Release() => Input.ReleaseTouch();
+
+		/// <summary>The texts of active Text components ("Name: text") and the active Buttons ("[Name]"), in hierarchy order.</summary>
+		public static List<string> Show()
+		{
+			var lines = new List<string>();
+			foreach (var t in Object.FindObjectsOfType<Transform>())
+				if (t.parent == null) Show(t, lines);
+			return lines;
+		}
+
+		static void Show(Transform _t, List<string> _lines)
+		{
+			if (!_t.gameObject.activeInHierarchy) return;
+			var b = _t.GetComponent<Button>();
+			if (b != null && b.isActiveAndEnabled) _lines.Add("[" + b.name + "]");
+			var text = _t.GetComponent<Text>();
+			if (text != null && text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text)) _lines.Add(text.name + ": " + text.text);
+			for (int i = 0; i < _t.childCount; i++) Show(_t.GetChild(i), _lines);
+		}
+	}
+}

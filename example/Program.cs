@@ -1,0 +1,84 @@
+// The start: runs frames at a fixed step paced to real time and executes typed commands from standard input between frames.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+
+namespace Example
+{
+	public static class Program
+	{
+		const string Usage = "commands: click NAME | touch X Y | release | wait SECONDS | show | quit";
+
+		public static int Main(string[] _args)
+		{
+			int port = int.TryParse(Environment.GetEnvironmentVariable("ALDETOR_SERVER_PORT"), out int p) ? p : 3117;
+			bool live = false;
+			for (int i = 0; i < _args.Length; i++)
+			{
+				if (_args[i] == "--port" && i + 1 < _args.Length) port = int.Parse(_args[++i]);
+				else if (_args[i] == "--live") live = true;
+				else { Console.WriteLine("usage: Example [--port N] [--live]\n" + Usage); return 1; }
+			}
+
+			var commands = new BlockingCollection<string>();
+			new Thread(() =>
+			{
+				string line;
+				while ((line = Console.ReadLine()) != null) commands.Add(line);
+				commands.Add("quit");
+			}) { IsBackground = true }.Start();
+
+			Host.Setup(port, live);
+			var clock = Stopwatch.StartNew();
+			double next = 0;
+			float wait = 0;
+			while (true)
+			{
+				while (wait <= 0 && commands.TryTake(out string line))
+					if (!Run(line.Trim(), ref wait)) return 0;
+				Engine.Step(Host.Step);
+				if (Application.quitRequested) return 0;
+				wait -= Host.Step;
+				next += Host.Step;
+				int ahead = (int)((next - clock.Elapsed.TotalSeconds) * 1000);
+				if (ahead > 0) Thread.Sleep(ahead);
+			}
+		}
+
+		static bool Run(string _line, ref float _wait)
+		{
+			if (_line.Length == 0) return true;
+			Console.WriteLine("> " + _line);
+			string[] a = _line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			float[] n = new float[a.Length];
+			bool numbers = true;
+			for (int i = 1; i < a.Length; i++) numbers &= float.TryParse(a[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i]);
+			switch (a[0])
+			{
+				case "quit": return false;
+				case "click" when a.Length == 2:
+					if (!Host.Click(a[1])) Console.WriteLine("no active, interactable button named " + a[1]);
+					break;
+				case "touch" when a.Length == 3 && numbers:
+					Host.Touch(n[1], n[2]);
+					break;
+				case "release" when a.Length == 1:
+					Host.Release();
+					break;
+				case "wait" when a.Length == 2 && numbers:
+					_wait = n[1];
+					break;
+				case "show" when a.Length == 1:
+					foreach (string l in Host.Show()) Console.WriteLine("  " + l);
+					break;
+				default:
+					Console.WriteLine(Usage);
+					break;
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace aldetor.balancing
+{
+    public interface IBalancingAware
+    {
+        void UpdateBalancing();
+    }
+}

@@ -1,0 +1,6 @@
+namespace aldetor
+{
+	public interface ILevelable
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace aldetor
+{
+    public enum EnvironmentMaterialState
+    {
+        Default, Fading, Highlight
+    }
+}

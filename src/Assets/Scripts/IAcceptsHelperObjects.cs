@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace aldetor
+{
+    public interface IAcceptsHelperObjects
+    {
+        void SetHelperObjects(List<LevelHelper> _helpers);
+    }
+}

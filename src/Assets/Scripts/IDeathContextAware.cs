@@ -1,0 +1,7 @@
+namespace aldetor
+{
+    public interface IDeathContextAware
+    {
+        void SetDeathContext(DeathContext _context);
+    }
+}

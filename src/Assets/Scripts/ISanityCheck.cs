@@ -1,0 +1,8 @@
+namespace aldetor
+{
+    /// <summary>Checks its setup and logs what is wrong; true if it is fine.</summary>
+    public interface ISanityCheck
+    {
+        bool DoSanityCheck();
+    }
+}

@@ -1,0 +1,7 @@
+namespace aldetor
+{
+	public interface ITacticModeAware
+	{
+		void NotifyTacticMode(bool _active);
+	}
+}

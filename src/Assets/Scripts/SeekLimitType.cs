@@ -1,0 +1,8 @@
+namespace aldetor
+{
+    public enum SeekLimitType
+    {
+        Infinite, Range, Time,
+        SECONDS = Time
+    }
+}

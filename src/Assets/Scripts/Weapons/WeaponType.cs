@@ -1,0 +1,7 @@
+namespace aldetor
+{
+	public enum WeaponType
+	{
+		Focus, Area, Secondary
+	}
+}

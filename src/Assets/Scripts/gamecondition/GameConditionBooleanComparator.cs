@@ -1,0 +1,7 @@
+namespace aldetor
+{
+    public enum GameConditionBooleanComparator
+    {
+        isTrue, isFalse
+    }
+}

@@ -1,0 +1,7 @@
+namespace aldetor
+{
+    public enum GameConditionNumericComparator
+    {
+        equals, greater, greaterOrEqual, less, lessOrEqual
+    }
+}

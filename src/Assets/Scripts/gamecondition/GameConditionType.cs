@@ -1,0 +1,7 @@
+namespace aldetor
+{
+    public enum GameConditionType
+    {
+        TechLevel, PlayedMissions, KilledEnemies, CollectedCredits, MissionCompleted
+    }
+}

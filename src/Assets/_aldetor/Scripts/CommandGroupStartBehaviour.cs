@@ -1,0 +1,7 @@
+namespace aldetor
+{
+	public enum CommandGroupStartBehaviour
+	{
+		Position, LevelEnd, PlayerDeath, PlayerWon
+	}
+}

@@ -1,0 +1,7 @@
+namespace aldetor
+{
+    public enum CollectableQuality
+    {
+        Low, High
+    }
+}

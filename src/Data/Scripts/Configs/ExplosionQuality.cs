@@ -1,0 +1,7 @@
+namespace aldetor
+{
+    public enum ExplosionQuality
+    {
+        Low, Medium, High
+    }
+}

@@ -1,0 +1,4 @@
+public enum WeaponHitQuality
+{
+    Low, Medium, High
+}

@@ -1,0 +1,9 @@
+namespace aldetor
+{
+	/// <summary>Game (also named ShipMovement): the ship follows the finger.</summary>
+	public enum TouchMode
+	{
+		Intro, Game, Targeting, PlayerDead,
+		ShipMovement = Game
+	}
+}

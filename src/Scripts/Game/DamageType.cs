@@ -1,0 +1,7 @@
+namespace aldetor
+{
+	public enum DamageType
+	{
+		Projectile, Laser, Collision
+	}
+}

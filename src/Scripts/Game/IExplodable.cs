@@ -1,0 +1,8 @@
+namespace aldetor
+{
+	public interface IExplodable
+	{
+		event OnDestructionDelegate OnDestruction;
+		event OnDestructionDelegate OnExplosion;
+	}
+}

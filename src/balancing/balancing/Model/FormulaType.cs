@@ -1,0 +1,7 @@
+namespace aldetor
+{
+    public enum FormulaType
+    {
+        Static, Linear, CappedLinear
+    }
+}

@@ -1,0 +1,9 @@
+namespace aldetor.gamecontext
+{
+	public interface IContextState
+	{
+		void OnEnter();
+		void OnUpdate();
+		void OnExit();
+	}
+}

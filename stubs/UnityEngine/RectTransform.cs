@@ -1,0 +1,23 @@
+// Stand-in for Unity's UnityEngine.RectTransform: a Transform with a size; anchors sit at the parent's centre, so anchoredPosition is the local x/y and rect is centred on the pivot.
+namespace UnityEngine
+{
+	public class RectTransform : Transform
+	{
+		public enum Axis { Horizontal = 0 }
+
+		public Vector2 anchoredPosition
+		{
+			get => localPosition;
+			set => localPosition = new Vector3(value.x, value.y, localPosition.z);
+		}
+
+		[field: SerializeField] public Vector2 sizeDelta { get; set; }
+
+		public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+		}
+	}
+}

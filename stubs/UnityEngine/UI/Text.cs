@@ -1,0 +1,8 @@
+// Stand-in for Unity's UnityEngine.UI.Text: keeps its text; draws nothing.
+namespace UnityEngine.UI
+{
+	public class Text : MaskableGraphic
+	{
+		[field: SerializeField] public virtual string text { get; set; } = "";
+	}
+}
