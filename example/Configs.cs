@@ -15,23 +15,35 @@ namespace Example
 		/// <summary>The tutorial mission (StartupScreen.TutorialLevel).</summary>
 		public static MissionConfig Tutorial;
 
-		static T Make<T>(string _name, string _path = "Config") where T : ScriptableObject
+		static ClientInfoConfig client;
+		static readonly List<KeyValuePair<string, Object>> assets = new List<KeyValuePair<string, Object>>();
+
+		static T Make<T>(string _name, string _path = "Config") where T : ScriptableObject => Keep(ScriptableObject.CreateInstance<T>(), _name, _path);
+
+		static T Keep<T>(T _asset, string _name, string _path) where T : Object
 		{
-			T t = ScriptableObject.CreateInstance<T>();
-			t.name = _name;
-			Engine.AddResource(_path, t);
-			return t;
+			_asset.name = _name;
+			assets.Add(new KeyValuePair<string, Object>(_path, _asset));
+			return _asset;
 		}
 
-		public static void Create(int _port, bool _live)
+		/// <summary>Registers the config assets with the Resources stand-in. They are made once per process, as Unity loads an asset once
+		/// (the game's singletons keep them); only the build type and the server change.</summary>
+		public static void Register(int _port, bool _live)
 		{
-			var client = Make<ClientInfoConfig>("ClientInfo");
-			client.version = 1;
-			client.serverVersion = 1;
+			if (client == null) Create();
 			client.ClientBuildType = _live ? ClientInfoConfig.BuildType.Live : ClientInfoConfig.BuildType.Debug;
-			client.cheatsAllowed = true;
 			client.serverList = new ServerInfoList { servers = new List<ServerInfo> { new ServerInfo {
 				Name = "Local", Type = _live ? ServerInfoType.Live : ServerInfoType.Editor, URL = "http://127.0.0.1:" + _port } } };
+			foreach (var a in assets) Engine.AddResource(a.Key, a.Value);
+		}
+
+		static void Create()
+		{
+			client = Make<ClientInfoConfig>("ClientInfo");
+			client.version = 1;
+			client.serverVersion = 1;
+			client.cheatsAllowed = true;
 
 			var heal = Ability("93bd241e-3c71-4ed4-9aa4-fe1319a08fe3", ConsumableAbilityType.Heal, "Heal", 50, 0, 0);
 			var bomb = Ability("ability_bomb", ConsumableAbilityType.Bomb, "Bomb", 75, 300, 0);
@@ -115,7 +127,7 @@ namespace Example
 			quality.CollectableQuality = CollectableQuality.High;
 			quality.WeaponHitQuality = WeaponHitQuality.High;
 
-			Engine.AddResource("config", new AudioMixer { name = "Mixer" });
+			Keep(new AudioMixer(), "Mixer", "config");
 		}
 
 		static ConsumableAbilityConfig Ability(string _id, ConsumableAbilityType _type, string _name, int _item, int _unlock, int _wait)

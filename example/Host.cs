@@ -15,7 +15,7 @@ namespace Example
 		public static void Setup(int _port, bool _live)
 		{
 			Engine.Reset();
-			Configs.Create(_port, _live);
+			Configs.Register(_port, _live);
 			Scenes.Register();
 			SceneManager.LoadScene("LoadingScene");
 		}

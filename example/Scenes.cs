@@ -60,11 +60,11 @@ namespace Example
 			return t;
 		}
 
-		static SimpleOverlay Simple(string _name, string _text, string _button)
+		static SimpleOverlay Simple(string _name, string _text, string _button, string _label)
 		{
 			var o = Go<SimpleOverlay>(_name, prefabs);
 			Label("Text", o.transform, _text);
-			o.Button = Btn(_button, o.transform, "OK");
+			o.Button = Btn(_button, o.transform, _label);
 			return o;
 		}
 
@@ -77,7 +77,7 @@ namespace Example
 			selection.ButtonGroup = Go("ButtonGroup", selection.transform).transform;
 			selection.ServerSelectionButton = button.gameObject;
 			selection.DeleteButton = Btn("DeleteButton", selection.transform, "Delete local data");
-			selection.ServerNotSupportedOverlay = Simple("ServerNotSupportedOverlay", "The server is too old for this client.", "OKButton");
+			selection.ServerNotSupportedOverlay = Simple("ServerNotSupportedOverlay", "The server is too old for this client.", "OKButton", "OK");
 
 			var auth = Go<ClientAuthenticationErrorOverlay>("ClientAuthenticationErrorOverlay", prefabs);
 			Label("Header", auth.transform, "Authentication failed");
@@ -93,7 +93,7 @@ namespace Example
 			startupScreen.text = Typing("Text", s);
 			startupScreen.PlayButton = Btn("PlayButton", s, "Play");
 			startupScreen.ServerSelection = selection;
-			startupScreen.ClientNotSupportedOverlay = Simple("ClientNotSupportedOverlay", "Please update the game.", "UpdateButton");
+			startupScreen.ClientNotSupportedOverlay = Simple("ClientNotSupportedOverlay", "This version is too old. Please update the game.", "UpdateButton", "Update");
 			startupScreen.ClientAuthenticationOverlay = auth;
 			startupScreen.TutorialLevel = Configs.Tutorial;
 			startupScreen.LoadingTexts = new[] { "Connecting to the fleet", "Loading hangar", "Fuelling ships" };
