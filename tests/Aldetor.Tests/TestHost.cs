@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,26 @@ namespace Aldetor.Tests
 		{
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "aldetor-test-" + Guid.NewGuid().ToString("N"));
 			Engine.Reset();
+		}
+
+		/// <summary>Starts the example as a new process would: the game's singletons (static fields holding their own class) cleared, then
+		/// Example.Host.Setup, which resets the engine and loads LoadingScene. PlayerPrefs stay where Fresh put them.</summary>
+		public static void Launch(int _port, bool _live = false)
+		{
+			foreach (var t in typeof(aldetor.GameContext).Assembly.GetTypes())
+				foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (f.FieldType == t && !f.IsInitOnly && !f.IsLiteral) f.SetValue(null, null);
+			Example.Host.Setup(_port, _live);
+		}
+
+		public static bool Shows(string _line) => Example.Host.Show().Contains(_line);
+
+		/// <summary>Waits for the button to show, lets its screen start (a frame, as a player can't tap sooner), and clicks it.</summary>
+		public static void Press(string _button)
+		{
+			Until(() => Shows("[" + _button + "]"), _button);
+			Engine.Step(1f / 30f);
+			Assert.True(Example.Host.Click(_button), "clicked " + _button);
 		}
 
 		public static int FreePort()
@@ -44,7 +65,7 @@ namespace Aldetor.Tests
 			var watch = Stopwatch.StartNew();
 			while (!_done())
 			{
-				Assert.True(watch.Elapsed.TotalSeconds < _seconds, "timed out waiting for " + _what);
+				Assert.True(watch.Elapsed.TotalSeconds < _seconds, "timed out waiting for " + _what + "; showing: " + string.Join(" | ", Example.Host.Show()));
 				Engine.Step(1f / 30f);
 				Thread.Sleep(1);
 			}
