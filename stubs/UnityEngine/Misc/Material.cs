@@ -6,9 +6,6 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
-		/// <summary>Host-facing: a placeholder material.</summary>
-		public Material(Shader shader) { this.shader = shader; }
-
 		public Material(Material source) { shader = source.shader; name = source.name; }
 
 		public Shader shader { get; set; }
