@@ -1,31 +1,29 @@
-// Stand-in for Unity's coroutine types: YieldInstruction, CustomYieldInstruction, WaitForSeconds, WaitForEndOfFrame, AsyncOperation and Coroutine (with the scheduler that resumes them).
+// Stand-in for Unity's coroutine types: CustomYieldInstruction, WaitForSeconds, WaitForEndOfFrame, AsyncOperation and Coroutine (with the scheduler that resumes them).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
 	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		public bool isDone { get; internal set; }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal static readonly List<Coroutine> all = new List<Coroutine>();
 		MonoBehaviour owner;

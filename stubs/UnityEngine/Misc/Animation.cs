@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Animation, AnimationState, AnimationClip, AnimationCullingType, Motion and TrackedReference: named clips that play on timers in game time (Time.time) until their length has elapsed; nothing is animated.
+// Stand-in for Unity's UnityEngine.Animation, AnimationState, AnimationClip and AnimationCullingType: named clips that play on timers in game time (Time.time) until their length has elapsed; nothing is animated.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -73,7 +73,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>One clip's play state: how far it has run and at what speed.</summary>
-	public class AnimationState : TrackedReference
+	public class AnimationState
 	{
 		private readonly Animation owner;
 		private float speedValue = 1f;
@@ -103,16 +103,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class TrackedReference
-	{
-	}
-
-	public class Motion : Object
-	{
-	}
-
 	/// <summary>A clip; only its length matters here (the host sets it; 1 s by default).</summary>
-	public class AnimationClip : Motion
+	public class AnimationClip : Object
 	{
 		[field: SerializeField] public float length { get; set; } = 1f;
 	}

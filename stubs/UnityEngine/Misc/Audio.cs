@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.AudioClip, AudioBehaviour, AudioSource and UnityEngine.Audio.AudioMixer/AudioMixerGroup: keep their settings, play nothing.
+// Stand-in for Unity's UnityEngine.AudioClip, AudioSource and UnityEngine.Audio.AudioMixer/AudioMixerGroup: keep their settings, play nothing.
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -7,11 +7,7 @@ namespace UnityEngine
 	{
 	}
 
-	public class AudioBehaviour : Behaviour
-	{
-	}
-
-	public class AudioSource : AudioBehaviour
+	public class AudioSource : Behaviour
 	{
 		[field: SerializeField] public AudioClip clip { get; set; }
 		[field: SerializeField] public bool loop { get; set; }

@@ -1,11 +1,7 @@
-// Stand-in for Unity's UnityStandardAssets.ImageEffects.PostEffectsBase and BloomOptimized: components that only get switched on and off.
+// Stand-in for Unity's UnityStandardAssets.ImageEffects.BloomOptimized: a component that only gets switched on and off.
 namespace UnityStandardAssets.ImageEffects
 {
-	public class PostEffectsBase : UnityEngine.MonoBehaviour
-	{
-	}
-
-	public class BloomOptimized : PostEffectsBase
+	public class BloomOptimized : UnityEngine.MonoBehaviour
 	{
 	}
 }

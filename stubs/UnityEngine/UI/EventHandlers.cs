@@ -1,21 +1,17 @@
 // Stand-in for Unity's UnityEngine.EventSystems handler interfaces that the game implements (drag).
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface IBeginDragHandler : IEventSystemHandler
+	public interface IBeginDragHandler
 	{
 		void OnBeginDrag(PointerEventData eventData);
 	}
 
-	public interface IDragHandler : IEventSystemHandler
+	public interface IDragHandler
 	{
 		void OnDrag(PointerEventData eventData);
 	}
 
-	public interface IEndDragHandler : IEventSystemHandler
+	public interface IEndDragHandler
 	{
 		void OnEndDrag(PointerEventData eventData);
 	}

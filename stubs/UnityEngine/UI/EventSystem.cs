@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
-	public class EventSystem : UIBehaviour
+	public class EventSystem : MonoBehaviour
 	{
 		public static EventSystem current { get; private set; }
 

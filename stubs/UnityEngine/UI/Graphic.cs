@@ -1,15 +1,9 @@
-// Stand-in for Unity's UnityEngine.UI.Graphic and MaskableGraphic: a UI element's colour and RectTransform; a raycast target for EventSystem.RaycastAll.
-using UnityEngine.EventSystems;
-
+// Stand-in for Unity's UnityEngine.UI.Graphic: a UI element's colour and RectTransform; a raycast target for EventSystem.RaycastAll.
 namespace UnityEngine.UI
 {
-	public abstract class Graphic : UIBehaviour
+	public abstract class Graphic : MonoBehaviour
 	{
 		[field: SerializeField] public Color color { get; set; } = Color.white;
 		public RectTransform rectTransform => transform as RectTransform;
-	}
-
-	public abstract class MaskableGraphic : Graphic
-	{
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.UI.ScrollRect: keeps the scroll position.
 namespace UnityEngine.UI
 {
-	public class ScrollRect : EventSystems.UIBehaviour
+	public class ScrollRect : MonoBehaviour
 	{
 		[field: SerializeField] public float horizontalNormalizedPosition { get; set; }
 	}

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.UI.Selectable: the interactable flag of the UI controls (a raycast target for EventSystem.RaycastAll).
 namespace UnityEngine.UI
 {
-	public class Selectable : EventSystems.UIBehaviour
+	public class Selectable : MonoBehaviour
 	{
 		[field: SerializeField] public bool interactable { get; set; } = true;
 

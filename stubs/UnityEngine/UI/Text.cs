@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.UI.Text: keeps its text; draws nothing.
 namespace UnityEngine.UI
 {
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		[field: SerializeField] public virtual string text { get; set; } = "";
 	}
