@@ -1,4 +1,4 @@
-// The config assets (ScriptableObjects) the game loads from Resources, with the ids of stubs/GameServer (see /work/coord/IDS.md).
+// The config assets (ScriptableObjects) the game loads from Resources, with the ids and costs of stubs/GameServer/Catalog.cs.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -45,17 +45,14 @@ namespace Example
 			client.serverVersion = 1;
 			client.cheatsAllowed = true;
 
-			var heal = Ability("93bd241e-3c71-4ed4-9aa4-fe1319a08fe3", ConsumableAbilityType.Heal, "Heal", 50, 0, 0);
-			var bomb = Ability("ability_bomb", ConsumableAbilityType.Bomb, "Bomb", 75, 300, 0);
-			var shift = Ability("ability_timeshift", ConsumableAbilityType.TimeShift, "Time Shift", 100, 600, 300);
+			var heal = Ability("93bd241e-3c71-4ed4-9aa4-fe1319a08fe3", ConsumableAbilityType.Heal, "Heal", 50, 0);
+			var bomb = Ability("ability_bomb", ConsumableAbilityType.Bomb, "Bomb", 75, 300);
+			var shift = Ability("ability_timeshift", ConsumableAbilityType.TimeShift, "Time Shift", 100, 600);
 
 			var ship = Make<ShipConfig>("Falcon");
 			ship.Name = "Falcon";
 			ship.id = "falcon";
-			ship.enabledOnServer = true;
 			ship.Abilities = new[] { heal, bomb, shift };
-			ship.AreaWeaponUnlock = new ShipConfig.UnlockLevelConfig { Cost = 500, Wait = 0 };
-			ship.SecondaryWeaponUnlock = new ShipConfig.UnlockLevelConfig { Cost = 1000, Wait = 120 };
 			ship.TechLevels = new ShipConfig.TechLevelConfig[0];
 			ship.FocusWeapon = ship.AreaWeapon = ship.SecondaryWeapon = new ShipConfig.PlayerWeaponLevelConfig[0];
 			ship.Balancing = new PlayerBalancingProvider();
@@ -98,18 +95,12 @@ namespace Example
 			rating.waitTime = 86400;
 			rating.maxRetries = 3;
 
-			Shop("credits_small", true, 1000);
-			Shop("credits_large", true, 5000);
-			Shop("credit_doubler", false, 0);
+			Shop("credits_small", true);
+			Shop("credits_large", true);
+			Shop("credit_doubler", false);
 
-			var first = Make<AchievementConfig>("first_victory");
-			first.conditions = new GameConditionList();
-			first.conditions.conditions.Add(new MissionCompletedCondition { Mission = m1, Category = MissionCategory.EASY, comparator = GameConditionBooleanComparator.isTrue });
-			var hunter = Make<AchievementConfig>("enemy_hunter");
-			hunter.conditions = new GameConditionList();
-			hunter.conditions.conditions.Add(new KilledEnemiesCondition { comparator = GameConditionNumericComparator.greaterOrEqual, Value = 1000 });
-			first.Id = first.GooglePlayId = "first_victory";
-			hunter.Id = hunter.GooglePlayId = "enemy_hunter";
+			Achievement("first_victory", new MissionCompletedCondition { Mission = m1, Category = MissionCategory.EASY, comparator = GameConditionBooleanComparator.isTrue });
+			Achievement("enemy_hunter", new KilledEnemiesCondition { comparator = GameConditionNumericComparator.greaterOrEqual, Value = 1000 });
 
 			LeaderboardConfig.LeaderboardType[] boards = { LeaderboardConfig.LeaderboardType.OverallPoints, LeaderboardConfig.LeaderboardType.KilledEnemies, LeaderboardConfig.LeaderboardType.CollectedCredits };
 			foreach (var b in boards)
@@ -122,7 +113,6 @@ namespace Example
 			var quality = Make<QualitySettingConfig>("Default", "Config/QualitySettings/Android");
 			quality.Name = "Default";
 			quality.DefaultSetting = true;
-			quality.AntiAlias = AntiAliasSetting.None;
 			quality.ExplosionQuality = ExplosionQuality.High;
 			quality.CollectableQuality = CollectableQuality.High;
 			quality.WeaponHitQuality = WeaponHitQuality.High;
@@ -130,7 +120,7 @@ namespace Example
 			Keep(new AudioMixer(), "Mixer", "config");
 		}
 
-		static ConsumableAbilityConfig Ability(string _id, ConsumableAbilityType _type, string _name, int _item, int _unlock, int _wait)
+		static ConsumableAbilityConfig Ability(string _id, ConsumableAbilityType _type, string _name, int _item, int _unlock)
 		{
 			var a = Make<ConsumableAbilityConfig>(_name);
 			a.id = _id;
@@ -139,7 +129,6 @@ namespace Example
 			a.Description = a.UpgradeDescription = _name;
 			a.ItemCost = _item;
 			a.UnlockCost = _unlock;
-			a.UnlockWait = _wait;
 			return a;
 		}
 
@@ -165,14 +154,20 @@ namespace Example
 			return m;
 		}
 
-		static void Shop(string _id, bool _consumable, int _credits)
+		static void Shop(string _id, bool _consumable)
 		{
 			var s = Make<ShopEntryConfig>(_id);
 			s.ShopId = s.GoogleShopId = s.AppleShopId = _id;
 			s.EnabledInGame = true;
 			s.IsConsumable = _consumable;
-			s.Rewards = new List<RewardEntry>();
-			if (_credits > 0) s.Rewards.Add(new RewardEntry { Type = RewardType.Currency, Amount = _credits });
+		}
+
+		static void Achievement(string _id, IGameCondition _condition)
+		{
+			var a = Make<AchievementConfig>(_id);
+			a.Id = a.GooglePlayId = _id;
+			a.conditions = new GameConditionList();
+			a.conditions.conditions.Add(_condition);
 		}
 
 		static Balancing Cost(CostBalancing _b, int[] _values)

@@ -1,15 +1,15 @@
-// Stand-in for AldeTor's game server: its fixed game data (ids, costs, rewards; listed in /work/coord/IDS.md).
+// Stand-in for AldeTor's game server: its fixed game data (ids, costs, rewards), the same that example/Configs.cs gives the client.
 namespace GameServer
 {
-	public record Tech(string Name, bool StartUnlocked, int UnlockCost, int UnlockWait, int[] Cost, int[] Wait);
-	public record Ability(string Id, bool StartUnlocked, int StartCount, int ItemCost, int UnlockCost, int UnlockWait, int[] Cost, int[] Wait);
+	/// <summary>A tech or an ability: unlock cost and wait, then cost and wait per level (indexed by the target level); an ability also sells items.</summary>
+	public record Upgradable(string Id, bool StartUnlocked, int UnlockCost, int UnlockWait, int[] Cost, int[] Wait, int ItemCost = 0, int StartCount = 0);
 	public record Reward(int Type, int Amount, string ObjectId);
 	public record Product(string Id, int Currency, bool Doubler);
 
 	public static class Catalog
 	{
-		// enum numbers as the client sends them (assumed, see IDS.md)
-		public const int Currency = 0, AbilityReward = 1, Batteries = 2, Points = 3;
+		// the numbers of RewardType.Currency and .Ability, and the counts of MissionCategory and MissionQuestType values, as the client sends them
+		public const int Currency = 0, AbilityReward = 1;
 		public const int Categories = 4, Quests = 4;
 
 		public const string Ship = "falcon";
@@ -17,22 +17,22 @@ namespace GameServer
 
 		static readonly int[] BaseCost = { 0, 0, 100, 200, 400, 800 }, WeaponCost = { 0, 0, 150, 300, 600, 1200 };
 		static readonly int[] TechWait = { 0, 0, 0, 60, 300, 900 };
-		public static readonly Tech[] Techs =
+		public static readonly Upgradable[] Techs =
 		{
-			new Tech("shield", true, 0, 0, BaseCost, TechWait),
-			new Tech("energy", true, 0, 0, BaseCost, TechWait),
-			new Tech("magnet", true, 0, 0, BaseCost, TechWait),
-			new Tech("focusWeapon", true, 0, 0, WeaponCost, TechWait),
-			new Tech("areaWeapon", false, 500, 0, WeaponCost, TechWait),
-			new Tech("secondaryWeapon", false, 1000, 120, WeaponCost, TechWait),
+			new Upgradable("shield", true, 0, 0, BaseCost, TechWait),
+			new Upgradable("energy", true, 0, 0, BaseCost, TechWait),
+			new Upgradable("magnet", true, 0, 0, BaseCost, TechWait),
+			new Upgradable("focusWeapon", true, 0, 0, WeaponCost, TechWait),
+			new Upgradable("areaWeapon", false, 500, 0, WeaponCost, TechWait),
+			new Upgradable("secondaryWeapon", false, 1000, 120, WeaponCost, TechWait),
 		};
 
 		static readonly int[] AbilityCost = { 0, 0, 200, 400 }, AbilityWait = { 0, 0, 60, 300 };
-		public static readonly Ability[] Abilities =
+		public static readonly Upgradable[] Abilities =
 		{
-			new Ability(Heal, true, 3, 50, 0, 0, AbilityCost, AbilityWait),
-			new Ability("ability_bomb", false, 0, 75, 300, 0, AbilityCost, AbilityWait),
-			new Ability("ability_timeshift", false, 0, 100, 600, 300, AbilityCost, AbilityWait),
+			new Upgradable(Heal, true, 0, 0, AbilityCost, AbilityWait, 50, 3),
+			new Upgradable("ability_bomb", false, 300, 0, AbilityCost, AbilityWait, 75),
+			new Upgradable("ability_timeshift", false, 600, 300, AbilityCost, AbilityWait, 100),
 		};
 
 		public static readonly string[] Missions = { "mission1", "mission2", "mission3" };

@@ -1,4 +1,4 @@
-// Stand-in for AldeTor's game server: command line `GameServer [PORT] [--server-version N] [--min-client-version V] [--update-url URL] [--dev]`.
+// Stand-in for AldeTor's game server: command line `GameServer [PORT] [--server-version N] [--min-client-version V]`.
 using System;
 using System.Threading;
 
@@ -21,17 +21,12 @@ namespace GameServer
 				{
 					case "--server-version": server.ServerVersion = int.Parse(_args[++i]); break;
 					case "--min-client-version": server.MinClientVersion = int.Parse(_args[++i]); break;
-					case "--update-url": server.UpdateUrl = _args[++i]; break;
-					case "--dev": server.Dev = true; break;
 					default: Console.Error.WriteLine("unknown option " + _args[i]); return;
 				}
 			}
 			server.Start();
-			Console.WriteLine("game server on http://127.0.0.1:" + port + "/ (server version " + server.ServerVersion + ", min client version " + server.MinClientVersion + (server.Dev ? ", dev" : "") + ")");
-			var stop = new ManualResetEvent(false);
-			Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-			stop.WaitOne();
-			server.Stop();
+			Console.WriteLine("game server on http://127.0.0.1:" + port + "/ (server version " + server.ServerVersion + ", min client version " + server.MinClientVersion + ")");
+			Thread.Sleep(Timeout.Infinite);
 		}
 	}
 }

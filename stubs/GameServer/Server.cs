@@ -1,4 +1,4 @@
-// Stand-in for AldeTor's game server: HttpListener on 127.0.0.1, routes the client's 33 commands to the user state.
+// Stand-in for AldeTor's game server: HttpListener on 127.0.0.1, routes the commands the client sends to the user state.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,13 +13,8 @@ namespace GameServer
 {
 	public class Server
 	{
-		public int Port { get; }
 		public int ServerVersion = 1, MinClientVersion = 1;
-		public string UpdateUrl = "market://details?id=com.example.spacegame";
-		/// <summary>Development server: accepts cheat currency and Unity-editor purchases.</summary>
-		public bool Dev;
-		/// <summary>Server time in Unix seconds.</summary>
-		public Func<int> Clock = () => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		const string UpdateUrl = "market://details?id=com.example.spacegame";
 
 		class Fail : Exception
 		{
@@ -35,6 +30,7 @@ namespace GameServer
 			public int Now;
 			public int Int(string _key) => Body[_key]?.Value<int>() ?? 0;
 			public string Str(string _key) => Body[_key]?.Value<string>() ?? "";
+			public bool Bool(string _key) => Body[_key]?.Value<bool>() ?? false;
 		}
 
 		readonly HttpListener listener = new HttpListener();
@@ -45,7 +41,6 @@ namespace GameServer
 
 		public Server(int _port)
 		{
-			Port = _port;
 			listener.Prefixes.Add("http://127.0.0.1:" + _port + "/");
 			routes = new List<(string, string[], bool, Func<Request, List<JObject>>)>();
 			void Add(string _method, string _pattern, bool _session, Func<Request, List<JObject>> _handler) =>
@@ -63,18 +58,13 @@ namespace GameServer
 			Add("GET", "balancing", true, r => L(ShipBalancing(), MissionBalancing(), GenericBalancing()));
 			Add("GET", "user/*", true, r => L(r.User.AchievementsMsg(), r.User.Wallet(), r.User.Hangar(), r.User.InventoryMsg(), r.User.MissionsMsg(),
 				r.User.TutorialState(), r.User.Advertisments(), r.User.UserData(), r.User.Modifier(), r.User.Statistics()));
-			Add("GET", "user/*/hangar", true, r => L(r.User.Hangar()));
-			Add("GET", "user/*/inventory", true, r => L(r.User.InventoryMsg()));
-			Add("GET", "user/*/mission", true, r => L(r.User.MissionsMsg()));
-			Add("GET", "user/*/wallet", true, r => L(r.User.Wallet()));
-			Add("POST", "user/*/hangar/*/tech/*/upgrade", true, r => UpgradeTech(r, false));
-			Add("POST", "user/*/hangar/*/tech/*/fastForward", true, r => UpgradeTech(r, true));
-			Add("POST", "user/*/hangar/*/ability/*/upgrade", true, r => UpgradeAbility(r, false));
-			Add("POST", "user/*/hangar/*/ability/*/fastForward", true, r => UpgradeAbility(r, true));
+			Add("POST", "user/*/hangar/*/tech/*/upgrade", true, r => Step(r, Catalog.Techs, false));
+			Add("POST", "user/*/hangar/*/tech/*/fastForward", true, r => Step(r, Catalog.Techs, true));
+			Add("POST", "user/*/hangar/*/ability/*/upgrade", true, r => Step(r, Catalog.Abilities, false));
+			Add("POST", "user/*/hangar/*/ability/*/fastForward", true, r => Step(r, Catalog.Abilities, true));
 			Add("POST", "user/*/hangar/*/ability/*/buy", true, BuyAbility);
 			Add("POST", "user/*/hangar/*/ability/*/use", true, UseAbility);
 			Add("POST", "user/*/wallet/battery/buy", true, BuyFuel);
-			Add("POST", "user/*/wallet/batteries/use", true, r => { SpendBattery(r); return L(r.User.Wallet()); });
 			Add("POST", "user/*/wallet/cheat", true, Cheat);
 			Add("POST", "advertisment/fuel", true, FuelAd);
 			Add("POST", "advertisment/hangar", true, HangarAd);
@@ -87,9 +77,7 @@ namespace GameServer
 			Add("POST", "tracking/clientEvent", true, r => L());
 			Add("POST", "user/*/achievements/*/unlock", true, UnlockAchievement);
 			Add("POST", "telemetry/fps", true, r => L());
-			Add("POST", "shop/unityeditor/validate", true, r => Validate(r, Dev ? r.Str("transactionId") : null, r.Str("productId"), r.Str("transactionId")));
-			Add("POST", "shop/googleplay/validate", true, r => ValidateReceipt(r, "GooglePlay"));
-			Add("POST", "shop/apple_sandbox/validate", true, r => ValidateReceipt(r, "AppleAppStore"));
+			Add("POST", "shop/googleplay/validate", true, Validate);
 		}
 
 		public void Start()
@@ -140,7 +128,7 @@ namespace GameServer
 				_status = 404;
 				return L(Error(4));
 			}
-			int now = Clock();
+			int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			try
 			{
 				var r = new Request { Args = route.pattern.Zip(_path, (p, s) => p == "*" ? s : null).Where(s => s != null).ToArray(), Now = now };
@@ -202,8 +190,8 @@ namespace GameServer
 			});
 			foreach (var t in Catalog.Techs)
 			{
-				ship[t.Name + "Cost"] = JArray.FromObject(t.Cost);
-				ship[t.Name + "Wait"] = JArray.FromObject(t.Wait);
+				ship[t.Id + "Cost"] = JArray.FromObject(t.Cost);
+				ship[t.Id + "Wait"] = JArray.FromObject(t.Wait);
 			}
 			return User.Msg("shipBalancing", new { ships = new[] { ship } });
 		}
@@ -235,61 +223,45 @@ namespace GameServer
 			_user.Currency -= _cost;
 		}
 
-		/// <summary>Upgrade (or unlock) a step, or fast-forward the running one; answers wallet + ship.</summary>
-		static List<JObject> Step(Request _r, Upgrade _u, (int cost, int wait)? _next, bool _fastForward)
+		/// <summary>The tech or ability of _kind that the path names (user/ID/hangar/SHIP/KIND/ID/...) on the user's ship.</summary>
+		static Upgradable Known(Request _r, Upgradable[] _kind)
 		{
+			if (_r.Args[1] != Catalog.Ship) throw new Fail(4);
+			return Known(_kind.FirstOrDefault(x => x.Id == _r.Args[2]));
+		}
+
+		/// <summary>Upgrades (or unlocks) a tech or ability one step, or fast-forwards the running step; answers wallet + ship.</summary>
+		static List<JObject> Step(Request _r, Upgradable[] _kind, bool _fastForward)
+		{
+			var t = Known(_r, _kind);
+			var u = _r.User.Upgrades[t.Id];
+			var next = u.Next(t);
 			if (_fastForward)
 			{
-				if (_u.InProgress)
+				if (u.InProgress)
 				{
-					Pay(_r.User, (int)Math.Ceiling((_u.CompletedTs - _r.Now) / Catalog.SecondsPerCredit));
-					_u.Complete();
+					Pay(_r.User, (int)Math.Ceiling((u.CompletedTs - _r.Now) / Catalog.SecondsPerCredit));
+					u.Complete();
 				}
 			}
 			else
 			{
-				if (_u.InProgress || _next == null) throw new Fail(5);
-				Pay(_r.User, _next.Value.cost);
-				if (_next.Value.wait > 0)
+				if (u.InProgress || next == null) throw new Fail(5);
+				Pay(_r.User, next.Value.cost);
+				if (next.Value.wait > 0)
 				{
-					_u.InProgress = true;
-					_u.CompletedTs = _r.Now + _next.Value.wait;
+					u.InProgress = true;
+					u.CompletedTs = _r.Now + next.Value.wait;
 				}
-				else _u.Complete();
+				else u.Complete();
 			}
 			return L(_r.User.Wallet(), _r.User.Ship());
 		}
 
-		static void CheckShip(Request _r)
-		{
-			if (_r.Args[1] != _r.User.SelectedShip) throw new Fail(4);
-		}
-
-		static List<JObject> UpgradeTech(Request _r, bool _fastForward)
-		{
-			CheckShip(_r);
-			var t = Known(Catalog.Techs.FirstOrDefault(x => x.Name == _r.Args[2]));
-			var u = _r.User.Techs[t.Name];
-			return Step(_r, u, u.Next(t.UnlockCost, t.UnlockWait, t.Cost, t.Wait), _fastForward);
-		}
-
-		static Ability KnownAbility(Request _r)
-		{
-			CheckShip(_r);
-			return Known(Catalog.Abilities.FirstOrDefault(x => x.Id == _r.Args[2]));
-		}
-
-		static List<JObject> UpgradeAbility(Request _r, bool _fastForward)
-		{
-			var a = KnownAbility(_r);
-			var u = _r.User.Abilities[a.Id];
-			return Step(_r, u, u.Next(a.UnlockCost, a.UnlockWait, a.Cost, a.Wait), _fastForward);
-		}
-
 		static List<JObject> BuyAbility(Request _r)
 		{
-			var a = KnownAbility(_r);
-			if (!_r.User.Abilities[a.Id].Unlocked) throw new Fail(5);
+			var a = Known(_r, Catalog.Abilities);
+			if (!_r.User.Upgrades[a.Id].Unlocked) throw new Fail(5);
 			Pay(_r.User, a.ItemCost);
 			_r.User.Inventory[a.Id]++;
 			return L(_r.User.Wallet(), _r.User.InventoryMsg());
@@ -297,18 +269,10 @@ namespace GameServer
 
 		static List<JObject> UseAbility(Request _r)
 		{
-			var a = KnownAbility(_r);
+			var a = Known(_r, Catalog.Abilities);
 			// the tutorial uses items the client granted itself, so an empty stock is not an error
 			if (_r.User.Inventory[a.Id] > 0) _r.User.Inventory[a.Id]--;
 			return L();
-		}
-
-		static void SpendBattery(Request _r)
-		{
-			var user = _r.User;
-			if (user.Batteries <= 0) throw new Fail(5);
-			if (user.Batteries >= Catalog.MaxBatteries) user.UsageTs = _r.Now;
-			user.Batteries--;
 		}
 
 		static void AddBatteries(Request _r, int _count)
@@ -325,29 +289,26 @@ namespace GameServer
 			return L(_r.User.Wallet());
 		}
 
-		List<JObject> Cheat(Request _r)
+		static List<JObject> Cheat(Request _r)
 		{
-			if (!Dev) throw new Fail(5);
 			if (_r.Int("amount") <= 0) throw new Fail(4);
 			_r.User.Currency += _r.Int("amount");
 			return L(_r.User.Wallet());
 		}
 
-		static bool Viewed(Request _r) => _r.Body["viewed"]?.Value<bool>() ?? false;
-
 		static List<JObject> FuelAd(Request _r)
 		{
-			if (Viewed(_r)) AddBatteries(_r, Catalog.FuelAdBatteries);
+			if (_r.Bool("viewed")) AddBatteries(_r, Catalog.FuelAdBatteries);
 			return L(_r.User.Wallet());
 		}
 
 		static List<JObject> HangarAd(Request _r)
 		{
 			var user = _r.User;
-			if (!Viewed(_r) || _r.Now < user.NextAd) return L(user.Wallet(), user.Advertisments());
+			if (!_r.Bool("viewed") || _r.Now < user.NextAd) return L(user.Wallet(), user.Advertisments());
 			user.Currency += Catalog.AdReward;
 			user.NextAd = _r.Now + Catalog.AdCooldown;
-			return L(User.Msg("reward", new { rewardType = "currency", amount = Catalog.AdReward }), user.Wallet(), user.Advertisments());
+			return L(User.Msg("reward", new { amount = Catalog.AdReward }), user.Wallet(), user.Advertisments());
 		}
 
 		static string KnownMission(string _id) => Known(Catalog.Missions.FirstOrDefault(m => m == _id));
@@ -364,10 +325,13 @@ namespace GameServer
 
 		static List<JObject> StartMission(Request _r)
 		{
+			var user = _r.User;
 			string id = KnownMission(_r.Args[1]);
-			SpendBattery(_r);
-			_r.User.ActiveMission = id;
-			return L(_r.User.Wallet());
+			if (user.Batteries <= 0) throw new Fail(5);
+			if (user.Batteries >= Catalog.MaxBatteries) user.UsageTs = _r.Now;
+			user.Batteries--;
+			user.ActiveMission = id;
+			return L(user.Wallet());
 		}
 
 		static List<JObject> CompleteMission(Request _r)
@@ -376,7 +340,7 @@ namespace GameServer
 			string id = KnownMission(_r.Args[1]);
 			int category = KnownCategory(_r.Int("category"));
 			var quests = (_r.Body["quests"] as JArray ?? new JArray()).Select(q => q.Value<int>()).Distinct().ToList();
-			bool won = _r.Body["won"]?.Value<bool>() ?? false;
+			bool won = _r.Bool("won");
 			int score = Math.Max(0, _r.Int("score")), killed = Math.Max(0, _r.Int("killedEnemies"));
 			int stars = Math.Clamp(_r.Int("collectedCurrency"), 0, Catalog.LevelCurrency[category] + Catalog.BossCurrency[category]);
 			if (quests.Any(q => q < 0 || q >= Catalog.Quests)) throw new Fail(4);
@@ -391,7 +355,6 @@ namespace GameServer
 				var reward = Catalog.QuestReward(category, q);
 				if (reward.Type == Catalog.Currency) user.Currency += reward.Amount;
 				if (reward.Type == Catalog.AbilityReward) user.Inventory[reward.ObjectId] += reward.Amount;
-				if (reward.Type == Catalog.Batteries) AddBatteries(_r, reward.Amount);
 			}
 			record.Score = Math.Max(record.Score, score);
 			record.Completed |= won;
@@ -415,7 +378,7 @@ namespace GameServer
 
 		static List<JObject> MarkRating(Request _r)
 		{
-			_r.User.RatingAnswered = _r.Body["answered"]?.Value<bool>() ?? false;
+			_r.User.RatingAnswered = _r.Bool("answered");
 			_r.User.RatingCount++;
 			_r.User.RatingTs = _r.Now;
 			return L(_r.User.UserData());
@@ -429,39 +392,31 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Unity IAP receipt: {"Store":store,"TransactionID":id,"Payload":p} with p = {"json":j,"signature":s}
-		/// (strings holding JSON) and j = {"orderId":id,"productId":product,...}. Anything else is invalid.
+		/// Validates a Google Play receipt as Unity IAP gives it: {"Store":"GooglePlay","TransactionID":id,"Payload":p} with p = {"json":j,"signature":s}
+		/// (strings holding JSON) and j = {"orderId":id,"productId":product,...}. Answers shopReply "success" (granting the product once per
+		/// transaction) for a signed receipt of a known product not another user's, else "invalid".
 		/// </summary>
-		List<JObject> ValidateReceipt(Request _r, string _store)
+		List<JObject> Validate(Request _r)
 		{
-			string transaction = null, paid = null, product = "";
+			var user = _r.User;
+			string transaction = "";
+			Product product = null;
 			try
 			{
 				var receipt = JObject.Parse(_r.Str("receipt"));
-				transaction = receipt.Value<string>("TransactionID");
+				transaction = receipt.Value<string>("TransactionID") ?? "";
 				var payload = JObject.Parse(receipt.Value<string>("Payload"));
 				var json = JObject.Parse(payload.Value<string>("json"));
-				product = json.Value<string>("productId");
-				if (receipt.Value<string>("Store") == _store && !string.IsNullOrEmpty(payload.Value<string>("signature")) && json.Value<string>("orderId") == transaction)
-					paid = transaction;
+				if (receipt.Value<string>("Store") == "GooglePlay" && !string.IsNullOrEmpty(payload.Value<string>("signature")) && json.Value<string>("orderId") == transaction)
+					product = Catalog.Products.FirstOrDefault(p => p.Id == json.Value<string>("productId"));
 			}
 			catch (Exception) { }
-			return Validate(_r, paid, product, transaction ?? "");
-		}
-
-		/// <summary>Answers shopReply: success (granting the product once per transaction) when _paid names a transaction of a known product.</summary>
-		List<JObject> Validate(Request _r, string _paid, string _productId, string _transactionId)
-		{
-			var user = _r.User;
-			var product = Catalog.Products.FirstOrDefault(p => p.Id == _productId);
-			bool ok = !string.IsNullOrEmpty(_paid) && product != null
-				&& (!transactions.TryGetValue(_paid, out var owner) || owner == user.Id);
-			var reply = L(User.Msg("shopReply", new { state = ok ? "success" : "invalid", closeTransaction = true, transactionId = _transactionId,
-				pruchasedProducts = ok ? new[] { product.Id } : new string[0] }));
+			bool ok = product != null && transaction != "" && (!transactions.TryGetValue(transaction, out var owner) || owner == user.Id);
+			var reply = L(User.Msg("shopReply", new { state = ok ? "success" : "invalid", transactionId = transaction }));
 			if (!ok) return reply;
-			if (!transactions.ContainsKey(_paid))
+			if (!transactions.ContainsKey(transaction))
 			{
-				transactions[_paid] = user.Id;
+				transactions[transaction] = user.Id;
 				user.Currency += product.Currency;
 				if (product.Doubler) user.CreditDoubler = 1;
 			}

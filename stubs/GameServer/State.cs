@@ -22,11 +22,11 @@ namespace GameServer
 		}
 
 		/// <summary>Cost and wait of the next step (unlock, or level+1), or null when maxed.</summary>
-		public (int cost, int wait)? Next(int _unlockCost, int _unlockWait, int[] _cost, int[] _wait)
+		public (int cost, int wait)? Next(Upgradable _u)
 		{
-			if (!Unlocked) return (_unlockCost, _unlockWait);
-			if (Level + 1 >= _cost.Length) return null;
-			return (_cost[Level + 1], _wait[Level + 1]);
+			if (!Unlocked) return (_u.UnlockCost, _u.UnlockWait);
+			if (Level + 1 >= _u.Cost.Length) return null;
+			return (_u.Cost[Level + 1], _u.Wait[Level + 1]);
 		}
 	}
 
@@ -43,9 +43,8 @@ namespace GameServer
 		public int Created;
 		public int Currency = Catalog.StartCurrency;
 		public int Batteries = Catalog.MaxBatteries, UsageTs;
-		public string SelectedShip = Catalog.Ship;
-		public Dictionary<string, Upgrade> Techs = new Dictionary<string, Upgrade>();
-		public Dictionary<string, Upgrade> Abilities = new Dictionary<string, Upgrade>();
+		/// <summary>Techs and abilities by id.</summary>
+		public Dictionary<string, Upgrade> Upgrades = new Dictionary<string, Upgrade>();
 		public Dictionary<string, int> Inventory = new Dictionary<string, int>();
 		public Dictionary<string, Dictionary<int, CategoryRecord>> Missions = new Dictionary<string, Dictionary<int, CategoryRecord>>();
 		public string SelectedMission = Catalog.Missions[0], ActiveMission;
@@ -63,18 +62,14 @@ namespace GameServer
 			Id = _id;
 			Password = _password;
 			Created = UsageTs = NextAd = _now;
-			foreach (var t in Catalog.Techs) Techs[t.Name] = new Upgrade { Unlocked = t.StartUnlocked };
-			foreach (var a in Catalog.Abilities)
-			{
-				Abilities[a.Id] = new Upgrade { Unlocked = a.StartUnlocked };
-				Inventory[a.Id] = a.StartCount;
-			}
+			foreach (var u in Catalog.Techs.Concat(Catalog.Abilities)) Upgrades[u.Id] = new Upgrade { Unlocked = u.StartUnlocked };
+			foreach (var a in Catalog.Abilities) Inventory[a.Id] = a.StartCount;
 		}
 
 		/// <summary>Brings timers up to now: finished upgrades complete, batteries reload.</summary>
 		public void Settle(int _now)
 		{
-			foreach (var u in Techs.Values.Concat(Abilities.Values))
+			foreach (var u in Upgrades.Values)
 				if (u.InProgress && u.CompletedTs <= _now) u.Complete();
 			if (Batteries < Catalog.MaxBatteries)
 			{
@@ -92,7 +87,7 @@ namespace GameServer
 			return record;
 		}
 
-		public int TechLevel => Catalog.Techs.Sum(t => Techs[t.Name].Unlocked ? Techs[t.Name].Level : 0);
+		public int TechLevel => Catalog.Techs.Sum(t => Upgrades[t.Id].Unlocked ? Upgrades[t.Id].Level : 0);
 
 		public static JObject Msg(string _type, object _body)
 		{
@@ -110,38 +105,31 @@ namespace GameServer
 			secondsPerCredit = Catalog.SecondsPerCredit,
 		});
 
-		object ShipData()
+		/// <summary>The state of a tech or ability as the client reads it (ShipResponseLevelData).</summary>
+		JObject Level(Upgradable _t)
 		{
-			var upgrades = new JObject();
-			foreach (var t in Catalog.Techs)
+			var u = Upgrades[_t.Id];
+			return JObject.FromObject(new
 			{
-				var u = Techs[t.Name];
-				var next = u.Next(t.UnlockCost, t.UnlockWait, t.Cost, t.Wait);
-				upgrades[t.Name] = JObject.FromObject(new
-				{
-					level = u.Level, unlocked = u.Unlocked, unlockCost = t.UnlockCost, upgradeCost = next?.cost ?? 0,
-					upgradeInProgress = u.InProgress, upgradeCompletedTs = u.CompletedTs, upgradeable = next != null,
-				});
-			}
-			return new
-			{
-				id = SelectedShip,
-				upgrades,
-				selectedConsumable = "",
-				abilityUpgrades = Catalog.Abilities.Select(a =>
-				{
-					var u = Abilities[a.Id];
-					var next = u.Next(a.UnlockCost, a.UnlockWait, a.Cost, a.Wait);
-					return new
-					{
-						abilityId = a.Id, unlocked = u.Unlocked, unlockCost = a.UnlockCost, level = u.Level, upgradeCost = next?.cost ?? 0,
-						upgradeInProgress = u.InProgress, upgradeCompletedTs = u.CompletedTs, upgradeable = next != null,
-					};
-				}),
-			};
+				level = u.Level, unlocked = u.Unlocked, unlockCost = _t.UnlockCost,
+				upgradeInProgress = u.InProgress, upgradeCompletedTs = u.CompletedTs, upgradeable = u.Next(_t) != null,
+			});
 		}
 
-		public JObject Hangar() => Msg("hangar", new { selectedShip = SelectedShip, ships = new[] { ShipData() } });
+		object ShipData() => new
+		{
+			id = Catalog.Ship,
+			upgrades = new JObject(Catalog.Techs.Select(t => new JProperty(t.Id, Level(t)))),
+			selectedConsumable = "",
+			abilityUpgrades = Catalog.Abilities.Select(a =>
+			{
+				var o = Level(a);
+				o.AddFirst(new JProperty("abilityId", a.Id));
+				return o;
+			}),
+		};
+
+		public JObject Hangar() => Msg("hangar", new { selectedShip = Catalog.Ship, ships = new[] { ShipData() } });
 		public JObject Ship() => Msg("ship", new { ship = ShipData() });
 		public JObject InventoryMsg() => Msg("inventory", new { ability = Inventory.Select(kv => new { id = kv.Key, count = kv.Value }) });
 

@@ -21,10 +21,10 @@ namespace GooglePlayGames
 {
 	public class PlayGamesPlatform
 	{
-		static PlayGamesPlatform instance;
-		public static PlayGamesPlatform Instance => instance ??= new PlayGamesPlatform();
+		public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
 		public static bool DebugLogEnabled { get; set; }
-		public static void InitializeInstance(PlayGamesClientConfiguration configuration) => instance = new PlayGamesPlatform();
+		/// <summary>Nothing to set up: saved games are always on.</summary>
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration) { }
 		public static PlayGamesPlatform Activate() => Instance;
 
 		public ISavedGameClient SavedGame { get; } = new SavedGameClient();

@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): initialises with the products it is given; a purchase answers unpaid (UserCancelled) unless a test sets UnityPurchasing.TestPaysPurchases.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 using UnityEngine.Purchasing.Extension;
 
@@ -52,9 +53,9 @@ namespace UnityEngine.Purchasing
 	/// <summary>What the store would report for a product; the same plain price for every product.</summary>
 	public class ProductMetadata
 	{
-		public string localizedPriceString => "$0.99";
-		public string isoCurrencyCode => "USD";
 		public decimal localizedPrice => 0.99m;
+		public string isoCurrencyCode => "USD";
+		public string localizedPriceString => "$" + localizedPrice.ToString(CultureInfo.InvariantCulture);
 	}
 
 	public class Product
@@ -116,7 +117,8 @@ namespace UnityEngine.Purchasing
 
 			public void InitiatePurchase(Product product)
 			{
-				if (!TestPaysPurchases) {
+				if (!TestPaysPurchases)
+				{
 					listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
 					return;
 				}

@@ -37,7 +37,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
 		{
 			var path = ((Snapshot)metadata).path;
-			completedCallback(SavedGameRequestStatus.Success, File.Exists(path) ? File.ReadAllBytes(path) : new byte[0]);
+			completedCallback(SavedGameRequestStatus.Success, File.Exists(path) ? File.ReadAllBytes(path) : Array.Empty<byte>());
 		}
 
 		public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
@@ -46,7 +46,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			Directory.CreateDirectory(Path.GetDirectoryName(snapshot.path));
 			File.WriteAllBytes(snapshot.path, updatedBinaryData);
 			snapshot.IsOpen = false;
-			callback(SavedGameRequestStatus.Success, new Snapshot { path = snapshot.path });
+			callback(SavedGameRequestStatus.Success, snapshot);
 		}
 	}
 }

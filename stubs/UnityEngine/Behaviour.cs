@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public class Behaviour : Component
 	{
-		internal bool on = true;
+		[SerializeField] internal bool on = true;
 
 		public bool enabled
 		{

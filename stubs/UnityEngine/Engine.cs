@@ -14,23 +14,18 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Collider> colliders = new List<Collider>();
 		internal static readonly List<Object> toDestroy = new List<Object>();
-		internal static readonly List<KeyValuePair<string, Object>> resources = new List<KeyValuePair<string, Object>>();
+		internal static readonly List<(string path, Object asset)> resources = new List<(string, Object)>();
 		internal static int frame;
 
 		/// <summary>Registers an asset for Resources.LoadAll under the folder path.</summary>
-		public static void AddResource(string path, Object asset) => resources.Add(new KeyValuePair<string, Object>(path, asset));
+		public static void AddResource(string path, Object asset) => resources.Add((path, asset));
 
 		/// <summary>Runs one frame: Start, Update, invokes and coroutines, trigger physics, LateUpdate, end-of-frame coroutines, destroys, scene loads.</summary>
 		public static void Step(float deltaTime)
 		{
 			frame++;
 			Time.Advance(deltaTime);
-			int n = behaviours.Count;
-			for (int i = 0; i < n && i < behaviours.Count; i++)
-			{
-				var b = behaviours[i];
-				if (b.enabledCalled && !b.started) { b.started = true; b.Send("Start"); }
-			}
+			Each("Start");
 			Each("Update");
 			MonoBehaviour.RunInvokes();
 			Coroutine.Run(false);
@@ -46,22 +41,24 @@ namespace UnityEngine
 			SceneManager.LoadPending();
 		}
 
+		/// <summary>Sends message to the enabled behaviours there were at the start: Start to those not started yet, the rest to started ones.</summary>
 		static void Each(string message)
 		{
+			bool start = message == "Start";
 			int n = behaviours.Count;
 			for (int i = 0; i < n && i < behaviours.Count; i++)
 			{
 				var b = behaviours[i];
-				if (b.started && b.enabledCalled) b.Send(message);
+				if (!b.enabledCalled || b.started == start) continue;
+				b.started = true;
+				b.Send(message);
 			}
 		}
 
 		/// <summary>For tests: destroys every object (DontDestroyOnLoad ones too, running OnDisable/OnDestroy) and clears scene, resources, coroutines, invokes and time.</summary>
 		public static void Reset()
 		{
-			for (int pass = 0; pass < 5 && objects.Count > 0; pass++)
-				foreach (var g in objects.ToArray())
-					if (g.transform.parent == null) DestroyNow(g);
+			for (int pass = 0; pass < 5 && objects.Count > 0; pass++) Unload(true);
 			toDestroy.Clear();
 			resources.Clear();
 			SceneManager.Reset();
@@ -70,6 +67,13 @@ namespace UnityEngine
 			Physics.pairs.Clear();
 			Time.Reset();
 			frame = 0;
+		}
+
+		/// <summary>Destroys the root objects now, the DontDestroyOnLoad ones only if all.</summary>
+		internal static void Unload(bool all)
+		{
+			foreach (var g in objects.ToArray())
+				if ((all || !g.keep) && g.transform.parent == null) DestroyNow(g);
 		}
 
 		internal static void DestroyNow(Object o)

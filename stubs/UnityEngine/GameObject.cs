@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.GameObject: components, activation (drives Awake/OnEnable/OnDisable), tag, layer, tag lookup.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -73,51 +74,14 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T GetComponent<T>()
-		{
-			foreach (var c in comps)
-				if (c is T t) return t;
-			return default;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			var l = new List<T>();
-			foreach (var c in comps)
-				if (c is T t) l.Add(t);
-			return l.ToArray();
-		}
+		public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
+		public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
 
 		// Children searches skip inactive objects below this one (prefabs kept under an inactive holder still answer, as assets do).
-		public T GetComponentInChildren<T>()
-		{
-			var l = new List<T>();
-			Collect(l, true);
-			return l.Count > 0 ? l[0] : default;
-		}
+		public T GetComponentInChildren<T>() => InChildren<T>().FirstOrDefault();
+		public T[] GetComponentsInChildren<T>() => InChildren<T>().ToArray();
 
-		public T[] GetComponentsInChildren<T>()
-		{
-			var l = new List<T>();
-			Collect(l, false);
-			return l.ToArray();
-		}
-
-		void Collect<T>(List<T> l, bool first)
-		{
-			if (!self) return;
-			foreach (var c in comps)
-				if (c is T t)
-				{
-					l.Add(t);
-					if (first) return;
-				}
-			foreach (var k in transform.kids)
-			{
-				k.go.Collect(l, first);
-				if (first && l.Count > 0) return;
-			}
-		}
+		IEnumerable<T> InChildren<T>() => self ? comps.OfType<T>().Concat(transform.kids.SelectMany(k => k.go.InChildren<T>())) : Enumerable.Empty<T>();
 
 		public T GetComponentInParent<T>()
 		{
@@ -129,15 +93,7 @@ namespace UnityEngine
 			return default;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			var all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.objects.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		}
+		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 }

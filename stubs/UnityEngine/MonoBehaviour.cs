@@ -8,14 +8,7 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		internal sealed class Invocation
-		{
-			internal MonoBehaviour owner;
-			internal string method;
-			internal float time;
-		}
-
-		internal static readonly List<Invocation> invokes = new List<Invocation>();
+		internal static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal bool awake, enabledCalled, started;
 
@@ -48,7 +41,7 @@ namespace UnityEngine
 				Send("Awake");
 				active = go.activeInHierarchy;
 			}
-			bool want = active && on && !destroyed;
+			bool want = active && on;
 			if (want != enabledCalled)
 			{
 				enabledCalled = want;
@@ -67,10 +60,10 @@ namespace UnityEngine
 			return Coroutine.Start(this, routine);
 		}
 
-		/// <summary>Calls the named method after time seconds (scaled time).</summary>
+		/// <summary>Calls the named method once Time.time has advanced by time seconds.</summary>
 		public void Invoke(string methodName, float time)
 		{
-			invokes.Add(new Invocation { owner = this, method = methodName, time = Time.time + time });
+			invokes.Add((this, methodName, Time.time + time));
 		}
 
 		public void CancelInvoke(string methodName)

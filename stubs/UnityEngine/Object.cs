@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object: name, instance id, the "destroyed object == null" rule, Instantiate (deep copy), Destroy, DontDestroyOnLoad, FindObjectOfType(s).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -41,24 +42,9 @@ namespace UnityEngine
 			if (g != null) g.keep = true;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (var g in Engine.objects)
-				if (g.activeInHierarchy)
-					foreach (var c in g.comps)
-						if (c is T t) return t;
-			return null;
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			var l = new List<T>();
-			foreach (var g in Engine.objects)
-				if (g.activeInHierarchy)
-					foreach (var c in g.comps)
-						if (c is T t) l.Add(t);
-			return l.ToArray();
-		}
+		public static T FindObjectOfType<T>() where T : Object => Active<T>().FirstOrDefault();
+		public static T[] FindObjectsOfType<T>() where T : Object => Active<T>().ToArray();
+		static IEnumerable<T> Active<T>() => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>();
 
 		static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
 		{
@@ -78,10 +64,7 @@ namespace UnityEngine
 			root.transform.rotation = place ? rotation : src.transform.rotation;
 			foreach (var kv in map)
 				if (kv.Key is Component c)
-				{
-					if (c is Behaviour b) ((Behaviour)kv.Value).on = b.on;
 					Serialization.Copy(c, kv.Value, map, 0);
-				}
 			root.SetActive(src.self);
 			return original is Component ? (Object)map[original] : root;
 		}
@@ -92,9 +75,7 @@ namespace UnityEngine
 			if (src.transform is RectTransform) g.AddComponent<RectTransform>();
 			var t = g.transform;
 			t.SetParentRaw(parent);
-			t.lp = src.transform.lp;
-			t.lr = src.transform.lr;
-			t.ls = src.transform.ls;
+			t.CopyLocal(src.transform);
 			map[src] = g;
 			map[src.transform] = t;
 			foreach (var c in src.comps)

@@ -11,7 +11,7 @@ namespace UnityEngine
 		{
 			var l = new List<T>();
 			foreach (var r in Engine.resources)
-				if (string.Equals(r.Key, path, StringComparison.OrdinalIgnoreCase) && r.Value is T t) l.Add(t);
+				if (string.Equals(r.path, path, StringComparison.OrdinalIgnoreCase) && r.asset is T t) l.Add(t);
 			return l.ToArray();
 		}
 	}

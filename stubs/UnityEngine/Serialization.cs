@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<Type, List<FieldInfo>> fields = new Dictionary<Type, List<FieldInfo>>();
 		static readonly Dictionary<Type, bool> serializable = new Dictionary<Type, bool>();
-		static readonly HashSet<Type> engineBases = new HashSet<Type> { typeof(object), typeof(ValueType), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(ScriptableObject) };
 		static readonly Assembly engine = typeof(Object).Assembly;
 
 		internal static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
@@ -30,7 +29,7 @@ namespace UnityEngine
 		{
 			if (fields.TryGetValue(type, out var l)) return l;
 			l = new List<FieldInfo>();
-			for (var t = type; t != null && !engineBases.Contains(t); t = t.BaseType)
+			for (var t = type; t != null; t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsDefined(typeof(NonSerializedAttribute)) && Serializable(f.FieldType)
 						&& !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
@@ -64,13 +63,7 @@ namespace UnityEngine
 			if (depth >= 10) return false;
 			if (v is Array a)
 			{
-				var e = t.GetElementType();
-				if (e.IsPrimitive || e.IsEnum || e.IsValueType && e.Assembly == engine)
-				{
-					r = a.Clone();
-					return true;
-				}
-				var na = Array.CreateInstance(e, a.Length);
+				var na = Array.CreateInstance(t.GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++)
 					if (TryCopy(a.GetValue(i), map, depth + 1, out var x)) na.SetValue(x, i);
 				r = na;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Time: frame time advanced by Engine.Step (realtimeSinceStartup sums the unscaled host deltas).
+// Stand-in for Unity's UnityEngine.Time: frame time advanced by Engine.Step; realtimeSinceStartup is the same host time (the game never scales time).
 namespace UnityEngine
 {
 	public static class Time
@@ -6,21 +6,15 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float smoothDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
-		public static float timeScale { get; set; } = 1f;
+		public static float realtimeSinceStartup => time;
 
-		internal static void Advance(float unscaled)
+		internal static void Advance(float delta)
 		{
-			deltaTime = unscaled * timeScale;
-			smoothDeltaTime = Engine.frame == 1 ? deltaTime : smoothDeltaTime + (deltaTime - smoothDeltaTime) * 0.2f;
-			time += deltaTime;
-			realtimeSinceStartup += unscaled;
+			deltaTime = delta;
+			smoothDeltaTime = Engine.frame == 1 ? delta : smoothDeltaTime + (delta - smoothDeltaTime) * 0.2f;
+			time += delta;
 		}
 
-		internal static void Reset()
-		{
-			deltaTime = smoothDeltaTime = time = realtimeSinceStartup = 0f;
-			timeScale = 1f;
-		}
+		internal static void Reset() => deltaTime = smoothDeltaTime = time = 0f;
 	}
 }

@@ -5,27 +5,26 @@ namespace UnityEngine
 {
 	public class Transform : Component
 	{
-		internal Vector3 lp, ls = Vector3.one;
-		internal Quaternion lr = Quaternion.identity;
 		internal Transform p;
 		internal readonly List<Transform> kids = new List<Transform>();
 
-		public Vector3 localPosition { get => lp; set => lp = value; }
-		public Vector3 localScale { get => ls; set => ls = value; }
+		public Vector3 localPosition { get; set; }
+		public Vector3 localScale { get; set; } = Vector3.one;
+		internal Quaternion localRotation { get; set; } = Quaternion.identity;
 
 		public Vector3 position
 		{
-			get => p == null ? lp : p.TransformPoint(lp);
-			set => lp = p == null ? value : p.InverseTransformPoint(value);
+			get => p == null ? localPosition : p.TransformPoint(localPosition);
+			set => localPosition = p == null ? value : p.InverseTransformPoint(value);
 		}
 
 		public Quaternion rotation
 		{
-			get => p == null ? lr : p.rotation * lr;
-			set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value;
+			get => p == null ? localRotation : p.rotation * localRotation;
+			set => localRotation = p == null ? value : Quaternion.Inverse(p.rotation) * value;
 		}
 
-		Vector3 lossyScale => p == null ? ls : Mul(p.lossyScale, ls);
+		Vector3 lossyScale => p == null ? localScale : Mul(p.lossyScale, localScale);
 
 		public Transform parent => p;
 		public int childCount => kids.Count;
@@ -34,14 +33,14 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 position)
 		{
-			var v = lp + lr * Mul(ls, position);
+			var v = localPosition + localRotation * Mul(localScale, position);
 			return p == null ? v : p.TransformPoint(v);
 		}
 
 		internal Vector3 InverseTransformPoint(Vector3 world)
 		{
-			var v = Quaternion.Inverse(lr) * ((p == null ? world : p.InverseTransformPoint(world)) - lp);
-			return Div(v, ls);
+			var v = Quaternion.Inverse(localRotation) * ((p == null ? world : p.InverseTransformPoint(world)) - localPosition);
+			return Div(v, localScale);
 		}
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
@@ -59,7 +58,7 @@ namespace UnityEngine
 			{
 				position = pos;
 				rotation = rot;
-				ls = Div(scale, p == null ? Vector3.one : p.lossyScale);
+				localScale = Div(scale, p == null ? Vector3.one : p.lossyScale);
 			}
 			if (was != go.activeInHierarchy) go.Refresh();
 		}
@@ -71,12 +70,17 @@ namespace UnityEngine
 			p?.kids.Add(this);
 		}
 
+		internal void CopyLocal(Transform from)
+		{
+			localPosition = from.localPosition;
+			localRotation = from.localRotation;
+			localScale = from.localScale;
+		}
+
 		/// <summary>Takes the place of old in the hierarchy (AddComponent&lt;RectTransform&gt;).</summary>
 		internal void Replace(Transform old)
 		{
-			lp = old.lp;
-			lr = old.lr;
-			ls = old.ls;
+			CopyLocal(old);
 			p = old.p;
 			if (p != null) p.kids[p.kids.IndexOf(old)] = this;
 			kids.AddRange(old.kids);

@@ -1,4 +1,4 @@
-// Test helpers: a fresh engine and data folder per test, the game server stand-in on a free loopback port, and frame stepping.
+// Test helpers: a fresh data folder per test, the example started as a new process would, the game server stand-in on a free loopback port, and frame stepping.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -15,12 +15,8 @@ namespace Aldetor.Tests
 {
 	public static class TestHost
 	{
-		/// <summary>Points the data folder (PlayerPrefs, saved games) at a new temp dir and resets the engine.</summary>
-		public static void Fresh()
-		{
-			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "aldetor-test-" + Guid.NewGuid().ToString("N"));
-			Engine.Reset();
-		}
+		/// <summary>Points the data folder (PlayerPrefs, saved games) at a new temp dir.</summary>
+		public static void Fresh() => Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "aldetor-test-" + Guid.NewGuid().ToString("N"));
 
 		/// <summary>Starts the example as a new process would: the game's singletons (static fields holding their own class) cleared, then
 		/// Example.Host.Setup, which resets the engine and loads LoadingScene. PlayerPrefs stay where Fresh put them.</summary>
@@ -38,7 +34,7 @@ namespace Aldetor.Tests
 		public static void Press(string _button)
 		{
 			Until(() => Shows("[" + _button + "]"), _button);
-			Engine.Step(1f / 30f);
+			Engine.Step(Example.Host.Step);
 			Assert.True(Example.Host.Click(_button), "clicked " + _button);
 		}
 
@@ -66,7 +62,7 @@ namespace Aldetor.Tests
 			while (!_done())
 			{
 				Assert.True(watch.Elapsed.TotalSeconds < _seconds, "timed out waiting for " + _what + "; showing: " + string.Join(" | ", Example.Host.Show()));
-				Engine.Step(1f / 30f);
+				Engine.Step(Example.Host.Step);
 				Thread.Sleep(1);
 			}
 		}

@@ -9,7 +9,6 @@ namespace aldetor
 	public class FacebookHelper
 	{
 		private static FacebookHelper instance;
-		private bool initialized;
 
 		public static FacebookHelper Instance
 		{
@@ -23,33 +22,19 @@ namespace aldetor
 			}
 		}
 
-		private FacebookHelper()
-		{
-		}
-
 		public void OnAppStart()
 		{
-			if (!initialized)
-			{
-				initialized = true;
-				Debug.Log("Analytics: initialized");
-			}
-			activateApp();
+			Debug.Log("Analytics: app started");
 		}
 
 		public void OnAppResume()
 		{
-			activateApp();
+			Debug.Log("Analytics: app resumed");
 		}
 
 		public void trackPurchase(string _currency, float _price, string _productId)
 		{
 			Debug.Log("Analytics: purchase " + _productId + " " + _price + " " + _currency);
-		}
-
-		private void activateApp()
-		{
-			Debug.Log("Analytics: app activated");
 		}
 	}
 }

@@ -103,10 +103,7 @@ namespace aldetor
 		public static List<Transform> GetHelperObjects(GameObject _obj, string _name)
 		{
 			List<Transform> result = new List<Transform>();
-			if (!string.IsNullOrEmpty(_name))
-			{
-				collectHelperObjects(_obj.transform, _name, result);
-			}
+			collectHelperObjects(_obj.transform, _name, result);
 			return result;
 		}
 

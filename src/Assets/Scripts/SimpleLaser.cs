@@ -22,12 +22,12 @@ namespace aldetor
 			setActive(false);
 		}
 
-		public void ActivateWeapon(bool _withoutAnimation = false)
+		public void ActivateWeapon(bool _withoutAnimation)
 		{
 			setActive(true);
 		}
 
-		public void DeactivateWeapon(bool _withoutAnimation = false)
+		public void DeactivateWeapon(bool _withoutAnimation)
 		{
 			setActive(false);
 		}

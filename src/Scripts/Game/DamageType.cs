@@ -1,7 +1,7 @@
 namespace aldetor
 {
-	public enum DamageType
-	{
-		Projectile, Laser, Collision
-	}
+    public enum DamageType
+    {
+        Projectile, Laser, Collision
+    }
 }

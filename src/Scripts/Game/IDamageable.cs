@@ -1,7 +1,7 @@
 namespace aldetor
 {
-	public interface IDamageable
-	{
-		void AddDamage(float _damage, DamageType _damageType, bool _wasFutureDamage, DeathContext _deathContext);
-	}
+    public interface IDamageable
+    {
+        void AddDamage(float _damage, DamageType _damageType, bool _wasFutureDamage, DeathContext _deathContext);
+    }
 }

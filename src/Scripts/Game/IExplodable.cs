@@ -1,8 +1,8 @@
 namespace aldetor
 {
-	public interface IExplodable
-	{
-		event OnDestructionDelegate OnDestruction;
-		event OnDestructionDelegate OnExplosion;
-	}
+    public interface IExplodable
+    {
+        event OnDestructionDelegate OnDestruction;
+        event OnDestructionDelegate OnExplosion;
+    }
 }

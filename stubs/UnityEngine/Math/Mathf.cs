@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static float Sin(float f) => MathF.Sin(f);
 		public static float Cos(float f) => MathF.Cos(f);
 		public static float Log10(float f) => MathF.Log10(f);
-		public static bool Approximately(float a, float b) => MathF.Abs(b - a) < Max(1e-6f * Max(MathF.Abs(a), MathF.Abs(b)), float.Epsilon * 8);
 
 		/// <summary>2D gradient noise in [0, 1], 0.5 on integer lattice points.</summary>
 		public static float PerlinNoise(float x, float y)

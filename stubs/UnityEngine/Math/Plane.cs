@@ -1,4 +1,6 @@
 // Stand-in for Unity's UnityEngine.Plane: dot(normal, p) + distance = 0.
+using System;
+
 namespace UnityEngine
 {
 	public struct Plane
@@ -12,7 +14,7 @@ namespace UnityEngine
 		public bool Raycast(Ray ray, out float enter)
 		{
 			float along = Vector3.Dot(ray.direction, normal);
-			if (Mathf.Approximately(along, 0f)) { enter = 0f; return false; }
+			if (MathF.Abs(along) < 1e-6f) { enter = 0f; return false; }
 			enter = -(Vector3.Dot(ray.origin, normal) + distance) / along;
 			return enter > 0f;
 		}

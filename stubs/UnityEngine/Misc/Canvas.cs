@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.Canvas, CanvasGroup, CanvasRenderer, ICanvasRaycastFilter and RectTransformUtility: screen-space overlay UI geometry (a UI object's world x/y are screen pixels).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public interface ICanvasRaycastFilter
@@ -44,24 +42,18 @@ namespace UnityEngine
 		{
 			RectTransform[] rects = child.GetComponentsInChildren<RectTransform>();
 			if (rects.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
-			Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = min * -1f;
+			Vector3 min = Vector3.one * float.MaxValue, max = min * -1f;
 			foreach (RectTransform r in rects)
-				foreach (Vector3 corner in WorldCorners(r))
+			{
+				Rect q = r.rect;
+				foreach (Vector2 corner in new[] { q.min, q.max, new Vector2(q.min.x, q.max.y), new Vector2(q.max.x, q.min.y) })
 				{
-					Vector3 v = root.InverseTransformPoint(corner);
+					Vector3 v = root.InverseTransformPoint(r.TransformPoint(corner));
 					min = new Vector3(Mathf.Min(min.x, v.x), Mathf.Min(min.y, v.y), Mathf.Min(min.z, v.z));
 					max = new Vector3(Mathf.Max(max.x, v.x), Mathf.Max(max.y, v.y), Mathf.Max(max.z, v.z));
 				}
+			}
 			return new Bounds((min + max) * 0.5f, max - min);
-		}
-
-		internal static IEnumerable<Vector3> WorldCorners(RectTransform r)
-		{
-			Rect rect = r.rect;
-			yield return r.TransformPoint(new Vector3(rect.x, rect.y, 0f));
-			yield return r.TransformPoint(new Vector3(rect.x, rect.y + rect.height, 0f));
-			yield return r.TransformPoint(new Vector3(rect.x + rect.width, rect.y + rect.height, 0f));
-			yield return r.TransformPoint(new Vector3(rect.x + rect.width, rect.y, 0f));
 		}
 	}
 }

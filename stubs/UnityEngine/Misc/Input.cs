@@ -56,8 +56,7 @@ namespace UnityEngine
 				bool held = current.Length > 0 && current[0].phase != TouchPhase.Ended;
 				if (down)
 				{
-					Vector2 last = held ? current[0].position : target;
-					TouchPhase phase = !held ? TouchPhase.Began : last.x == target.x && last.y == target.y ? TouchPhase.Stationary : TouchPhase.Moved;
+					TouchPhase phase = !held ? TouchPhase.Began : current[0].position.x == target.x && current[0].position.y == target.y ? TouchPhase.Stationary : TouchPhase.Moved;
 					current = new[] { new Touch { position = target, phase = phase } };
 				}
 				else current = held ? new[] { new Touch { position = current[0].position, phase = TouchPhase.Ended } } : Array.Empty<Touch>();

@@ -1,4 +1,6 @@
 // Stand-in for Unity's UnityEngine.ParticleSystem: plays on a timer of `duration` seconds of game time (times playbackSpeed), for ever if it loops; emits nothing.
+using System;
+
 namespace UnityEngine
 {
 	public class ParticleSystem : Component
@@ -37,22 +39,7 @@ namespace UnityEngine
 			foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) p.playing = false;
 		}
 
-		public bool IsAlive() => IsAlive(true);
-
-		public bool IsAlive(bool withChildren)
-		{
-			if (!withChildren) return isPlaying;
-			foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p.isPlaying) return true;
-			return false;
-		}
-
-		/// <summary>For the engine: a system plays when its GameObject becomes active and stops when it goes inactive (Unity's play on awake).</summary>
-		internal void ActiveChanged(bool active)
-		{
-			playing = active;
-			time = 0f;
-			lastTime = Time.time;
-		}
+		public bool IsAlive(bool withChildren = true) => withChildren ? Array.Exists(GetComponentsInChildren<ParticleSystem>(), p => p.isPlaying) : isPlaying;
 
 		private void Advance()
 		{

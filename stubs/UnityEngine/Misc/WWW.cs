@@ -53,10 +53,6 @@ namespace UnityEngine
 				body = Encoding.UTF8.GetString(bytes);
 				if (!response.IsSuccessStatusCode) failure = status;
 			}
-			catch (HttpRequestException e) when (e.InnerException is System.Net.Sockets.SocketException)
-			{
-				failure = "Cannot connect to destination host";
-			}
 			catch (Exception e)
 			{
 				failure = e.Message;

@@ -17,7 +17,7 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() => active;
 
-		public static void LoadScene(string sceneName) => pending.Add((sceneName, null));
+		public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
 
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
@@ -33,7 +33,7 @@ namespace UnityEngine.SceneManagement
 				var (name, op) = pending[0];
 				pending.RemoveAt(0);
 				Load(name);
-				if (op != null) op.isDone = true;
+				op.isDone = true;
 			}
 		}
 
@@ -44,8 +44,7 @@ namespace UnityEngine.SceneManagement
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
 				return;
 			}
-			foreach (var g in Engine.objects.ToArray())
-				if (!g.keep && g.transform.parent == null) Engine.DestroyNow(g);
+			Engine.Unload(false);
 			active = new Scene { name = name, path = "Assets/" + name + ".unity" };
 			try { build(); }
 			catch (Exception e) { Debug.Exception(e); }

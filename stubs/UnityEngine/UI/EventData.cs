@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems event data: PointerEventData (position, delta) and RaycastResult (the object hit).
+// Stand-in for Unity's UnityEngine.EventSystems event data: PointerEventData (position, delta) and RaycastResult (one hit).
 namespace UnityEngine.EventSystems
 {
 	public class PointerEventData
@@ -9,8 +9,8 @@ namespace UnityEngine.EventSystems
 		public Vector2 delta { get; set; }
 	}
 
+	/// <summary>One UI object hit; the game only counts the hits.</summary>
 	public struct RaycastResult
 	{
-		public GameObject gameObject;
 	}
 }

@@ -3,6 +3,6 @@ namespace UnityEngine.UI
 {
 	public class Text : Graphic
 	{
-		[field: SerializeField] public virtual string text { get; set; } = "";
+		[field: SerializeField] public string text { get; set; } = "";
 	}
 }

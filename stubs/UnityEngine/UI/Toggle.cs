@@ -1,26 +1,19 @@
 // Stand-in for Unity's UnityEngine.UI.Toggle: isOn, firing onValueChanged when it changes.
-using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
 	public class Toggle : Selectable
 	{
-		[Serializable]
-		public class ToggleEvent : UnityEvent<bool> { }
+		public UnityEvent<bool> onValueChanged { get; } = new UnityEvent<bool>();
 
-		[SerializeField] private ToggleEvent m_OnValueChanged = new ToggleEvent();
-		[SerializeField] private bool m_IsOn;
-
-		public ToggleEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-
-		public bool isOn
+		[field: SerializeField] public bool isOn
 		{
-			get => m_IsOn;
+			get;
 			set
 			{
-				if (m_IsOn == value) return;
-				m_IsOn = value;
+				if (field == value) return;
+				field = value;
 				onValueChanged.Invoke(value);
 			}
 		}

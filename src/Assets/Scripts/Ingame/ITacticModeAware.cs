@@ -1,7 +1,7 @@
 namespace aldetor
 {
-	public interface ITacticModeAware
-	{
-		void NotifyTacticMode(bool _active);
-	}
+    public interface ITacticModeAware
+    {
+        void NotifyTacticMode(bool _active);
+    }
 }

@@ -1,7 +1,7 @@
 namespace aldetor
 {
-	public enum CommandGroupStartBehaviour
-	{
-		Position, LevelEnd, PlayerDeath, PlayerWon
-	}
+    public enum CommandGroupStartBehaviour
+    {
+        Position, LevelEnd, PlayerDeath, PlayerWon
+    }
 }

@@ -1,7 +1,7 @@
 namespace aldetor
 {
-	public interface IActivatable
-	{
-		void Activate();
-	}
+    public interface IActivatable
+    {
+        void Activate();
+    }
 }
