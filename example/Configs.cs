@@ -14,6 +14,14 @@ namespace Example
 
 		/// <summary>The tutorial mission (StartupScreen.TutorialLevel).</summary>
 		public static MissionConfig Tutorial;
+		/// <summary>The player's ship; its prefabs (MenuShip, the weapons) are set by the scene builders.</summary>
+		public static ShipConfig Ship;
+		/// <summary>The weapon of each WeaponType (Focus, Area, Secondary), one level each.</summary>
+		public static PlayerWeaponConfig[] Weapons;
+		/// <summary>The missions of the chain, in order.</summary>
+		public static readonly List<MissionConfig> Missions = new List<MissionConfig>();
+		/// <summary>The shop's products; their ShopUI and PurchasedOverlay prefabs are set by the scene builders.</summary>
+		public static readonly List<ShopEntryConfig> ShopEntries = new List<ShopEntryConfig>();
 
 		static ClientInfoConfig client;
 		static readonly List<KeyValuePair<string, Object>> assets = new List<KeyValuePair<string, Object>>();
@@ -49,14 +57,39 @@ namespace Example
 			var bomb = Ability("ability_bomb", ConsumableAbilityType.Bomb, "Bomb", 75, 300);
 			var shift = Ability("ability_timeshift", ConsumableAbilityType.TimeShift, "Time Shift", 100, 600);
 
-			var ship = Make<ShipConfig>("Falcon");
+			var ship = Ship = Make<ShipConfig>("Falcon");
 			ship.Name = "Falcon";
 			ship.id = "falcon";
 			ship.Abilities = new[] { heal, bomb, shift };
-			ship.TechLevels = new ShipConfig.TechLevelConfig[0];
-			ship.FocusWeapon = ship.AreaWeapon = ship.SecondaryWeapon = new ShipConfig.PlayerWeaponLevelConfig[0];
+			ship.CritChance = 0.05f;
+			ship.TechLevels = new[] {
+				new ShipConfig.TechLevelConfig { TechLevel = 8, BonusTypeType = ShipConfig.TechLevelBonusType.Shield, Value = 10 },
+				new ShipConfig.TechLevelConfig { TechLevel = 12, BonusTypeType = ShipConfig.TechLevelBonusType.CritChance, Value = 5 } };
+			Weapons = new PlayerWeaponConfig[3];
+			for (int w = 0; w < Weapons.Length; w++)
+			{
+				Weapons[w] = Make<PlayerWeaponConfig>(((WeaponType)w).ToString() + "Weapon");
+				Weapons[w].Name = Weapons[w].name;
+				Weapons[w].WeaponType = (WeaponType)w;
+				Weapons[w].LowFreq = Weapons[w].MediumFreq = Weapons[w].HighFreq = 1;
+			}
+			ship.FocusWeapon = new[] { new ShipConfig.PlayerWeaponLevelConfig { Level = 1, Weapon = Weapons[0] } };
+			ship.AreaWeapon = new[] { new ShipConfig.PlayerWeaponLevelConfig { Level = 1, Weapon = Weapons[1] } };
+			ship.SecondaryWeapon = new[] { new ShipConfig.PlayerWeaponLevelConfig { Level = 1, Weapon = Weapons[2] } };
 			ship.Balancing = new PlayerBalancingProvider();
-			ship.Balancing.data.AddRange(new Balancing[] {
+			var shield = new ShieldBalancing();
+			var energy = new EnergyGeneratorBalancing();
+			var magnet = new MagnetBalancing();
+			for (int i = 1; i < BaseCost.Length; i++)
+			{
+				shield.maxShield.Set(i, 100 + 25 * (i - 1));
+				shield.regeneration.Set(i, 1 + 0.5f * (i - 1));
+				energy.maxEnergy.Set(i, 100 + 20 * (i - 1));
+				energy.regeneration.Set(i, 5 + (i - 1));
+				magnet.magnet.Set(i, 2 + 0.5f * (i - 1));
+			}
+			ship.Balancing.data.AddRange(new Balancing[] { shield, energy, magnet,
+				WeaponBase(WeaponType.Focus), WeaponBase(WeaponType.Area), WeaponBase(WeaponType.Secondary),
 				Cost(new ShieldCostBalancing(), BaseCost), Cost(new EnergyCostBalancing(), BaseCost), Cost(new MagnetCostBalancing(), BaseCost),
 				Cost(new FocusWeaponCostBalancing(), WeaponCost), Cost(new AreaWeaponCostBalancing(), WeaponCost), Cost(new SecondaryWeaponCostBalancing(), WeaponCost),
 				Wait(new ShieldWaitBalancing(), TechWait), Wait(new EnergyWaitBalancing(), TechWait), Wait(new MagnetWaitBalancing(), TechWait),
@@ -81,6 +114,7 @@ namespace Example
 			m1.FirstMission = true;
 			m2.NeededQuests = 1;
 			m3.NeededQuests = 2;
+			Missions.AddRange(new[] { m1, m2, m3 });
 
 			string[] quests = { "Destroy 60% of the enemies", "Destroy all enemies", "Destroy all beacons", "Take no damage" };
 			for (int q = 0; q < quests.Length; q++)
@@ -160,6 +194,7 @@ namespace Example
 			s.ShopId = s.GoogleShopId = s.AppleShopId = _id;
 			s.EnabledInGame = true;
 			s.IsConsumable = _consumable;
+			ShopEntries.Add(s);
 		}
 
 		static void Achievement(string _id, IGameCondition _condition)
@@ -168,6 +203,14 @@ namespace Example
 			a.Id = a.GooglePlayId = _id;
 			a.conditions = new GameConditionList();
 			a.conditions.conditions.Add(_condition);
+		}
+
+		/// <summary>Damage factor 1.0 at level 1, +20% a level.</summary>
+		static Balancing WeaponBase(WeaponType _type)
+		{
+			var b = new WeaponBaseBalancing { weaponType = _type };
+			for (int i = 1; i < WeaponCost.Length; i++) b.damageFactor.Set(i, 1 + 0.2f * (i - 1));
+			return b;
 		}
 
 		static Balancing Cost(CostBalancing _b, int[] _values)

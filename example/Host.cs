@@ -20,11 +20,14 @@ namespace Example
 			SceneManager.LoadScene("LoadingScene");
 		}
 
-		/// <summary>Invokes the active, interactable Button on the active GameObject named _name; false if there is none.</summary>
+		/// <summary>Invokes the active, interactable Button on the active GameObject named _name ("PARENT/NAME": the one under a parent of
+		/// that name, where several share a name); false if there is none.</summary>
 		public static bool Click(string _name)
 		{
+			int slash = _name.LastIndexOf('/');
+			string parent = slash < 0 ? null : _name.Substring(0, slash), name = _name.Substring(slash + 1);
 			foreach (var b in Object.FindObjectsOfType<Button>())
-				if (b.name == _name && b.isActiveAndEnabled && b.IsInteractable())
+				if (b.name == name && (parent == null || b.transform.parent != null && b.transform.parent.name == parent) && b.isActiveAndEnabled && b.IsInteractable())
 				{
 					b.onClick.Invoke();
 					return true;

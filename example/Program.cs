@@ -10,7 +10,7 @@ namespace Example
 {
 	public static class Program
 	{
-		const string Usage = "commands: click NAME | touch X Y | release | wait SECONDS | show | quit";
+		const string Usage = "commands: click [PARENT/]NAME | touch X Y | release | back | pause SECONDS | wait SECONDS | show | quit";
 
 		public static int Main(string[] _args)
 		{
@@ -67,6 +67,12 @@ namespace Example
 					break;
 				case "release" when a.Length == 1:
 					Host.Release();
+					break;
+				case "back" when a.Length == 1:
+					Input.PressKey(KeyCode.Escape);
+					break;
+				case "pause" when a.Length == 2 && numbers:
+					Engine.Pause(n[1]);
 					break;
 				case "wait" when a.Length == 2 && numbers:
 					_wait = n[1];

@@ -9,7 +9,7 @@ namespace Example
 {
 	public static class Scenes
 	{
-		static Transform prefabs;
+		internal static Transform prefabs;
 		static StartupScreen startupScreen;
 		static LoadingPopup loadingPopup;
 		static UnstableConnectionPopup connectionPopup;
@@ -25,10 +25,11 @@ namespace Example
 
 			Engine.Scenes["LoadingScene"] = LoadingScene;
 			Engine.Scenes["StandbyScene"] = Engine.Scenes["ErrorScreen"] = Engine.Scenes["RefreshScreen"] = Standby;
+			Hangar.Register();
 		}
 
 		/// <summary>A UI GameObject (with a RectTransform) under _parent, or an inactive root when _parent is null (set active once wired).</summary>
-		static GameObject Go(string _name, Transform _parent)
+		internal static GameObject Go(string _name, Transform _parent)
 		{
 			var g = new GameObject(_name);
 			if (_parent != null) g.transform.SetParent(_parent, false);
@@ -37,16 +38,16 @@ namespace Example
 			return g;
 		}
 
-		static T Go<T>(string _name, Transform _parent) where T : Component => Go(_name, _parent).AddComponent<T>();
+		internal static T Go<T>(string _name, Transform _parent) where T : Component => Go(_name, _parent).AddComponent<T>();
 
-		static TextIteratorBehaviour Typing(string _name, Transform _parent)
+		internal static TextIteratorBehaviour Typing(string _name, Transform _parent)
 		{
 			var t = Go<Text>(_name, _parent).gameObject.AddComponent<TextIteratorBehaviour>();
 			t.Speed = 0.02f;
 			return t;
 		}
 
-		static SimpleOverlay Simple(string _name, string _button)
+		internal static SimpleOverlay Simple(string _name, string _button)
 		{
 			var o = Go<SimpleOverlay>(_name, prefabs);
 			o.Button = Go<Button>(_button, o.transform);
@@ -100,22 +101,34 @@ namespace Example
 			serverErrorPopup.RestartButton = Go<Button>("RestartButton", serverErrorPopup.transform);
 		}
 
-		static void LoadingScene()
+		/// <summary>An inactive Canvas with a ScreenController: every layer, the global popups and _default as its DefaultScreen.</summary>
+		internal static ScreenController Controller(IScreen _default)
 		{
-			var events = Go<EventSystem>("EventSystem", null);
 			var canvas = Go<Canvas>("Canvas", null);
 			var sc = canvas.gameObject.AddComponent<ScreenController>();
 			var t = canvas.transform;
+			sc.HudLayer = Go<RectTransform>("HudLayer", t);
 			sc.ScreenLayer = Go<RectTransform>("ScreenLayer", t);
+			sc.TutorialScreenLayer = Go<RectTransform>("TutorialScreenLayer", t);
 			sc.OverlayLayer = Go<RectTransform>("OverlayLayer", t);
+			sc.StoryLayer = Go<RectTransform>("StoryLayer", t);
+			sc.InGameOverlayLayer = Go<RectTransform>("InGameOverlayLayer", t);
 			sc.LoadingPopupLayer = Go<RectTransform>("LoadingPopupLayer", t);
 			sc.ConnectionPopupLayer = Go<RectTransform>("ConnectionPopupLayer", t);
 			sc.BlackFader = Go<CanvasGroup>("BlackFader", t);
+			sc.BlackFader.alpha = 0f;
 			sc.ClickBlocker = Go<ClickBlocker>("ClickBlocker", t).gameObject;
 			sc.LoadingPopup = loadingPopup;
 			sc.ConnectionPopupPrefab = connectionPopup;
 			sc.ServerErrorPrefab = serverErrorPopup;
-			sc.DefaultScreen = startupScreen;
+			sc.DefaultScreen = _default;
+			return sc;
+		}
+
+		static void LoadingScene()
+		{
+			var events = Go<EventSystem>("EventSystem", null);
+			var canvas = Controller(startupScreen);
 
 			var lc = Go<LoadingCanvas>("LoadingCanvas", null);
 			var l = lc.transform;

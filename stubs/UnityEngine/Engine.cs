@@ -41,6 +41,14 @@ namespace UnityEngine
 			SceneManager.LoadPending();
 		}
 
+		/// <summary>The app goes to the background for _seconds of real time, then comes back: OnApplicationPause(true), then (false), to the active behaviours.</summary>
+		public static void Pause(float seconds)
+		{
+			foreach (var b in behaviours.ToArray()) if (b.enabledCalled) b.Send("OnApplicationPause", true);
+			Time.paused += seconds;
+			foreach (var b in behaviours.ToArray()) if (b.enabledCalled) b.Send("OnApplicationPause", false);
+		}
+
 		/// <summary>Sends message to the enabled behaviours there were at the start: Start to those not started yet, the rest to started ones.</summary>
 		static void Each(string message)
 		{

@@ -15,7 +15,7 @@ namespace UnityEngine
 		internal static MethodInfo Find(Type type, string name)
 		{
 			if (methods.TryGetValue((type, name), out var m)) return m;
-			int args = name == "OnTriggerEnter" ? 1 : 0;
+			int args = name == "OnTriggerEnter" || name == "OnApplicationPause" ? 1 : 0;
 			for (var t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (c.Name == name && c.GetParameters().Length <= args) { m = c; break; }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Time: frame time advanced by Engine.Step; realtimeSinceStartup is the same host time (the game never scales time).
+// Stand-in for Unity's UnityEngine.Time: frame time advanced by Engine.Step; realtimeSinceStartup is that time plus the time the app spent paused (Engine.Pause).
 namespace UnityEngine
 {
 	public static class Time
@@ -6,7 +6,8 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float smoothDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup => time;
+		public static float realtimeSinceStartup => time + paused;
+		internal static float paused;
 
 		internal static void Advance(float delta)
 		{
@@ -15,6 +16,6 @@ namespace UnityEngine
 			time += delta;
 		}
 
-		internal static void Reset() => deltaTime = smoothDeltaTime = time = 0f;
+		internal static void Reset() => deltaTime = smoothDeltaTime = time = paused = 0f;
 	}
 }

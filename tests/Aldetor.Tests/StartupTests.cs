@@ -11,7 +11,6 @@ namespace Aldetor.Tests
 	/// <summary>The start job (UI_JOBS §1.3): server selection, version check, register or login, sync, Play; and its error paths.</summary>
 	public class StartupTests : System.IDisposable
 	{
-		const string ServerButton = "ServerButton(Clone)";
 		readonly int port = FreePort();
 		GameServer.Server server;
 
@@ -21,12 +20,6 @@ namespace Aldetor.Tests
 		{
 			server?.Stop();
 			Engine.Reset();
-		}
-
-		void SignIn()
-		{
-			Press(ServerButton);
-			Until(() => Shows("Text: All Systems ready") && Shows("[PlayButton]"), "All Systems ready");
 		}
 
 		string PlayLoads()

@@ -15,6 +15,8 @@ namespace Aldetor.Tests
 {
 	public static class TestHost
 	{
+		public const string ServerButton = "ServerButton(Clone)";
+
 		/// <summary>Points the data folder (PlayerPrefs, saved games) at a new temp dir.</summary>
 		public static void Fresh() => Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "aldetor-test-" + Guid.NewGuid().ToString("N"));
 
@@ -30,12 +32,42 @@ namespace Aldetor.Tests
 
 		public static bool Shows(string _line) => Example.Host.Show().Contains(_line);
 
-		/// <summary>Waits for the button to show, lets its screen start (a frame, as a player can't tap sooner), and clicks it.</summary>
+		/// <summary>Waits for the button to show, lets its screen start (a frame, as a player can't tap sooner), and clicks it once it is interactable.</summary>
 		public static void Press(string _button)
 		{
 			Until(() => Shows("[" + _button + "]"), _button);
 			Engine.Step(Example.Host.Step);
-			Assert.True(Example.Host.Click(_button), "clicked " + _button);
+			Until(() => Example.Host.Click(_button), "the button " + _button + " to take a click");
+		}
+
+		/// <summary>Picks the local server on the start screen and waits until the sync is done.</summary>
+		public static void SignIn()
+		{
+			Press(ServerButton);
+			Until(() => Shows("Text: All Systems ready") && Shows("[PlayButton]"), "All Systems ready");
+		}
+
+		/// <summary>Queues a command as the game does and steps frames until its reply has been handled.</summary>
+		public static void Send(aldetor.server.IServerCommand _command)
+		{
+			bool done = false;
+			aldetor.server.ServerQueue.Instance.QueueCommand(_command, () => done = true);
+			Until(() => done, _command.GetUrl());
+		}
+
+		/// <summary>Starts the example, signs in, marks the tutorial done (the command the tutorial mission sends) unless it is,
+		/// runs _before (commands to the server), and presses Play, which loads the Hangar.</summary>
+		public static void EnterHangar(int _port, Action<string> _before = null)
+		{
+			Launch(_port);
+			SignIn();
+			string user = aldetor.LocalDataManager.Instance.GetUserId();
+			var done = new aldetor.server.command.SetTutorialStateCommand(user);
+			done.SetData("Tutorial_Mission_Completed", "true");
+			Send(done);
+			_before?.Invoke(user);
+			Press("PlayButton");
+			Until(() => Shows("[MissionButton]"), "the hangar");
 		}
 
 		public static int FreePort()

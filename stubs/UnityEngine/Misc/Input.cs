@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input, Touch, TouchPhase and KeyCode: one finger fed by the host (SetTouch/ReleaseTouch), its phase advancing once a frame; no keyboard.
+// Stand-in for Unity's UnityEngine.Input, Touch, TouchPhase and KeyCode: one finger fed by the host (SetTouch/ReleaseTouch), its phase advancing once a frame; a key pressed by the host (PressKey) is down for the next frame.
 using System;
 
 namespace UnityEngine
@@ -44,7 +44,17 @@ namespace UnityEngine
 		public static Touch[] touches => (Touch[])Current.Clone();
 		public static int touchCount => Current.Length;
 
-		public static bool GetKeyDown(KeyCode key) => false;
+		private static KeyCode key;
+		private static int keyFrame = -1;
+
+		/// <summary>Host-facing: presses a key (the back key is Escape); GetKeyDown reads it in the next frame.</summary>
+		public static void PressKey(KeyCode pressed)
+		{
+			key = pressed;
+			keyFrame = Engine.frame + 1;
+		}
+
+		public static bool GetKeyDown(KeyCode pressed) => pressed == key && Engine.frame == keyFrame;
 
 		private static Touch[] Current
 		{

@@ -6,6 +6,7 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
+		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; name = source.name; }
 
 		public Shader shader { get; set; }

@@ -1,0 +1,173 @@
+using aldetor;
+using aldetor.server.command;
+using UnityEngine;
+using Xunit;
+using static Aldetor.Tests.TestHost;
+
+namespace Aldetor.Tests
+{
+	/// <summary>The Hangar scene (UI_JOBS §2.1, §2.3, §2.4): ship stats, spinning the ship, the bars, the fuel gate, the reward box, back, quit and resume.</summary>
+	public class HangarTests : System.IDisposable
+	{
+		readonly int port = FreePort();
+		readonly GameServer.Server server;
+
+		public HangarTests()
+		{
+			Fresh();
+			server = StartServer(port);
+		}
+
+		public void Dispose()
+		{
+			server.Stop();
+			Engine.Reset();
+		}
+
+		static void Spend(string _user, int _batteries, int _healItems = 0)
+		{
+			for (int i = 0; i < _batteries; i++)
+			{
+				var start = new StartMissionCommand(_user);
+				start.SetMission(Example.Configs.Missions[0]);
+				Send(start);
+			}
+			for (int i = 0; i < _healItems; i++)
+			{
+				var buy = new BuyAbilityCommand(_user);
+				buy.SetAbility(Example.Configs.Ship, Example.Configs.Ship.Abilities[0]);
+				Send(buy);
+			}
+		}
+
+		[Fact]
+		public void StatsFollowBalancingAndServerLevelsWithBadgesAndMusic()
+		{
+			EnterHangar(port);
+			Assert.True(Shows("HealthValue: 100") && Shows("FocusWeaponValue: 1000") && Shows("AreaWeaponValue: ---") && Shows("TechLevel: Tech level 4"));
+			Assert.True(Shows("LevelBadge: upgrade possible"));
+
+			Send(new UpgradeTechCommand(LocalDataManager.Instance.GetUserId(), "falcon", ShipLevelType.Shield));
+			Until(() => Shows("HealthValue: 125") && Shows("TechLevel: Tech level 5"), "the shield's next level");
+			Until(() => Object.FindObjectOfType<MusicManager>().GetComponent<AudioSource>().clip?.name == "HangarMusic", "the hangar music");
+		}
+
+		/// <summary>Degrees between two angles.</summary>
+		static float Apart(float _a, float _b) => System.Math.Abs(((_a - _b) % 360f + 540f) % 360f - 180f);
+
+		[Fact]
+		public void DragTurnsTheShipWhichSpinsAgainAfterRelease()
+		{
+			EnterHangar(port);
+			var model = Object.FindObjectOfType<SelfRotating>().transform;
+			Input.SetTouch(new Vector2(300, 400));
+			Engine.Step(Example.Host.Step);
+			Engine.Step(Example.Host.Step);
+			float held = model.rotation.eulerAngles.y;
+			Engine.Step(Example.Host.Step);
+			Assert.Equal(held, model.rotation.eulerAngles.y, 3);
+
+			Input.SetTouch(new Vector2(420, 400));
+			Engine.Step(Example.Host.Step);
+			Engine.Step(Example.Host.Step);
+			Assert.True(Apart(held - 30f, model.rotation.eulerAngles.y) < 0.1f, "turned by the drag");
+
+			Input.ReleaseTouch();
+			Until(() => Apart(held - 30f, model.rotation.eulerAngles.y) > 1f, "the ship to spin again");
+		}
+
+		[Fact]
+		public void BarsShowWalletAndFuelTimerAndOpenScreens()
+		{
+			EnterHangar(port, user => Spend(user, 1));
+			Until(() => Shows("Credits: 500"), "the credits");
+			Assert.True(Shows("Fuel: 4/5"));
+			Assert.Contains(Example.Host.Show(), l => l.StartsWith("FuelTimer: 30:00") || l.StartsWith("FuelTimer: 29:"));
+
+			Press("MissionsTab");
+			Until(() => Shows("[StartMissionButton]"), "the mission select screen");
+			Press("ShopTab");
+			Until(() => Shows("[WatchAdForCredits]") || Shows("AdTimerText: 00:00"), "the shop");
+		}
+
+		[Fact]
+		public void FuelGateLetsThroughWithFuelElseBuysOrWatchesForIt()
+		{
+			EnterHangar(port, user => Spend(user, 5));
+			Press("MissionButton");
+			Press("BuyFuelButton");
+			Until(() => Shows("[StartMissionButton]") && Shows("Fuel: 5/5") && Shows("Credits: 450"), "fuel bought");
+
+			Spend(LocalDataManager.Instance.GetUserId(), 5);
+			Press("BackButton");
+			Press("MissionButton");
+			Press("WatchAdButton");
+			Until(() => Shows("[StartMissionButton]") && Shows("Fuel: 1/5"), "fuel for the ad");
+
+			Press("BackButton");
+			Press("MissionButton");
+			Until(() => Shows("[StartMissionButton]"), "the mission select screen with fuel");
+		}
+
+		[Fact]
+		public void FuelGateShortOfCreditsOffersTheShopOrCloses()
+		{
+			EnterHangar(port, user => Spend(user, 5, 10));
+			Press("MissionButton");
+			Press("BackgroundCatcher");
+			Until(() => !Shows("[BuyFuelButton]"), "the fuel overlay to close");
+
+			Press("MissionButton");
+			Press("BuyFuelButton");
+			Until(() => Shows("Text: You need 50 more credits."), "the not-enough-credits overlay");
+			Press("CloseButton");
+			Until(() => !Shows("[GoToShopButton]"), "the overlay to close");
+
+			Press("MissionButton");
+			Press("BuyFuelButton");
+			Press("GoToShopButton");
+			Until(() => Shows("[Buy_credits_small]"), "the shop");
+		}
+
+		[Fact]
+		public void RewardBoxAdGrantsCreditsShownFullScreen()
+		{
+			EnterHangar(port);
+			Press("RewardBoxButton");
+			Until(() => Shows("AdditionalCredits: + 100"), "the reward");
+			Press("CollectButton");
+			Until(() => Shows("Credits: 600") && !Shows("[CollectButton]"), "the credits to rise");
+			Assert.Contains(Example.Host.Show(), l => l.StartsWith("RewardTimer: 1"));
+		}
+
+		[Fact]
+		public void BackClosesOverlaysAndScreensThenAtTheRootQuitEnds()
+		{
+			EnterHangar(port);
+			Press("MissionButton");
+			Until(() => Shows("[StartMissionButton]"), "the mission select screen");
+			Input.PressKey(KeyCode.Escape);
+			Until(() => Shows("[MissionButton]"), "the hangar again");
+
+			Input.PressKey(KeyCode.Escape);
+			Press("StayButton");
+			Until(() => !Shows("[QuitButton]"), "the exit dialog to close");
+			Input.PressKey(KeyCode.Escape);
+			Press("QuitButton");
+			Until(() => Application.quitRequested, "the quit");
+		}
+
+		[Fact]
+		public void OnlyAPauseOverTenMinutesSignsInAgain()
+		{
+			EnterHangar(port);
+			Engine.Pause(599);
+			Engine.Step(Example.Host.Step);
+			Engine.Step(Example.Host.Step);
+			Assert.True(Shows("[MissionButton]"));
+
+			Engine.Pause(601);
+			Until(() => Shows("Text: All Systems ready"), "signing in again");
+		}
+	}
+}
