@@ -394,7 +394,7 @@ namespace GameServer
 		/// <summary>
 		/// Validates a Google Play receipt as Unity IAP gives it: {"Store":"GooglePlay","TransactionID":id,"Payload":p} with p = {"json":j,"signature":s}
 		/// (strings holding JSON) and j = {"orderId":id,"productId":product,...}. Answers shopReply "success" (granting the product once per
-		/// transaction) for a signed receipt of a known product not another user's, else "invalid".
+		/// transaction) for a receipt signed as the store stand-in signs (base64 SHA-256 of j) of a known product not another user's, else "invalid".
 		/// </summary>
 		List<JObject> Validate(Request _r)
 		{
@@ -407,7 +407,8 @@ namespace GameServer
 				transaction = receipt.Value<string>("TransactionID") ?? "";
 				var payload = JObject.Parse(receipt.Value<string>("Payload"));
 				var json = JObject.Parse(payload.Value<string>("json"));
-				if (receipt.Value<string>("Store") == "GooglePlay" && !string.IsNullOrEmpty(payload.Value<string>("signature")) && json.Value<string>("orderId") == transaction)
+				string signature = Convert.ToBase64String(System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(payload.Value<string>("json"))));
+				if (receipt.Value<string>("Store") == "GooglePlay" && payload.Value<string>("signature") == signature && json.Value<string>("orderId") == transaction)
 					product = Catalog.Products.FirstOrDefault(p => p.Id == json.Value<string>("productId"));
 			}
 			catch (Exception) { }

@@ -100,7 +100,7 @@ namespace UnityEngine.Purchasing
 
 	public static class UnityPurchasing
 	{
-		/// <summary>Test-only switch: when true a purchase is paid and goes to ProcessPurchase with a Google Play receipt. Off by default; no non-test code sets it.</summary>
+		/// <summary>Test-only switch: when true a purchase is paid and goes to ProcessPurchase with a signed Google Play receipt. Off by default; no non-test code sets it.</summary>
 		public static bool TestPaysPurchases;
 
 		/// <summary>Initialises at once: calls listener.OnInitialized with the builder's products.</summary>
@@ -126,11 +126,14 @@ namespace UnityEngine.Purchasing
 				var purchase = JsonConvert.SerializeObject(new { orderId = id, productId = product.definition.storeSpecificId, purchaseToken = id });
 				product.transactionID = id;
 				product.receipt = JsonConvert.SerializeObject(new { Store = GooglePlay.Name, TransactionID = id,
-					Payload = JsonConvert.SerializeObject(new { json = purchase, signature = "" }) });
+					Payload = JsonConvert.SerializeObject(new { json = purchase, signature = Signature(purchase) }) });
 				listener.ProcessPurchase(new PurchaseEventArgs(product));
 			}
 
 			public void ConfirmPendingPurchase(Product product) { }
+
+			/// <summary>The store's signature of a purchase: here the base64 SHA-256 of its JSON, which the game server stand-in checks.</summary>
+			static string Signature(string json) => Convert.ToBase64String(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(json)));
 		}
 	}
 }

@@ -45,7 +45,7 @@ namespace UnityEngine
 		public static int touchCount => Current.Length;
 
 		private static KeyCode key;
-		private static int keyFrame = -1;
+		internal static int keyFrame = -1;
 
 		/// <summary>Host-facing: presses a key (the back key is Escape); GetKeyDown reads it in the next frame.</summary>
 		public static void PressKey(KeyCode pressed)

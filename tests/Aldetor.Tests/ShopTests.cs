@@ -1,0 +1,68 @@
+using aldetor;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+using static Aldetor.Tests.TestHost;
+
+namespace Aldetor.Tests
+{
+	/// <summary>The shop (UI_JOBS §2.8): the offers, a purchase unpaid and (a test's own switch) paid, the ad for credits.</summary>
+	public class ShopTests : System.IDisposable
+	{
+		readonly int port = FreePort();
+		readonly GameServer.Server server;
+
+		public ShopTests()
+		{
+			Fresh();
+			server = StartServer(port);
+			EnterHangar(port);
+			Press("CurrencyButton");
+			Until(() => Shows("[Buy_credit_doubler]"), "the shop");
+		}
+
+		public void Dispose()
+		{
+			UnityPurchasing.TestPaysPurchases = false;
+			server.Stop();
+			Engine.Reset();
+		}
+
+		[Fact]
+		public void OffersEachKnownProductWithItsPriceAndAnUnpaidPurchaseFails()
+		{
+			Assert.True(Shows("credits_smallPrice: $0.99") && Shows("credits_largePrice: $0.99") && Shows("credit_doublerPrice: $0.99"));
+			Press("Buy_credits_large");
+			Until(() => Shows("Header: Purchase Failed!") && Shows("Text: UserCancelled"), "the failure");
+			Press("ErrorOKButton");
+			Until(() => !Shows("Header: Purchase Failed!"), "the error to close");
+			Assert.True(Shows("Credits: 500"));
+		}
+
+		[Fact]
+		public void PaidPurchaseIsValidatedAndGrantedOnceOwnedTheDoublerShowsBought()
+		{
+			UnityPurchasing.TestPaysPurchases = true;
+			Press("Buy_credits_small");
+			Until(() => Shows("Text: Thank you for your purchase!") && Shows("Credits: 1500"), "the purchase");
+			Press("PurchasedOKButton");
+
+			Press("CurrencyButton");
+			Press("Buy_credit_doubler");
+			Until(() => ModifierManager.Instance.HasCreditDoubler, "the credit doubler");
+			Press("PurchasedOKButton");
+			Press("CurrencyButton");
+			Until(() => Shows("credit_doublerOwned: already bought") && !Shows("[Buy_credit_doubler]"), "the doubler owned");
+		}
+
+		[Fact]
+		public void AdForCreditsShowsTheRewardThenItsCountdown()
+		{
+			Press("WatchAdForCredits");
+			Until(() => Shows("AdditionalCredits: + 100"), "the reward");
+			Press("CollectButton");
+			Until(() => Shows("Credits: 600"), "the credits");
+			Assert.Contains(Example.Host.Show(), l => l.StartsWith("AdTimerText: 1"));
+		}
+	}
+}
