@@ -39,7 +39,7 @@ namespace UnityEngine.SceneManagement
 
 		static void Load(string name)
 		{
-			if (!Engine.Scenes.TryGetValue(name, out var build))
+			if (name == null || !Engine.Scenes.TryGetValue(name, out var build))
 			{
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
 				return;
