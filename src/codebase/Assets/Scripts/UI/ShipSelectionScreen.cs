@@ -122,6 +122,7 @@ namespace aldetor
         void OnNextButton()
         {
             LevelSelector.Show();
+            if (ShipSelected != null) ShipSelected(this);
         }
 
         void Update()
