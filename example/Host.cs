@@ -11,13 +11,15 @@ namespace Example
 		/// <summary>The fixed frame step in seconds.</summary>
 		public const float Step = 1f / 30f;
 
-		/// <summary>Resets the engine, registers config assets (game server on 127.0.0.1:_port, a Live build if _live) and scenes, and loads "LoadingScene" (built on the next Engine.Step).</summary>
-		public static void Setup(int _port, bool _live)
+		/// <summary>Resets the engine, registers config assets (game server on 127.0.0.1:_port, a Live build if _live) and scenes, and loads the first
+		/// scene (built on the next Engine.Step): "LoadingScene", or the legacy "MainMenu" if _mainMenu.</summary>
+		public static void Setup(int _port, bool _live, bool _mainMenu = false)
 		{
 			Engine.Reset();
 			Configs.Register(_port, _live);
 			Scenes.Register();
-			SceneManager.LoadScene("LoadingScene");
+			MainMenuScene.Register();
+			SceneManager.LoadScene(_mainMenu ? "MainMenu" : "LoadingScene");
 		}
 
 		/// <summary>Invokes the active, interactable Button on the active GameObject named _name; false if there is none.</summary>
@@ -36,6 +38,27 @@ namespace Example
 		public static void Touch(float _x, float _y) => Input.SetTouch(new Vector2(_x, _y));
 
 		public static void Release() => Input.ReleaseTouch();
+
+		/// <summary>Puts a finger on the active GameObject named _from, moves it to the one named _to over ten frames and lifts it (the EventSystem
+		/// turns this into drag events); false if either is missing.</summary>
+		public static bool Drag(string _from, string _to)
+		{
+			Transform from = null, to = null;
+			foreach (var t in Object.FindObjectsOfType<Transform>())
+			{
+				if (from == null && t.name == _from) from = t;
+				if (to == null && t.name == _to) to = t;
+			}
+			if (from == null || to == null) return false;
+			for (int i = 0; i <= 10; i++)
+			{
+				Input.SetTouch(Vector3.Lerp(from.position, to.position, i / 10f));
+				Engine.Step(Step);
+			}
+			Input.ReleaseTouch();
+			Engine.Step(Step);
+			return true;
+		}
 
 		/// <summary>The texts of active Text components ("Name: text") and the active Buttons ("[Name]"), in hierarchy order.</summary>
 		public static List<string> Show()

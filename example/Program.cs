@@ -10,17 +10,18 @@ namespace Example
 {
 	public static class Program
 	{
-		const string Usage = "commands: click NAME | touch X Y | release | wait SECONDS | show | quit";
+		const string Usage = "commands: click NAME | touch X Y | release | drag FROM TO | wait SECONDS | show | quit";
 
 		public static int Main(string[] _args)
 		{
 			int port = int.TryParse(Environment.GetEnvironmentVariable("ALDETOR_SERVER_PORT"), out int p) ? p : 3117;
-			bool live = false;
+			bool live = false, mainMenu = false;
 			for (int i = 0; i < _args.Length; i++)
 			{
 				if (_args[i] == "--port" && i + 1 < _args.Length) port = int.Parse(_args[++i]);
 				else if (_args[i] == "--live") live = true;
-				else { Console.WriteLine("usage: Example [--port N] [--live]\n" + Usage); return 1; }
+				else if (_args[i] == "--main-menu") mainMenu = true;
+				else { Console.WriteLine("usage: Example [--port N] [--live] [--main-menu]\n" + Usage); return 1; }
 			}
 
 			var commands = new BlockingCollection<string>();
@@ -31,7 +32,7 @@ namespace Example
 				commands.Add("quit");
 			}) { IsBackground = true }.Start();
 
-			Host.Setup(port, live);
+			Host.Setup(port, live, mainMenu);
 			var clock = Stopwatch.StartNew();
 			double next = 0;
 			float wait = 0;
@@ -67,6 +68,9 @@ namespace Example
 					break;
 				case "release" when a.Length == 1:
 					Host.Release();
+					break;
+				case "drag" when a.Length == 3:
+					if (!Host.Drag(a[1], a[2])) Console.WriteLine("no active object named " + a[1] + " or " + a[2]);
 					break;
 				case "wait" when a.Length == 2 && numbers:
 					_wait = n[1];

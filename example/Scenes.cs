@@ -9,9 +9,9 @@ namespace Example
 {
 	public static class Scenes
 	{
-		static Transform prefabs;
+		internal static Transform prefabs;
 		static StartupScreen startupScreen;
-		static LoadingPopup loadingPopup;
+		internal static LoadingPopup loadingPopup;
 		static UnstableConnectionPopup connectionPopup;
 		static ServerErrorPopup serverErrorPopup;
 
@@ -28,7 +28,7 @@ namespace Example
 		}
 
 		/// <summary>A UI GameObject (with a RectTransform) under _parent, or an inactive root when _parent is null (set active once wired).</summary>
-		static GameObject Go(string _name, Transform _parent)
+		internal static GameObject Go(string _name, Transform _parent)
 		{
 			var g = new GameObject(_name);
 			if (_parent != null) g.transform.SetParent(_parent, false);
@@ -37,9 +37,9 @@ namespace Example
 			return g;
 		}
 
-		static T Go<T>(string _name, Transform _parent) where T : Component => Go(_name, _parent).AddComponent<T>();
+		internal static T Go<T>(string _name, Transform _parent) where T : Component => Go(_name, _parent).AddComponent<T>();
 
-		static TextIteratorBehaviour Typing(string _name, Transform _parent)
+		internal static TextIteratorBehaviour Typing(string _name, Transform _parent)
 		{
 			var t = Go<Text>(_name, _parent).gameObject.AddComponent<TextIteratorBehaviour>();
 			t.Speed = 0.02f;
