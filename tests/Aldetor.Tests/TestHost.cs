@@ -19,13 +19,13 @@ namespace Aldetor.Tests
 		public static void Fresh() => Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "aldetor-test-" + Guid.NewGuid().ToString("N"));
 
 		/// <summary>Starts the example as a new process would: the game's singletons (static fields holding their own class) cleared, then
-		/// Example.Host.Setup, which resets the engine and loads LoadingScene. PlayerPrefs stay where Fresh put them.</summary>
-		public static void Launch(int _port, bool _live = false)
+		/// Example.Host.Setup, which resets the engine and loads LoadingScene (or the legacy MainMenu). PlayerPrefs stay where Fresh put them.</summary>
+		public static void Launch(int _port, bool _live = false, bool _mainMenu = false)
 		{
 			foreach (var t in typeof(aldetor.GameContext).Assembly.GetTypes())
 				foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 					if (f.FieldType == t && !f.IsInitOnly && !f.IsLiteral) f.SetValue(null, null);
-			Example.Host.Setup(_port, _live);
+			Example.Host.Setup(_port, _live, _mainMenu);
 		}
 
 		public static bool Shows(string _line) => Example.Host.Show().Contains(_line);
