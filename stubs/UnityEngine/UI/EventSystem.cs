@@ -45,7 +45,8 @@ namespace UnityEngine.EventSystems
 				GameObject hit = null;
 				foreach (GameObject g in Engine.objects.ToArray())
 					if (g.transform.parent == null) Topmost(g.transform, t.position, ref hit);
-				for (pressed = hit; pressed != null && pressed.GetComponent<IDragHandler>() == null; pressed = pressed.transform.parent?.gameObject) { }
+				pressed = hit;
+				while (pressed != null && pressed.GetComponent<IDragHandler>() == null) pressed = pressed.transform.parent?.gameObject;
 				dragging = false;
 			}
 			else if (pressed == null) return;
