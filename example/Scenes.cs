@@ -11,7 +11,7 @@ namespace Example
 	{
 		internal static Transform prefabs;
 		static StartupScreen startupScreen;
-		static LoadingPopup loadingPopup;
+		internal static LoadingPopup loadingPopup;
 		static UnstableConnectionPopup connectionPopup;
 		static ServerErrorPopup serverErrorPopup;
 
