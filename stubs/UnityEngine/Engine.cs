@@ -74,6 +74,7 @@ namespace UnityEngine
 			MonoBehaviour.invokes.Clear();
 			Physics.pairs.Clear();
 			Time.Reset();
+			Input.Reset();
 			frame = 0;
 		}
 

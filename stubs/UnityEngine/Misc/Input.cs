@@ -56,6 +56,14 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode pressed) => pressed == key && Engine.frame == keyFrame;
 
+		/// <summary>No finger and no key, as the frame count starts again (Engine.Reset).</summary>
+		internal static void Reset()
+		{
+			down = false;
+			current = Array.Empty<Touch>();
+			frame = keyFrame = -1;
+		}
+
 		private static Touch[] Current
 		{
 			get
