@@ -56,6 +56,9 @@ namespace Example
 			var heal = Ability("93bd241e-3c71-4ed4-9aa4-fe1319a08fe3", ConsumableAbilityType.Heal, "Heal", 50, 0);
 			var bomb = Ability("ability_bomb", ConsumableAbilityType.Bomb, "Bomb", 75, 300);
 			var shift = Ability("ability_timeshift", ConsumableAbilityType.TimeShift, "Time Shift", 100, 600);
+			(heal.Description, heal.UpgradeDescription) = ("Repairs the ship.", "Each level heals more.");
+			(bomb.Description, bomb.UpgradeDescription) = ("Blasts the enemies around the ship.", "Each level hits harder and further.");
+			(shift.Description, shift.UpgradeDescription) = ("Slows time down for the enemies.", "Each level slows them longer.");
 
 			var ship = Ship = Make<ShipConfig>("Falcon");
 			ship.Name = "Falcon";
@@ -98,12 +101,19 @@ namespace Example
 				Wait(new HealAbilityWaitBalancing(), AbilityWait), Wait(new BombAbilityWaitBalancing(), AbilityWait), Wait(new TimeShiftAbilityWaitBalancing(), AbilityWait) });
 
 			string[] levels = { "Shield", "Energy", "Magnet", "Focus Weapon", "Area Weapon", "Secondary Weapon" };
+			string[] texts = { "The shield takes the hits before the hull. Each level adds 25 shield and faster regeneration.",
+				"Energy powers the weapons and abilities. Each level adds 20 energy and faster recharge.",
+				"The magnet pulls in credits and pick-ups. Each level widens its reach.",
+				"The main gun, firing ahead. Each level adds 20% damage.",
+				"A wide spread of lighter shots. Each level adds 20% damage.",
+				"Heavy, slow shots. Each level adds 20% damage." };
 			ShipLevelType[] types = { ShipLevelType.Shield, ShipLevelType.Energy, ShipLevelType.Magnet, ShipLevelType.FocusWeapon, ShipLevelType.AreaWeapon, ShipLevelType.SecondaryWeapon };
 			for (int i = 0; i < types.Length; i++)
 			{
 				var l = Make<ShipLevelConfig>(levels[i]);
 				l.Type = types[i];
-				l.Name = l.Description = levels[i];
+				l.Name = levels[i];
+				l.Description = texts[i];
 			}
 
 			Tutorial = Mission("tutorial", "Tutorial", null, heal, bomb);

@@ -28,6 +28,7 @@ namespace Example
 			BuildOverlays();
 			Shop.Build();
 			MissionSelect.Build();
+			Upgrades.Build();
 			BuildScreen();
 			Engine.Scenes["Hangar"] = Scene;
 		}
@@ -161,6 +162,8 @@ namespace Example
 			Screen.NotEnoughFuelOverlay = fuelOverlay;
 			Screen.ShopScreen = Shop.Screen;
 			Screen.MissionScreen = MissionSelect.Screen;
+			Screen.LevelScreen = Upgrades.LevelScreen;
+			Screen.AbilityScreen = Upgrades.AbilityScreen;
 			Screen.NotEnoughCreditsOverlay = NotEnoughCredits;
 			Screen.RewardOverlay = CurrencyReward;
 			Screen.Health = Stat("Health", s);

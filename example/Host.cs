@@ -20,20 +20,22 @@ namespace Example
 			SceneManager.LoadScene("LoadingScene");
 		}
 
-		/// <summary>Invokes the active, interactable Button on the active GameObject named _name ("PARENT/NAME": the one under a parent of
-		/// that name, where several share a name); false if there is none.</summary>
+		/// <summary>Invokes the active, interactable Button on the active GameObject named _name ("PARENT/NAME": the one with a parent, or
+		/// a parent's parent..., of that name, where several share a name); false if there is none.</summary>
 		public static bool Click(string _name)
 		{
 			int slash = _name.LastIndexOf('/');
 			string parent = slash < 0 ? null : _name.Substring(0, slash), name = _name.Substring(slash + 1);
 			foreach (var b in Object.FindObjectsOfType<Button>())
-				if (b.name == name && (parent == null || b.transform.parent != null && b.transform.parent.name == parent) && b.isActiveAndEnabled && b.IsInteractable())
+				if (b.name == name && (parent == null || Under(b.transform, parent)) && b.isActiveAndEnabled && b.IsInteractable())
 				{
 					b.onClick.Invoke();
 					return true;
 				}
 			return false;
 		}
+
+		static bool Under(Transform _t, string _parent) => _t.parent != null && (_t.parent.name == _parent || Under(_t.parent, _parent));
 
 		/// <summary>Puts a finger on the screen at (_x, _y) pixels, or moves it there.</summary>
 		public static void Touch(float _x, float _y) => Input.SetTouch(new Vector2(_x, _y));
