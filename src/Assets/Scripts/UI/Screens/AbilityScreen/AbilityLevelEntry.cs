@@ -84,6 +84,10 @@ namespace aldetor.ui.ability
             shipConfig = _ship;
             abilityConfig = _abilityConfig;
 
+            for (int i = AbilityIconTransform.childCount - 1; i >= 0; --i)
+            {
+                Destroy(AbilityIconTransform.GetChild(i).gameObject);
+            }
             GameObject obj = (GameObject)GameObject.Instantiate(_abilityConfig.MenuImage.gameObject, Vector3.zero, Quaternion.identity);
             obj.transform.SetParent(AbilityIconTransform, false);
 
@@ -179,7 +183,7 @@ namespace aldetor.ui.ability
                 UpgradeTimer.text = GameUtil.SecondsToText(Mathf.CeilToInt(completionTime - GameUtil.UnixTime()));
                 UpgradeButtons.UpdateCost(HangarManager.Instance.GetAbilityFastForwardCost(shipConfig.id, abilityConfig.id));
 
-                if (completionTime < GameUtil.UnixTime())
+                if (completionTime <= GameUtil.UnixTime())
                 {
                     upgradeInProgress = false;
                     if (UpgradeFinshed != null)
