@@ -32,10 +32,11 @@ namespace Aldetor.Tests
 
 		public static bool Shows(string _line) => Example.Host.Show().Contains(_line);
 
-		/// <summary>Waits for the button to show, lets its screen start (a frame, as a player can't tap sooner), and clicks it once it is interactable.</summary>
+		/// <summary>Waits for the button ("NAME" or "PARENT/NAME") to show, lets its screen start (a frame, as a player can't tap sooner),
+		/// and clicks it once it is interactable.</summary>
 		public static void Press(string _button)
 		{
-			Until(() => Shows("[" + _button + "]"), _button);
+			Until(() => Shows("[" + _button.Substring(_button.LastIndexOf('/') + 1) + "]"), _button);
 			Engine.Step(Example.Host.Step);
 			Until(() => Example.Host.Click(_button), "the button " + _button + " to take a click");
 		}
