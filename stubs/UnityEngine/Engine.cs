@@ -74,7 +74,7 @@ namespace UnityEngine
 			MonoBehaviour.invokes.Clear();
 			Physics.pairs.Clear();
 			Time.Reset();
-			Input.keyFrame = -1;
+			Input.Reset();
 			frame = 0;
 		}
 

@@ -45,7 +45,7 @@ namespace UnityEngine
 		public static int touchCount => Current.Length;
 
 		private static KeyCode key;
-		internal static int keyFrame = -1;
+		private static int keyFrame = -1;
 
 		/// <summary>Host-facing: presses a key (the back key is Escape); GetKeyDown reads it in the next frame.</summary>
 		public static void PressKey(KeyCode pressed)
@@ -55,6 +55,14 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode pressed) => pressed == key && Engine.frame == keyFrame;
+
+		/// <summary>No finger and no key, as the frame count starts again (Engine.Reset).</summary>
+		internal static void Reset()
+		{
+			down = false;
+			current = Array.Empty<Touch>();
+			frame = keyFrame = -1;
+		}
 
 		private static Touch[] Current
 		{
