@@ -62,6 +62,8 @@ namespace Example
 			ship.id = "falcon";
 			ship.Abilities = new[] { heal, bomb, shift };
 			ship.CritChance = 0.05f;
+			ship.Speed = 10f;
+			ship.Damping = 5f;
 			ship.TechLevels = new[] {
 				new ShipConfig.TechLevelConfig { TechLevel = 8, BonusTypeType = ShipConfig.TechLevelBonusType.Shield, Value = 10 },
 				new ShipConfig.TechLevelConfig { TechLevel = 12, BonusTypeType = ShipConfig.TechLevelBonusType.CritChance, Value = 5 } };
@@ -80,6 +82,17 @@ namespace Example
 			var shield = new ShieldBalancing();
 			var energy = new EnergyGeneratorBalancing();
 			var magnet = new MagnetBalancing();
+			var healing = new HealAbilityBalancing();
+			var bombing = new BombAbilityBalancing();
+			var shifting = new TimeShiftAbilityBalancing();
+			for (int i = 0; i < AbilityCost.Length; i++)
+			{
+				healing.Heal.Set(i, 40 + 20 * i);
+				bombing.Distance.Set(i, 20 + 5 * i);
+				bombing.Damage.Set(i, 50 + 25 * i);
+				shifting.Duration.Set(i, 5 + i);
+				shifting.TimeFactor.Set(i, 0.5f);
+			}
 			for (int i = 1; i < BaseCost.Length; i++)
 			{
 				shield.maxShield.Set(i, 100 + 25 * (i - 1));
@@ -88,7 +101,7 @@ namespace Example
 				energy.regeneration.Set(i, 5 + (i - 1));
 				magnet.magnet.Set(i, 2 + 0.5f * (i - 1));
 			}
-			ship.Balancing.data.AddRange(new Balancing[] { shield, energy, magnet,
+			ship.Balancing.data.AddRange(new Balancing[] { shield, energy, magnet, healing, bombing, shifting,
 				WeaponBase(WeaponType.Focus), WeaponBase(WeaponType.Area), WeaponBase(WeaponType.Secondary),
 				Cost(new ShieldCostBalancing(), BaseCost), Cost(new EnergyCostBalancing(), BaseCost), Cost(new MagnetCostBalancing(), BaseCost),
 				Cost(new FocusWeaponCostBalancing(), WeaponCost), Cost(new AreaWeaponCostBalancing(), WeaponCost), Cost(new SecondaryWeaponCostBalancing(), WeaponCost),
@@ -171,6 +184,7 @@ namespace Example
 			var m = Make<MissionConfig>(_id);
 			m.id = _id;
 			m.Name = m.SceneId = _scene;
+			m.BackgroundMusic = new AudioClip { name = "MissionMusic" };
 			m.enabledOnServer = !_id.Equals("tutorial");
 			m.NextMission = _next;
 			m.CurrencyReward = new[] { 100, 150, 200, 300 };

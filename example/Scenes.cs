@@ -26,6 +26,7 @@ namespace Example
 			Engine.Scenes["LoadingScene"] = LoadingScene;
 			Engine.Scenes["StandbyScene"] = Engine.Scenes["ErrorScreen"] = Engine.Scenes["RefreshScreen"] = Standby;
 			Hangar.Register();
+			Mission.Register();
 		}
 
 		/// <summary>A UI GameObject (with a RectTransform) under _parent, or an inactive root when _parent is null (set active once wired).</summary>
@@ -137,7 +138,7 @@ namespace Example
 			lc.InfoPanels = new[] { Go("InfoPanel", lc.InfoFadePanel.transform) };
 			lc.spinner = Go<Spinner>("Spinner", l);
 			lc.spinner.UI = lc.spinner.gameObject.AddComponent<CanvasGroup>();
-			lc.ContinueButton = Go<Button>("ContinueButton", l);
+			lc.ContinueButton = Go<Button>("ContinueButton", lc.InfoFadePanel.transform);
 			lc.ContinueButton.gameObject.AddComponent<CanvasGroup>();
 
 			events.gameObject.SetActive(true);

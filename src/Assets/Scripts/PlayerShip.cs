@@ -451,6 +451,7 @@ namespace aldetor
                 introFading.Increase(Time.deltaTime);
 
                 path.Increase(Time.deltaTime * introFading.Current, true);
+                positionAction.Increase(Time.deltaTime * introFading.Current, false);
 
                 if (introFading.EndReached)
                 {

@@ -54,6 +54,13 @@ namespace UnityEngine
 			keyFrame = Engine.frame + 1;
 		}
 
+		/// <summary>Engine.Reset: no finger down, no key pressed.</summary>
+		internal static void Reset()
+		{
+			down = false;
+			keyFrame = -1;
+		}
+
 		public static bool GetKeyDown(KeyCode pressed) => pressed == key && Engine.frame == keyFrame;
 
 		private static Touch[] Current

@@ -1,0 +1,261 @@
+using System.Linq;
+using aldetor;
+using aldetor.server.command;
+using aldetor.ui;
+using UnityEngine;
+using Xunit;
+using static Aldetor.Tests.TestHost;
+
+namespace Aldetor.Tests
+{
+	/// <summary>A mission from the hangar (GAMEPLAY_JOBS J1–J17, J22; UI_JOBS J59–J66): start, flight, waves, boss, weapons, kills, abilities, HUD and pause.</summary>
+	public class MissionTests : System.IDisposable
+	{
+		readonly int port = FreePort();
+		readonly GameServer.Server server;
+
+		public MissionTests()
+		{
+			Fresh();
+			server = StartServer(port);
+		}
+
+		public void Dispose()
+		{
+			server.Stop();
+			Engine.Reset();
+		}
+
+		static PlayerShip Ship => LevelManager.Instance.Player;
+
+		static void Step(int _frames)
+		{
+			for (int i = 0; i < _frames; i++) Engine.Step(Example.Host.Step);
+		}
+
+		static int Count<T>(System.Func<T, bool> _which) where T : Object => Object.FindObjectsOfType<T>().Count(_which);
+
+		static int Bullets(int _layer) => Count<Projectile>(p => p.gameObject.layer == _layer);
+
+		/// <summary>Puts the finger (or moves it) where the camera sees the world point, near the bottom of the screen if only x is given.</summary>
+		static void Steer(Vector3 _world, float _screenY = 300f)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(_world);
+			Input.SetTouch(new Vector2(p.x, _screenY));
+		}
+
+		/// <summary>From the hangar to a flying ship: Missions, Start, Continue on the loading screen, the first touch.</summary>
+		void Fly(System.Action<string> _before = null)
+		{
+			EnterHangar(port, _before);
+			Press("MissionButton");
+			Press("StartMissionButton");
+			Press("ContinueButton");
+			Input.SetTouch(new Vector2(360f, 300f));
+			Step(2);
+		}
+
+		[Fact]
+		public void ContinueThenTheFirstTouchStartsTheIdlingShipAndSpendsFuel()
+		{
+			EnterHangar(port);
+			Press("MissionButton");
+			Press("StartMissionButton");
+			Press("ContinueButton");
+			Until(() => !Shows("[ContinueButton]"), "the loading screen to fade");
+			float x = Ship.transform.position.x;
+			Step(30);
+			Assert.True(Ship.FlownPathDistance == 0f && Ship.transform.position.x != x && Bullets(10) == 0, "idles");
+			Assert.Equal(5, WalletManager.Instance.BatteryCount);
+
+			Input.SetTouch(new Vector2(360f, 300f));
+			Until(() => WalletManager.Instance.BatteryCount == 4, "the fuel to be spent");
+			Until(() => Bullets(10) > 0, "the ship's weapons to fire");
+			Assert.True(Ship.FlownPathDistance > 20f);
+		}
+
+		[Fact]
+		public void TheShipFollowsThePathAndTheTurretsStartWhereItReachesThem()
+		{
+			Fly();
+			Until(() => Count<Enemy>(e => e.name == "Turret(Clone)") == 2, "the turrets");
+			Assert.InRange(Ship.FlownPathDistance, 200f, 202f);
+			Assert.True(Object.FindObjectsOfType<Enemy>().Where(e => e.name == "Turret(Clone)").All(e => GameUtil.IsInVisiblilityRectangle(Camera.main, e.transform.position)));
+			Assert.Equal(Ship.ShipPosition.z + 25f, Camera.main.transform.position.z, 1);
+		}
+		[Fact]
+		public void TouchesSteerInFreeAndFollowModeAndLiftingTheFingerSlowsTimeForTactics()
+		{
+			Fly();
+			Step(45);
+			Input.SetTouch(new Vector2(100f, 300f));
+			Step(30);
+			float x = Ship.transform.position.x;
+			Assert.True(x < -10f, "the ship goes where the finger is");
+
+			Input.ReleaseTouch();
+			Step(15);
+			Assert.Equal(TimeManager.TacticSpeed, TimeManager.TimeScale, 2);
+			Assert.True(Object.FindObjectOfType<AbilityGroup>().ButtonGroup.interactable);
+
+			Input.PressKey(KeyCode.Escape);
+			Press("FollowControlButton");
+			Press("ContinueButton");
+			Input.SetTouch(new Vector2(360f, 300f));
+			Step(15);
+			Assert.Equal(1f, TimeManager.TimeScale, 2);
+			Assert.InRange(Ship.transform.position.x, x - 1.5f, x + 1.5f);
+			x = Ship.transform.position.x;
+			Input.SetTouch(new Vector2(460f, 300f));
+			Step(30);
+			Assert.InRange(Ship.transform.position.x - x, 5f, 12f);
+		}
+
+		/// <summary>After an ability the game ignores the next lift of the finger (the tap on the button); a second tap and lift enter tactic mode.</summary>
+		static void Lift()
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				Input.SetTouch(new Vector2(360f, 300f));
+				Step(3);
+				Input.ReleaseTouch();
+				Step(3);
+			}
+			Step(10);
+		}
+
+		static bool WaveResult(int _of) => Example.Host.Show().Any(l => l.StartsWith("WaveResult: ") && l.EndsWith(" of " + _of));
+
+		[Fact]
+		public void WavesSpawnFlyFireAndCompleteThenTheNextWaveFollows()
+		{
+			Fly();
+			Until(() => Count<Enemy>(e => e.name == "Fighter(Clone)") == 3, "the scouts");
+			var scout = Object.FindObjectOfType<Enemy>().transform;
+			Vector3 at = scout.position;
+			Until(() => Bullets(11) > 0, "the scouts to fire");
+			Assert.NotEqual(at, scout.position);
+			Until(() => WaveResult(3), "the scouts' wave result");
+			Until(() => Count<Enemy>(e => e.name == "Fighter(Clone)") > 0, "the fighters");
+			Until(() => WaveResult(4), "the fighters' wave result");
+		}
+
+		static Destructible Part(string _name) => Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
+
+		/// <summary>Steers under the part until it explodes.</summary>
+		static void Destroy(string _part)
+		{
+			var part = Part(_part);
+			Until(() => { Steer(part.transform.position); return part.IsDestructed; }, _part + " to explode");
+		}
+
+		[Fact]
+		public void TheBossOpensItsCoreOnceBothWingsAreDestroyedAndDiesPartByPart()
+		{
+			Fly();
+			Until(() => Part("Core") != null && Part("LeftWing").enabled, "the boss to attack");
+			Assert.True(Part("RightWing").enabled && !Part("Core").enabled, "only the wings fight");
+			Destroy("LeftWing");
+			Assert.False(Part("Core").enabled);
+			Destroy("RightWing");
+			Until(() => Part("Core").enabled, "the core to open");
+			var boss = Part("Core").transform.parent.gameObject;
+			Destroy("Core");
+			Until(() => !boss.activeInHierarchy, "the boss to be gone");
+			Assert.True(Count<CollectableItem>(c => true) > 0, "it drops stars");
+		}
+
+		[Fact]
+		public void WeaponsHitThroughTriggersShieldAndHealthFallAndEnemiesExplode()
+		{
+			Fly();
+			var hull = Ship.GetComponent<Destructible>();
+			Until(() => hull.CurrentShield < hull.MaxShield, "an enemy hit on the ship's shield");
+			Input.ReleaseTouch();
+			Until(() => Example.Host.Show().Any(l => l.StartsWith("Shield: Shield 9")), "the HUD to show it");
+			Input.SetTouch(new Vector2(360f, 300f));
+			Until(() => Count<Enemy>(e => e.name == "Turret(Clone)") == 2, "the turrets");
+			var turret = Object.FindObjectsOfType<Enemy>().First(e => e.name == "Turret(Clone)").GetComponent<Destructible>();
+			Until(() => { Steer(turret.transform.position); return turret.CurrentHealth < turret.MaxHealth; }, "a hit on the turret");
+			Step(1);
+			Assert.Contains(Object.FindObjectsOfType<EnemyHealthBar>(), b => b.Bar.sizeDelta.x < 100f);
+			Until(() => { Steer(turret.transform.position); return turret.IsDestructed; }, "the turret to explode");
+			Assert.NotNull(turret.GetComponentInChildren<OneTimeExplosion>());
+			Until(() => !turret.gameObject.activeInHierarchy, "the wreck to be released");
+		}
+
+		[Fact]
+		public void KillsScorePointsDropStarsAndTheWaveComboAndThePowerupIsPickedUp()
+		{
+			Fly();
+			Until(() => WaveResult(3), "the scouts' wave result");
+			Assert.Equal(300, PointsManager.Instance.Points);
+			Until(() => Shows("Multiplier: x2") && PointsManager.Instance.Stars > 0, "the combo and the stars");
+			Until(() => Shows("PowerupMark: power-up"), "the power-up carrier");
+			Until(() => Count<DecReloadTime>(d => true) > 0, "the power-up");
+			var powerup = Object.FindObjectOfType<DecReloadTime>().transform;
+			Until(() => { Steer(powerup.position, Camera.main.WorldToScreenPoint(powerup.position).y); return PointsManager.Instance.WeaponState == 1; }, "the power-up to be picked up");
+		}
+
+		[Fact]
+		public void ConsumablesFromTheHudHealBombAndShiftTimeAndTheirCountsFall()
+		{
+			Fly(user =>
+			{
+				Send(new CheatCurrencyCommand(user, 3000));
+				var ship = Example.Configs.Ship;
+				foreach (var ability in ship.Abilities.Skip(1))
+				{
+					var unlock = new UpgradeAbilityCommand(user);
+					unlock.SetAbility(ship, ability);
+					Send(unlock);
+					var now = new FastForwardAbilityCommand(user);
+					now.SetAbility(ship, ability);
+					Send(now);
+					var buy = new BuyAbilityCommand(user);
+					buy.SetAbility(ship, ability);
+					Send(buy);
+				}
+			});
+			Until(() => Count<Enemy>(e => e.name == "Fighter(Clone)") == 3, "the scouts");
+			Input.ReleaseTouch();
+			Ship.GetComponent<Destructible>().AddDamage(60f, DamageType.Projectile, false, null);
+			Press("HealButton(Clone)");
+			Until(() => Shows("HealCount: 2"), "the heal to be used");
+			Assert.True(Ship.ShieldPercent > 0.9f);
+
+			Lift();
+			Press("BombButton(Clone)");
+			Until(() => Shows("BombCount: -") && Count<Enemy>(e => e.name == "Fighter(Clone)" && !e.GetComponent<Destructible>().IsDestructed) == 0, "the bomb to wipe out the scouts");
+
+			Lift();
+			Press("TimeShiftButton(Clone)");
+			Until(() => Shows("TimeShiftLabel: Time shift") && TimeManager.TimeScale < 0.6f && TimeManager.UnconstrainedTimeScale == 1f, "time shift");
+			Until(() => !Shows("TimeShiftLabel: Time shift") && TimeManager.TimeScale == 1f, "the time shift to end");
+			Assert.True(Shows("TimeShiftCount: -"));
+		}
+
+		[Fact]
+		public void HudShowsShieldAndPointsBackPausesContinueResumesAndAbortReturnsToTheHangar()
+		{
+			Fly();
+			Step(30);
+			Assert.True(Shows("Shield: Shield 100%") && Shows("Points: 0") && Shows("Stars: 0"));
+			Input.PressKey(KeyCode.Escape);
+			Until(() => Shows("PauseTitle: Paused") && Shows("FreeControlOn: checked"), "the pause menu");
+			Assert.Equal(0f, TimeManager.TimeScale);
+			Press("ContinueButton");
+			Until(() => !Shows("PauseTitle: Paused") && TimeManager.TimeScale > 0.09f, "the game to go on");
+
+			Input.ReleaseTouch();
+			Step(15);
+			Press("PauseButton");
+			Press("AbortButton");
+			Press("CancelAbortButton");
+			Until(() => !Shows("AbortQuestion: Abort the mission?"), "the question to close");
+			Press("AbortButton");
+			Press("ConfirmAbortButton");
+			Until(() => Shows("[MissionButton]"), "the hangar");
+		}
+	}
+}
