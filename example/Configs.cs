@@ -18,6 +18,8 @@ namespace Example
 		public static ShipConfig Ship;
 		/// <summary>The weapon of each WeaponType (Focus, Area, Secondary), one level each.</summary>
 		public static PlayerWeaponConfig[] Weapons;
+		/// <summary>The energy abilities (drones, missile salvo, shield); their Ability and Button prefabs are set by the scene builders.</summary>
+		public static AbilityConfig[] EnergyAbilities;
 		/// <summary>The missions of the chain, in order.</summary>
 		public static readonly List<MissionConfig> Missions = new List<MissionConfig>();
 		/// <summary>The shop's products; their ShopUI and PurchasedOverlay prefabs are set by the scene builders.</summary>
@@ -137,6 +139,8 @@ namespace Example
 				c.Name = quests[q];
 			}
 
+			EnergyAbilities = new[] { EnergyAbility("drones", 30), EnergyAbility("missiles", 20), EnergyAbility("shield", 40) };
+
 			var rating = Make<RatingConfig>("Rating");
 			rating.Mission = m1;
 			rating.waitTime = 86400;
@@ -176,6 +180,15 @@ namespace Example
 			a.Description = a.UpgradeDescription = _name;
 			a.ItemCost = _item;
 			a.UnlockCost = _unlock;
+			return a;
+		}
+
+		static AbilityConfig EnergyAbility(string _id, int _cost)
+		{
+			var a = Make<AbilityConfig>(_id);
+			a.id = _id;
+			a.Description = _id;
+			a.EnergyCost = _cost;
 			return a;
 		}
 

@@ -134,6 +134,8 @@ namespace Example
 			hud.TimeShiftStats.ShieldMaxValue = 1f;
 			Scenes.Go<Text>("TimeShiftLabel", hud.TimeShiftStats.ShieldGroup.transform).text = "Time shift";
 
+			Scenes.Go<EnergyUI>("EnergyDisplay", h).EnergyLabel = Scenes.Go<Text>("Energy", h);
+
 			hud.BlackPanel = Scenes.Go<CanvasGroup>("BlackPanel", h);
 			hud.BlackPanel.gameObject.SetActive(false);
 			hud.DebugText = Scenes.Go<Text>("DebugText", h);

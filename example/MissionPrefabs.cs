@@ -22,6 +22,7 @@ namespace Example
 		internal static InGameOverlaysController Overlays;
 		internal static MissionSettingsScreen PauseMenu;
 		internal static LevelEndScreen LevelEnd;
+		internal static PlayerShield PlayerShield;
 
 		/// <summary>A pooled body: a UniqueId, a kinematic Rigidbody and a box collider on _layer.</summary>
 		internal static GameObject Body(string _name, string _id, int _layer, float _size, bool _trigger, Transform _parent = null)
@@ -186,6 +187,8 @@ namespace Example
 			Overlays.PowerupIndicatorPrefab = Scenes.Go<EnemySelector>("PowerupIndicator", p).gameObject;
 			Scenes.Go<Text>("PowerupMark", Overlays.PowerupIndicatorPrefab.transform).text = "power-up";
 
+			EnergyAbilities();
+
 			var abort = Scenes.Go<AbortConfirmationOverlay>("AbortConfirmationOverlay", p);
 			abort.ClickCatcher = Scenes.Go<Button>("BackgroundCatcher", abort.transform);
 			Scenes.Go<Text>("AbortQuestion", abort.transform).text = "Abort the mission?";
@@ -225,6 +228,54 @@ namespace Example
 			LevelEnd.DamageTakenText.GetComponent<Text>().text = "Damage taken";
 			LevelEnd.NoDamageTakenText = Scenes.Go<Text>("NoDamageTaken", e).gameObject;
 			LevelEnd.NoDamageTakenText.GetComponent<Text>().text = "No damage taken";
+		}
+
+		/// <summary>The energy abilities' prefabs and buttons: drones that beam the nearest enemy, a missile salvo, a shield.</summary>
+		static void EnergyAbilities()
+		{
+			var p = Scenes.prefabs;
+			var drone = Mission.Child<Drone>("Drone", p);
+			drone.gameObject.AddComponent<UniqueId>().ID = "drone";
+			drone.LaserWidth = 0.5f;
+			var warp = drone.gameObject.AddComponent<Animation>();
+			warp.AddClip(Hangar.Clip("WarpIn", 0.3f), "WarpIn");
+			warp.AddClip(Hangar.Clip("WarpOut", 0.3f), "WarpOut");
+			var drones = Mission.Child<DronesAbility>("DronesAbility", p);
+			drones.DronePrefab = drone.GetComponent<UniqueId>();
+			drones.Count = 2;
+			drones.Damage = 40f;
+			drones.Duration = 5f;
+			drones.RotationSpeed = 90f;
+
+			var trail = Mission.Child<Trail>("MissileTrail", p);
+			trail.gameObject.AddComponent<UniqueId>().ID = "missile_trail";
+			var missile = Body("Missile", "missile", PlayerProjectile, 1f, true).AddComponent<MissileProjectile>();
+			missile.MissileTrail = trail.GetComponent<UniqueId>();
+			var missiles = Mission.Child<MissileAbility>("MissileAbility", p);
+			missiles.Projectile = missile.GetComponent<UniqueId>();
+			missiles.ProjectileCount = 4;
+			missiles.ControlPoints = new List<Vector3> { new Vector3(-6f, 0f, 4f), new Vector3(6f, 0f, 4f) };
+			missiles.Damage = new BalancingFormula();
+			missiles.Damage.SetStaticVal(25f);
+
+			PlayerShield = Body("PlayerShield", "player_shield", Player, 4f, false).AddComponent<PlayerShield>();
+			var shield = Mission.Child<PlayerShieldAbility>("ShieldAbility", p);
+			shield.ShieldType = PlayerShieldType.Nothing;
+			shield.Duration = 5f;
+
+			Ability[] abilities = { drones, missiles, shield };
+			string[] names = { "Drones", "Missiles", "Shield" };
+			for (int i = 0; i < abilities.Length; i++)
+			{
+				var button = Scenes.Go<AbilityButton>(names[i] + "Button", p);
+				button.gameObject.AddComponent<Button>();
+				button.gameObject.AddComponent<Image>();
+				button.gameObject.AddComponent<CanvasGroup>();
+				button.EnergyLabel = Scenes.Go<Text>(names[i] + "Energy", button.transform);
+				button.DisabledColor = new Color(0.5f, 0.5f, 0.5f);
+				Configs.EnergyAbilities[i].Ability = abilities[i];
+				Configs.EnergyAbilities[i].Button = button;
+			}
 		}
 
 		/// <summary>A checkbox whose mark carries a text, so that `show` lists it while it is checked.</summary>

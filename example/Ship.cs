@@ -47,6 +47,7 @@ namespace Example
 			var ship = MissionPrefabs.Body("FalconShip", null, MissionPrefabs.Player, 2.5f, false);
 			var player = ship.AddComponent<PlayerShip>();
 			player.ShipModelTransform = MissionPrefabs.Model(ship.transform);
+			player.ShieldPrefab = MissionPrefabs.PlayerShield;
 			Scenes.Go("LensFlare", ship.transform).AddComponent<LensFlare>();
 			var hull = ship.AddComponent<Destructible>();
 			hull.Health = 50f;

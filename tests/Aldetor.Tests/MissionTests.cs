@@ -231,6 +231,9 @@ namespace Aldetor.Tests
 			Lift();
 			Press("TimeShiftButton(Clone)");
 			Until(() => Shows("TimeShiftLabel: Time shift") && TimeManager.TimeScale < 0.6f && TimeManager.UnconstrainedTimeScale == 1f, "time shift");
+			Input.SetTouch(new Vector2(360f, 300f));
+			Step(2);
+			Assert.Equal(1f, TimeManager.UnconstrainedTimeScale, 3);
 			Until(() => !Shows("TimeShiftLabel: Time shift") && TimeManager.TimeScale == 1f, "the time shift to end");
 			Assert.True(Shows("TimeShiftCount: -"));
 		}
@@ -256,6 +259,28 @@ namespace Aldetor.Tests
 			Press("AbortButton");
 			Press("ConfirmAbortButton");
 			Until(() => Shows("[MissionButton]"), "the hangar");
+		}
+		[Fact]
+		public void EnergyAbilitiesInTheThreeSlotsLaunchMissilesDronesAndAShieldForEnergy()
+		{
+			Fly();
+			Until(() => Count<Enemy>(e => e.name == "Fighter(Clone)") == 3, "the scouts");
+			Assert.True(Shows("[DronesButton(Clone)]") && Shows("DronesEnergy: 30") && Shows("[MissilesButton(Clone)]") && Shows("[ShieldButton(Clone)]"));
+			Input.ReleaseTouch();
+			Step(15);
+			var energy = Ship.EnergyGenerator;
+			Assert.True(Shows("Energy: 100 / 100"));
+
+			Press("MissilesButton(Clone)");
+			Assert.InRange(energy.Energy, 80f, 81f);
+			Until(() => Count<MissileProjectile>(m => true) > 0, "the missiles");
+			Lift();
+			Press("DronesButton(Clone)");
+			Until(() => Count<Drone>(d => true) == 2, "the drones");
+			Lift();
+			Press("ShieldButton(Clone)");
+			Assert.NotNull(Ship.PlayerShieldAbility);
+			Assert.True(energy.Energy < 40f, "each ability costs its energy");
 		}
 	}
 }

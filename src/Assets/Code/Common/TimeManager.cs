@@ -45,7 +45,7 @@ namespace aldetor {
 	}
 	
 	public void SetTimeScale(float _value, float _duration) {
-		currentEasing = new ValueEasing(TimeScale, _value, _duration, EasingEquations.CubicEaseOut);
+		currentEasing = new ValueEasing(UnconstrainedTimeScale, _value, _duration, EasingEquations.CubicEaseOut);
 	}
 	
 	public void SetGeneralTimeFactor(float _value, float _duration) {

@@ -23,6 +23,7 @@ namespace aldetor
 
 		void Update()
 		{
+			base.Update();
 			float deltaTime = Time.deltaTime * TimeManager.TimeScale;
 			if (this.timedActions != null)
 			{

@@ -37,6 +37,11 @@ namespace aldetor
 
 		public List<AbilityConfig> GetAllAbilitiesOfType(AbilityType _type){
 			List<AbilityConfig> resultList = new List<AbilityConfig>();
+			for (int i = 0; i < abilities.Length; ++i){
+				if(abilities[i].Ability != null && abilities[i].Ability.GetAbilityType() == _type){
+					resultList.Add(abilities[i]);
+				}
+			}
 			return resultList;
 		}
 

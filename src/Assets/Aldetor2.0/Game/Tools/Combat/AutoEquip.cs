@@ -19,10 +19,11 @@ namespace aldetor
 
 			for(int i=0; i<ablist.Count; i++)
 			{
-				int costValue = 0;
+				int costValue = ablist[i].EnergyCost;
 
 				if(costValue > 0)
 				{
+					sortedAbilities.Add(new SortableObject<AbilityConfig>() { Object = ablist[i], order = _factor * costValue });
 				}
 			}
 		}

@@ -527,6 +527,23 @@ namespace aldetor
                     group.SetConsumableAbility(i, abBtn);
                 }
             }
+
+            List<string> equipped = AutoEquip.Calculate();
+            for (int i = 0; i < equipped.Count && i < 3; i++)
+            {
+                AbilityConfig abilityConfig = AbilityManager.Instance.GetById(equipped[i]);
+                GameObject abilityInstance = Instantiate(abilityConfig.Ability.gameObject) as GameObject;
+                abilityInstance.transform.SetParent(Player.transform, false);
+                Ability ability = abilityInstance.GetComponent<Ability>();
+                ability.Configure(abilityConfig, Player.EnergyGenerator);
+                PooledObjectManager.PoolObjects(abilityInstance);
+
+                AbilityButton abilityButton = (Instantiate(abilityConfig.Button.gameObject) as GameObject).GetComponent<AbilityButton>();
+                abilityButton.SetEnergy(abilityConfig.EnergyCost);
+                ability.SetButton(abilityButton);
+                if (i == 0) group.SetAbility1(abilityButton); else if (i == 1) group.SetAbility2(abilityButton); else group.SetAbility3(abilityButton);
+            }
+            FindObjectOfType<EnergyUI>().Bind(Player.EnergyGenerator);
         }
 
         private void onAllGroupsCompleted()
