@@ -132,6 +132,7 @@ namespace Aldetor.Tests
 			Fly();
 			Until(() => Count<Enemy>(e => e.name == "Fighter(Clone)") == 3, "the scouts");
 			var scout = Object.FindObjectOfType<Enemy>().transform;
+			Assert.Equal(10f, scout.GetComponent<Destructible>().MaxHealth);
 			Vector3 at = scout.position;
 			Until(() => Bullets(11) > 0, "the scouts to fire");
 			Assert.NotEqual(at, scout.position);
