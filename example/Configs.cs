@@ -18,6 +18,8 @@ namespace Example
 		public static ShipConfig Ship;
 		/// <summary>The weapon of each WeaponType (Focus, Area, Secondary), one level each.</summary>
 		public static PlayerWeaponConfig[] Weapons;
+		/// <summary>The energy abilities (drones, missile salvo, shield); their Ability and Button prefabs are set by the scene builders.</summary>
+		public static AbilityConfig[] EnergyAbilities;
 		/// <summary>The missions of the chain, in order.</summary>
 		public static readonly List<MissionConfig> Missions = new List<MissionConfig>();
 		/// <summary>The shop's products; their ShopUI and PurchasedOverlay prefabs are set by the scene builders.</summary>
@@ -65,6 +67,8 @@ namespace Example
 			ship.id = "falcon";
 			ship.Abilities = new[] { heal, bomb, shift };
 			ship.CritChance = 0.05f;
+			ship.Speed = 10f;
+			ship.Damping = 5f;
 			ship.TechLevels = new[] {
 				new ShipConfig.TechLevelConfig { TechLevel = 8, BonusTypeType = ShipConfig.TechLevelBonusType.Shield, Value = 10 },
 				new ShipConfig.TechLevelConfig { TechLevel = 12, BonusTypeType = ShipConfig.TechLevelBonusType.CritChance, Value = 5 } };
@@ -83,6 +87,17 @@ namespace Example
 			var shield = new ShieldBalancing();
 			var energy = new EnergyGeneratorBalancing();
 			var magnet = new MagnetBalancing();
+			var healing = new HealAbilityBalancing();
+			var bombing = new BombAbilityBalancing();
+			var shifting = new TimeShiftAbilityBalancing();
+			for (int i = 0; i < AbilityCost.Length; i++)
+			{
+				healing.Heal.Set(i, 40 + 20 * i);
+				bombing.Distance.Set(i, 20 + 5 * i);
+				bombing.Damage.Set(i, 50 + 25 * i);
+				shifting.Duration.Set(i, 5 + i);
+				shifting.TimeFactor.Set(i, 0.5f);
+			}
 			for (int i = 1; i < BaseCost.Length; i++)
 			{
 				shield.maxShield.Set(i, 100 + 25 * (i - 1));
@@ -91,7 +106,7 @@ namespace Example
 				energy.regeneration.Set(i, 5 + (i - 1));
 				magnet.magnet.Set(i, 2 + 0.5f * (i - 1));
 			}
-			ship.Balancing.data.AddRange(new Balancing[] { shield, energy, magnet,
+			ship.Balancing.data.AddRange(new Balancing[] { shield, energy, magnet, healing, bombing, shifting,
 				WeaponBase(WeaponType.Focus), WeaponBase(WeaponType.Area), WeaponBase(WeaponType.Secondary),
 				Cost(new ShieldCostBalancing(), BaseCost), Cost(new EnergyCostBalancing(), BaseCost), Cost(new MagnetCostBalancing(), BaseCost),
 				Cost(new FocusWeaponCostBalancing(), WeaponCost), Cost(new AreaWeaponCostBalancing(), WeaponCost), Cost(new SecondaryWeaponCostBalancing(), WeaponCost),
@@ -133,6 +148,9 @@ namespace Example
 				c.Type = (MissionQuestType)q;
 				c.Name = quests[q];
 			}
+
+			EnergyAbilities = new[] { EnergyAbility("drones", 30, "Two drones fire at your enemies."),
+				EnergyAbility("missiles", 20, "A salvo of four homing missiles."), EnergyAbility("shield", 40, "A shield takes the hits for a while.") };
 
 			var rating = Make<RatingConfig>("Rating");
 			rating.Mission = m1;
@@ -176,11 +194,21 @@ namespace Example
 			return a;
 		}
 
+		static AbilityConfig EnergyAbility(string _id, int _cost, string _description)
+		{
+			var a = Make<AbilityConfig>(_id);
+			a.id = _id;
+			a.Description = _description;
+			a.EnergyCost = _cost;
+			return a;
+		}
+
 		static MissionConfig Mission(string _id, string _scene, MissionConfig _next, ConsumableAbilityConfig _heal, ConsumableAbilityConfig _bomb)
 		{
 			var m = Make<MissionConfig>(_id);
 			m.id = _id;
 			m.Name = m.SceneId = _scene;
+			m.BackgroundMusic = new AudioClip { name = "MissionMusic" };
 			m.enabledOnServer = !_id.Equals("tutorial");
 			m.NextMission = _next;
 			m.CurrencyReward = new[] { 100, 150, 200, 300 };

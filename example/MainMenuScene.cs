@@ -1,5 +1,5 @@
 // The legacy main menu (UI_JOBS §2.16), reached only as a first scene: "MainMenu" with MainMenu (ship, weapon and mission selection), the level
-// list, GameStateManager, and a ScreenController whose bottom bar opens the old mission list and the equip-power-ups screen; the legacy ability configs.
+// list, GameStateManager, and a ScreenController whose bottom bar opens the old mission list and the equip-power-ups screen; the ability type configs.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -17,13 +17,9 @@ namespace Example
 		static PauseMenuController pauseMenu;
 		static NotEnoughMoneyOverlayController notEnoughMoney;
 
-		/// <summary>Registers the legacy ability configs, the prefabs (under Scenes' prefab root) and the "MainMenu" builder; after Scenes.Register.</summary>
+		/// <summary>Registers the ability type configs (the abilities are the mission's energy abilities, Configs.EnergyAbilities), the prefabs (under Scenes' prefab root) and the "MainMenu" builder; after Scenes.Register.</summary>
 		public static void Register()
 		{
-			Item<DronesAbility>("drones", "Two drones fire at your enemies.");
-			Item<MissileAbility>("missile_swarm", "A swarm of homing missiles.");
-			Item<MissileAbility>("missile_heavy", "One heavy missile for the big ones.");
-			Item<PlayerShieldAbility>("shield", "A shield takes the hits for a while.");
 			foreach (var type in new[] { AbilityType.Drone, AbilityType.Missile, AbilityType.Shield })
 			{
 				var c = ScriptableObject.CreateInstance<AbilityTypeConfig>();
@@ -33,16 +29,6 @@ namespace Example
 			}
 			BuildPrefabs();
 			Engine.Scenes["MainMenu"] = Build;
-		}
-
-		/// <summary>An AbilityConfig whose Ability is a prefab with the component of type T (it answers the ability type).</summary>
-		static void Item<T>(string _id, string _description) where T : Ability
-		{
-			var a = ScriptableObject.CreateInstance<AbilityConfig>();
-			a.name = a.id = _id;
-			a.Description = _description;
-			a.Ability = Go(_id, prefabs).AddComponent<T>();
-			Engine.AddResource("Config", a);
 		}
 
 		static AnimationClip Clip(string _name) => new AnimationClip { name = _name, length = 0.3f };

@@ -69,15 +69,15 @@ namespace Aldetor.Tests
 			Press("InventoryButton");
 			Press("MissileTab");
 			Until(() => Shows("AbilityTypeName: Missiles"), "the missile tab");
-			Assert.True(Example.Host.Drag("ItemSlot1", "DropSlot2"));
-			Assert.Equal("missile_heavy", State("POWERUP_SLOT_2"));
-			Assert.True(Example.Host.Drag("ItemSlot1", "DropSlot0"));
-			Assert.Equal("missile_heavy", State("POWERUP_SLOT_0"));
+			Assert.True(Example.Host.Drag("ItemSlot0", "DropSlot2"));
+			Assert.Equal("missiles", State("POWERUP_SLOT_2"));
+			Assert.True(Example.Host.Drag("ItemSlot0", "DropSlot0"));
+			Assert.Equal("missiles", State("POWERUP_SLOT_0"));
 			Assert.Equal(-1, State("POWERUP_SLOT_2"));
 			Assert.True(Example.Host.Drag("ItemSlot0", "MissileTab"));
 			for (int i = 1; i < 4; i++) Assert.Equal(-1, State("POWERUP_SLOT_" + i));
 			Press("DropSlot0");
-			Until(() => Shows("AbilityDescription: One heavy missile for the big ones."), "the slot's description");
+			Until(() => Shows("AbilityDescription: A salvo of four homing missiles."), "the slot's description");
 
 			GameStateManager.Instance.Set("NEXT_MISSION", "Mission2"); // nothing in the game writes it (UI_JOBS §5.3)
 			Assert.Equal("Mission2", Loads("StartButton"));

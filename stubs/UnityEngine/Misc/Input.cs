@@ -69,7 +69,6 @@ namespace UnityEngine
 			get
 			{
 				if (frame == Engine.frame) return current;
-				if (frame > Engine.frame) current = Array.Empty<Touch>(); // Engine.Reset: a new run starts without a finger on the screen
 				frame = Engine.frame;
 				bool held = current.Length > 0 && current[0].phase != TouchPhase.Ended;
 				if (down)
