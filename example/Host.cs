@@ -1,5 +1,6 @@
 // The host's part that Unity does: sets up configs, scenes and the first scene; the commands a user (or a test) gives between frames.
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -35,12 +36,29 @@ namespace Example
 			return false;
 		}
 
+		/// <summary>Sets the active, interactable Slider (value), Toggle (on unless 0) or Dropdown (index) named _name, as a drag or a pick
+		/// would; false if there is none.</summary>
+		public static bool Set(string _name, float _value)
+		{
+			foreach (var s in Object.FindObjectsOfType<Selectable>())
+				if (s.name == _name && s.isActiveAndEnabled && s.IsInteractable())
+				{
+					if (s is Slider slider) slider.value = _value;
+					else if (s is Toggle toggle) toggle.isOn = _value != 0;
+					else if (s is Dropdown dropdown) dropdown.value = (int)_value;
+					else continue;
+					return true;
+				}
+			return false;
+		}
+
 		/// <summary>Puts a finger on the screen at (_x, _y) pixels, or moves it there.</summary>
 		public static void Touch(float _x, float _y) => Input.SetTouch(new Vector2(_x, _y));
 
 		public static void Release() => Input.ReleaseTouch();
 
-		/// <summary>The texts of active Text components ("Name: text") and the active Buttons ("[Name]"), in hierarchy order.</summary>
+		/// <summary>The texts of active Text components ("Name: text"), the active Buttons ("[Name]") and the values of active Sliders,
+		/// Toggles and Dropdowns ("Name = value"), in hierarchy order.</summary>
 		public static List<string> Show()
 		{
 			var lines = new List<string>();
@@ -56,6 +74,10 @@ namespace Example
 			if (b != null && b.isActiveAndEnabled) _lines.Add("[" + b.name + "]");
 			var text = _t.GetComponent<Text>();
 			if (text != null && text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text)) _lines.Add(text.name + ": " + text.text);
+			var s = _t.GetComponent<Selectable>();
+			if (s is Slider slider && s.isActiveAndEnabled) _lines.Add(s.name + " = " + slider.value.ToString(CultureInfo.InvariantCulture));
+			if (s is Toggle toggle && s.isActiveAndEnabled) _lines.Add(s.name + " = " + (toggle.isOn ? "on" : "off"));
+			if (s is Dropdown dropdown && s.isActiveAndEnabled) _lines.Add(s.name + " = " + dropdown.value);
 			for (int i = 0; i < _t.childCount; i++) Show(_t.GetChild(i), _lines);
 		}
 	}

@@ -10,7 +10,7 @@ namespace Example
 {
 	public static class Program
 	{
-		const string Usage = "commands: click [PARENT/]NAME | touch X Y | release | back | pause SECONDS | wait SECONDS | show | quit";
+		const string Usage = "commands: click [PARENT/]NAME | set NAME VALUE | touch X Y | release | back | pause SECONDS | wait SECONDS | show | quit";
 
 		public static int Main(string[] _args)
 		{
@@ -61,6 +61,9 @@ namespace Example
 				case "quit": return false;
 				case "click" when a.Length == 2:
 					if (!Host.Click(a[1])) Console.WriteLine("no active, interactable button named " + a[1]);
+					break;
+				case "set" when a.Length == 3 && float.TryParse(a[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float value):
+					if (!Host.Set(a[1], value)) Console.WriteLine("no active, interactable slider, toggle or dropdown named " + a[1]);
 					break;
 				case "touch" when a.Length == 3 && numbers:
 					Host.Touch(n[1], n[2]);

@@ -63,7 +63,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>For tests: destroys every object (DontDestroyOnLoad ones too, running OnDisable/OnDestroy) and clears scene, resources, coroutines, invokes and time.</summary>
+		/// <summary>For tests: destroys every object (DontDestroyOnLoad ones too, running OnDisable/OnDestroy) and clears scene, resources, coroutines, invokes, time and the Play Games sign-in.</summary>
 		public static void Reset()
 		{
 			for (int pass = 0; pass < 5 && objects.Count > 0; pass++) Unload(true);
@@ -74,6 +74,8 @@ namespace UnityEngine
 			MonoBehaviour.invokes.Clear();
 			Physics.pairs.Clear();
 			Time.Reset();
+			Social.Reset();
+			Input.ResetKey();
 			frame = 0;
 		}
 

@@ -1,4 +1,6 @@
-// Stand-in for Unity's UnityEngine.AudioClip, AudioSource and UnityEngine.Audio.AudioMixer/AudioMixerGroup: keep their settings, play nothing.
+// Stand-in for Unity's UnityEngine.AudioClip, AudioSource and UnityEngine.Audio.AudioMixer/AudioMixerGroup: keep their settings (the
+// mixer its exposed parameters), play nothing.
+using System.Collections.Generic;
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -24,7 +26,15 @@ namespace UnityEngine.Audio
 {
 	public class AudioMixer : Object
 	{
-		public bool SetFloat(string name, float value) => true;
+		private readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+
+		public bool SetFloat(string name, float value)
+		{
+			parameters[name] = value;
+			return true;
+		}
+
+		public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
 
 		/// <summary>A mixer made here has no groups.</summary>
 		public AudioMixerGroup[] FindMatchingGroups(string subPath) => new AudioMixerGroup[0];

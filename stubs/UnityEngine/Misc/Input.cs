@@ -56,6 +56,9 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode pressed) => pressed == key && Engine.frame == keyFrame;
 
+		/// <summary>Engine.Reset: a new run starts with no key pressed (frames count from 0 again).</summary>
+		internal static void ResetKey() => keyFrame = -1;
+
 		private static Touch[] Current
 		{
 			get
