@@ -150,6 +150,7 @@ namespace Example
 			quality.ExplosionQuality = ExplosionQuality.High;
 			quality.CollectableQuality = CollectableQuality.High;
 			quality.WeaponHitQuality = WeaponHitQuality.High;
+			Make<QualitySettingConfig>("Custom", "Config/QualitySettings/Android").Name = "custom";
 
 			Keep(new AudioMixer(), "Mixer", "config");
 		}

@@ -29,6 +29,7 @@ namespace Example
 			Shop.Build();
 			MissionSelect.Build();
 			BuildScreen();
+			Settings.Build();
 			Engine.Scenes["Hangar"] = Scene;
 		}
 

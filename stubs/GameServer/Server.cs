@@ -88,6 +88,9 @@ namespace GameServer
 
 		public void Stop() => listener.Close();
 
+		/// <summary>The state of a registered user.</summary>
+		public User GetUser(string _id) => users[_id];
+
 		async Task Loop()
 		{
 			while (true)

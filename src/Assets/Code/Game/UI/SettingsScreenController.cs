@@ -162,6 +162,7 @@ namespace aldetor {
 			QualityManager.Instance.CurrentConfig.AntiAlias = aa;
 			QualityManager.Instance.CurrentConfig.UseAnisotropicFitering = AnisotropicToggle.isOn;
 			QualityManager.Instance.CurrentConfig.QualityLevel = ShaderQualityDropDown.value;
+			QualityManager.Instance.ApplyGlobalSettings();
 
 			if (this.OnHitQuality.value == 0) {
 				QualityManager.Instance.SetWeaponHitQuality(global::WeaponHitQuality.Low);
@@ -187,7 +188,6 @@ namespace aldetor {
 			}
 
 
-			QualityManager.Instance.ApplyGlobalSettings();
 			SceneManager.LoadScene("RefreshScreen");
 		}
 
