@@ -30,6 +30,7 @@ namespace Example
 			MissionSelect.Build();
 			BuildScreen();
 			Settings.Build();
+			Rating.Build();
 			Engine.Scenes["Hangar"] = Scene;
 		}
 

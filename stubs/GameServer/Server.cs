@@ -74,7 +74,7 @@ namespace GameServer
 			Add("POST", "user/*/mission/*/abort", true, AbortMission);
 			Add("POST", "user/*/tutorial/state/*/set", true, r => { r.User.Tutorial[r.Args[1]] = r.Str("value"); return L(r.User.TutorialState()); });
 			Add("POST", "user/*/markRating", true, MarkRating);
-			Add("POST", "tracking/clientEvent", true, r => L());
+			Add("POST", "tracking/clientEvent", true, r => { r.User.ClientEvents.Add(r.Body); return L(); });
 			Add("POST", "user/*/achievements/*/unlock", true, UnlockAchievement);
 			Add("POST", "telemetry/fps", true, r => L());
 			Add("POST", "shop/googleplay/validate", true, Validate);

@@ -56,6 +56,8 @@ namespace GameServer
 		public long KilledEnemies, CollectedCredits, OverallPoints;
 		public List<string> Achievements = new List<string>();
 		public int NextAd;
+		/// <summary>The client's tracking events ({type, data}), oldest first.</summary>
+		public List<JObject> ClientEvents = new List<JObject>();
 
 		public User(string _id, string _password, int _now)
 		{
