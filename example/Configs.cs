@@ -20,6 +20,8 @@ namespace Example
 		public static PlayerWeaponConfig[] Weapons;
 		/// <summary>The missions of the chain, in order.</summary>
 		public static readonly List<MissionConfig> Missions = new List<MissionConfig>();
+		/// <summary>The hangar's guided step; its screen, story overlays and highlight prefab are set by the scene builders.</summary>
+		public static TutorialConfig HangarTutorial;
 		/// <summary>The shop's products; their ShopUI and PurchasedOverlay prefabs are set by the scene builders.</summary>
 		public static readonly List<ShopEntryConfig> ShopEntries = new List<ShopEntryConfig>();
 
@@ -128,6 +130,15 @@ namespace Example
 			rating.Mission = m1;
 			rating.waitTime = 86400;
 			rating.maxRetries = 3;
+
+			// a pilot who has flown three missions without upgrading is shown the upgrades
+			var tutorial = HangarTutorial = Make<TutorialConfig>("HangarTutorial");
+			tutorial.tutorialConditions.conditions.Add(new TechLevelCondition { Ship = ship, comparator = GameConditionNumericComparator.equals, Value = 4 });
+			tutorial.tutorialConditions.conditions.Add(new PlayedMissionsCondition { comparator = GameConditionNumericComparator.greaterOrEqual, Value = 3 });
+			tutorial.blockButtons = tutorial.highlightButton = true;
+			tutorial.enabledButtons.Add("hangar_level");
+			tutorial.highlightButtonId = "hangar_level";
+			tutorial.startHighlightAtIdx = 3;
 
 			Shop("credits_small", true);
 			Shop("credits_large", true);

@@ -31,6 +31,7 @@ namespace Example
 			BuildScreen();
 			Settings.Build();
 			Rating.Build();
+			Tutorials.Build();
 			Engine.Scenes["Hangar"] = Scene;
 		}
 

@@ -1,0 +1,54 @@
+using aldetor.balancing;
+using aldetor.server.command;
+using UnityEngine;
+using Xunit;
+using static Aldetor.Tests.TestHost;
+
+namespace Aldetor.Tests
+{
+	/// <summary>The hangar's guided step (UI_JOBS J57, J58): blocked buttons, story overlays and the highlight.</summary>
+	public class MenuTutorialTests : System.IDisposable
+	{
+		readonly int port = FreePort();
+		readonly GameServer.Server server;
+
+		public MenuTutorialTests()
+		{
+			Fresh();
+			server = StartServer(port);
+		}
+
+		public void Dispose()
+		{
+			server.Stop();
+			Engine.Reset();
+		}
+
+		[Fact]
+		public void ThreeMissionsWithoutUpgradeGuideToTheUpgradesOnly()
+		{
+			EnterHangar(port, user =>
+			{
+				for (int i = 0; i < 3; i++)
+				{
+					var start = new StartMissionCommand(user);
+					start.SetMission(Example.Configs.Missions[0]);
+					Send(start);
+					Send(new CompleteMissionCommand(user, "mission1", MissionCategory.EASY, false));
+				}
+			});
+			Until(() => Shows("UpgradeStory1Text: Pilot, three missions flown and your ship is still as it left the yard."), "the first story");
+			Assert.True(Example.Host.Click("MissionButton") && Example.Host.Click("SettingsButton"));
+			for (int i = 0; i < 15; i++) Engine.Step(Example.Host.Step);
+			Assert.False(Shows("[StartMissionButton]") || Shows("[SupportButton]"));
+
+			Press("BackgroundCatcher");
+			Until(() => Shows("UpgradeStory2Text: The credits you bring home buy better shields, energy and weapons."), "the second story");
+			Input.SetTouch(new Vector2(100, 100));
+			Until(() => Shows("UpgradeStory3Text: Open the upgrades.") && Shows("Highlight: tap here"), "the last story and the highlight");
+			Input.ReleaseTouch();
+			Press("LevelButton");
+			Until(() => !Shows("UpgradeStory3Text: Open the upgrades.") && !Shows("Highlight: tap here"), "the guided step to end");
+		}
+	}
+}
