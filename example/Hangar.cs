@@ -30,6 +30,9 @@ namespace Example
 			MissionSelect.Build();
 			Upgrades.Build();
 			BuildScreen();
+			Settings.Build();
+			Rating.Build();
+			Tutorials.Build();
 			Engine.Scenes["Hangar"] = Scene;
 		}
 
