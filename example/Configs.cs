@@ -22,6 +22,8 @@ namespace Example
 		public static AbilityConfig[] EnergyAbilities;
 		/// <summary>The missions of the chain, in order.</summary>
 		public static readonly List<MissionConfig> Missions = new List<MissionConfig>();
+		/// <summary>The quest reward icons of the level end screen for credits and points; their Icon prefabs are set by the scene builders.</summary>
+		public static RewardConfig[] Rewards;
 		/// <summary>The hangar's guided step; its screen, story overlays and highlight prefab are set by the scene builders.</summary>
 		public static TutorialConfig HangarTutorial;
 		/// <summary>The shop's products; their ShopUI and PurchasedOverlay prefabs are set by the scene builders.</summary>
@@ -150,6 +152,9 @@ namespace Example
 				c.Type = (MissionQuestType)q;
 				c.Name = quests[q];
 			}
+
+			Rewards = new[] { Make<RewardConfig>("CreditsReward"), Make<RewardConfig>("PointsReward") };
+			Rewards[1].rewardType = RewardType.Points;
 
 			EnergyAbilities = new[] { EnergyAbility("drones", 30, "Two drones fire at your enemies."),
 				EnergyAbility("missiles", 20, "A salvo of four homing missiles."), EnergyAbility("shield", 40, "A shield takes the hits for a while.") };

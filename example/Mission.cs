@@ -34,7 +34,7 @@ namespace Example
 			}
 		}
 
-		static void Scene(Action<Transform> _script)
+		internal static void Scene(Action<Transform> _script)
 		{
 			var events = Scenes.Go<EventSystem>("EventSystem", null);
 
@@ -76,6 +76,7 @@ namespace Example
 			sc.gameObject.SetActive(true);
 			hud.SetActive(true);
 			control.SetActive(true);
+			Tutorial.Popup().SetActive(true);
 			level.SetActive(true);
 		}
 
@@ -151,7 +152,7 @@ namespace Example
 			return g.AddComponent<T>();
 		}
 
-		static CommandGroup Group(Transform _level, string _name, float _z, CommandGroupStartBehaviour _start, ComboGroup _combo)
+		internal static CommandGroup Group(Transform _level, string _name, float _z, CommandGroupStartBehaviour _start, ComboGroup _combo)
 		{
 			var g = Child<CommandGroup>(_name, _level);
 			g.transform.localPosition = new Vector3(0f, 0f, _z);
@@ -161,7 +162,7 @@ namespace Example
 		}
 
 		/// <summary>A state machine at _at (relative to its group), run _count times _delay apart, with the command list as the scene stores it.</summary>
-		static CommandStateMachine Machine(CommandGroup _group, string _name, Vector3 _at, int _count, float _delay, params ICommand[] _commands)
+		internal static CommandStateMachine Machine(CommandGroup _group, string _name, Vector3 _at, int _count, float _delay, params ICommand[] _commands)
 		{
 			var m = Child<CommandStateMachine>(_name, _group.transform);
 			m.transform.localPosition = _at;
@@ -173,21 +174,21 @@ namespace Example
 			return m;
 		}
 
-		static InstantiateObjectCmd Spawn(UniqueId _prefab, bool _onGround = false) =>
+		internal static InstantiateObjectCmd Spawn(UniqueId _prefab, bool _onGround = false) =>
 			new InstantiateObjectCmd { Prefab = _prefab, IgnoreRelativeMovement = _onGround, DestroyMode = CommandContextDestroyMode.OutOfScreen };
 
 		/// <summary>A flight over _seconds through points relative to the ship's place on the path.</summary>
-		static MoveOnSplineCmd Fly(float _seconds, params Vector3[] _points)
+		internal static MoveOnSplineCmd Fly(float _seconds, params Vector3[] _points)
 		{
 			var fly = new MoveOnSplineCmd();
 			for (int i = 0; i < _points.Length; i++) fly.points.Add(new PointWithTime { point = _points[i], time = _seconds * i / (_points.Length - 1) });
 			return fly;
 		}
 
-		static TweenToCmd Tween(Vector3 _to, float _seconds) => new TweenToCmd { position = _to, duration = _seconds, easing = aldetor.util.SplineEasing.QuadOut };
+		internal static TweenToCmd Tween(Vector3 _to, float _seconds) => new TweenToCmd { position = _to, duration = _seconds, easing = aldetor.util.SplineEasing.QuadOut };
 
 		/// <summary>A chain of waves from the start (scouts, then fighters, one of them carrying the weapon power-up, then the boss) and
-		/// two ground turrets that open fire where the ship reaches them.</summary>
+		/// two ground turrets that open fire where the ship reaches them; a message once they are all done and one when the ship is lost.</summary>
 		static void Script(Transform _level, int _scouts, int _fighters, int _enemyLevel)
 		{
 			_level.gameObject.AddComponent<EnemyBalancing>().GlobalLevel = _enemyLevel;
@@ -211,6 +212,11 @@ namespace Example
 			foreach (float x in new[] { -10f, 10f })
 				Machine(turrets, x < 0 ? "LeftTurret" : "RightTurret", new Vector3(x, 0f, 50f), 1, 0f, Spawn(MissionPrefabs.Turret, true), Tween(Vector3.zero, 0f),
 					new ActivateWeaponCmd(), new WaitCmd { Duration = 60f });
+
+			Machine(Group(_level, "Victory", 0f, CommandGroupStartBehaviour.PlayerWon, ComboGroup.Combo_1), "Message", Vector3.zero, 1, 0f,
+				new ShowTutorialPopupCmd { Text = "Sector cleared. Warp drive charging.", Duration = 2f });
+			Machine(Group(_level, "Mayday", 0f, CommandGroupStartBehaviour.PlayerDeath, ComboGroup.Combo_1), "Message", Vector3.zero, 1, 0f,
+				new ShowTutorialPopupCmd { Text = "Mayday! The Falcon is going down.", Duration = 2f });
 		}
 	}
 }

@@ -71,7 +71,7 @@ namespace Example
 		}
 
 		/// <summary>An enemy (or boss part): Enemy with its balancing per category, Destructible, collision damage, a model and a gun.</summary>
-		static GameObject Foe(string _name, string _id, Transform _parent, float _size, float _health, int _points, float _stars, UniqueId _bullet, float _reload)
+		internal static GameObject Foe(string _name, string _id, Transform _parent, float _size, float _health, int _points, float _stars, UniqueId _bullet, float _reload)
 		{
 			var g = Body(_name, _id, Enemy, _size, true, _parent);
 			Model(g.transform);
@@ -217,7 +217,7 @@ namespace Example
 			LevelEnd.Currency = Label("EarnedCredits", e, "Credits ##1##");
 			LevelEnd.CreditDoublerIcon = Scenes.Go<CanvasGroup>("CreditDoubler", e);
 			LevelEnd.DestroyedEnemies = Label("DestroyedEnemies", e, "##1## destroyed");
-			LevelEnd.DestryoedBeacons = Label("DestroyedBeacons", e, "##1## beacons");
+			LevelEnd.DestryoedBeacons = Label("DestroyedBeacons", e, "##1## of ##2## beacons");
 			LevelEnd.EnemyProgress = Progress("EnemyProgress", e);
 			LevelEnd.BeaconProgress = Progress("BeaconProgress", e);
 			LevelEnd.Enemy60Reward = Scenes.Go("Enemy60Reward", e).transform;
@@ -228,6 +228,13 @@ namespace Example
 			LevelEnd.DamageTakenText.GetComponent<Text>().text = "Damage taken";
 			LevelEnd.NoDamageTakenText = Scenes.Go<Text>("NoDamageTaken", e).gameObject;
 			LevelEnd.NoDamageTakenText.GetComponent<Text>().text = "No damage taken";
+			foreach (var reward in Configs.Rewards)
+			{
+				var icon = Scenes.Go<IconWithCount>(reward.name + "Icon", p);
+				icon.gameObject.AddComponent<CanvasGroup>();
+				icon.CountLabel = Label(reward.name + "Count", icon.transform, reward.name.Replace("Reward", "") + " +##1##");
+				reward.Icon = icon;
+			}
 		}
 
 		/// <summary>The energy abilities' prefabs and buttons: drones that beam the nearest enemy, a missile salvo, a shield.</summary>

@@ -362,7 +362,11 @@ namespace GameServer
 			record.Score = Math.Max(record.Score, score);
 			record.Completed |= won;
 			if (won) record.WinCount++;
-			else record.FailCount++;
+			else
+			{
+				record.FailCount++;
+				record.Deaths.Add(_r.Body["deathContext"]);
+			}
 			user.KilledEnemies += killed;
 			user.CollectedCredits += stars;
 			user.OverallPoints += score;

@@ -35,6 +35,8 @@ namespace GameServer
 		public int Score, WinCount, FailCount;
 		public bool Completed;
 		public List<int> Quests = new List<int>();
+		/// <summary>Where the ship was lost in each failed flight (deathContext: distanceOnPath, type, commandGroup, command, commandIdx).</summary>
+		public List<JToken> Deaths = new List<JToken>();
 	}
 
 	public class User

@@ -826,7 +826,7 @@ namespace aldetor
                 }
             }
 
-            mission.SetCurrency(currency);
+            mission.SetCurrency(earnedCoinsOverAll);
             mission.SetScore(points, stars, totalKilled);
 
             if (!m.TutorialMission)

@@ -1,0 +1,125 @@
+using System.Linq;
+using aldetor;
+using aldetor.balancing;
+using aldetor.server.command;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+using static Aldetor.Tests.TestHost;
+
+namespace Aldetor.Tests
+{
+	/// <summary>The end of a mission (GAMEPLAY_JOBS J18–J20, UI_JOBS J67): the ship lost or every group done, the quests, the report to the
+	/// server, the level end screen and the hangar after it.</summary>
+	public class MissionEndTests : System.IDisposable
+	{
+		readonly int port = FreePort();
+		readonly GameServer.Server server;
+
+		public MissionEndTests()
+		{
+			Fresh();
+			server = StartServer(port);
+		}
+
+		public void Dispose()
+		{
+			UnityPurchasing.TestPaysPurchases = false;
+			server.Stop();
+			Engine.Reset();
+		}
+
+		static Destructible Part(string _name) => Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
+
+		/// <summary>From the hangar: Missions, Start, Continue, the first touch.</summary>
+		static void Fly()
+		{
+			Press("MissionButton");
+			Press("StartMissionButton");
+			Press("ContinueButton");
+			Input.SetTouch(new Vector2(360f, 300f));
+		}
+
+		/// <summary>Puts the finger where the camera sees the world point, near the bottom of the screen unless _y.</summary>
+		static void Steer(Vector3 _world, float? _y = 300f)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(_world);
+			Input.SetTouch(new Vector2(p.x, _y ?? p.y));
+		}
+
+		GameServer.CategoryRecord Record => server.GetUser(LocalDataManager.Instance.GetUserId()).Missions.TryGetValue("mission1", out var m) ? m[0] : null;
+
+		[Fact]
+		public void RammingEnemiesLosesTheShipRunsThePlayerDeathGroupAndReportsAFailedMission()
+		{
+			EnterHangar(port);
+			Fly();
+			Until(() =>
+			{
+				var foe = Object.FindObjectsOfType<Enemy>().Where(e => !e.GetComponent<Destructible>().IsDestructed)
+					.OrderBy(e => (e.transform.position - LevelManager.Instance.Player.transform.position).sqrMagnitude).FirstOrDefault();
+				if (foe != null) Steer(foe.transform.position, null);
+				return Shows("PopupLeft: Mayday! The Falcon is going down.");
+			}, "the ship to be lost");
+			Until(() => Shows("FailedText: Sector failed") && Shows("[LevelEndContinueButton]"), "the end screen");
+			Assert.False(Shows("ClearedText: Sector cleared"));
+			Assert.False(GameContext.Instance.ReadStateBool("LAST_MISSION_WON", true));
+			Until(() => Record?.FailCount == 1, "the report");
+			Assert.False(Record.Completed);
+			var death = Record.Deaths.Single();
+			var group = Object.FindObjectsOfType<CommandGroup>().Single(g => g.name == (string)death["commandGroup"]);
+			Assert.Contains(group.GetComponentsInChildren<CommandStateMachine>(), m => m.name == (string)death["command"]);
+			Assert.Contains((string)death["type"], new[] { "Collision", "Projectile" });
+			Assert.InRange((float)death["distanceOnPath"], 50f, 1500f);
+		}
+
+		/// <summary>A pilot with the credit doubler who has lost the mission once with the 60 % quest done flies it again and destroys the boss.</summary>
+		[Fact]
+		public void WinningRunsThePlayerWonGroupWarpsOutAndTheEndScreenAndHangarShowWhatTheServerGave()
+		{
+			EnterHangar(port, user =>
+			{
+				var start = new StartMissionCommand(user);
+				start.SetMission(Example.Configs.Missions[0]);
+				Send(start);
+				var lost = new CompleteMissionCommand(user, "mission1", MissionCategory.EASY, false);
+				lost.SetQuest(MissionQuestType.Enemies_60_percent);
+				Send(lost);
+			});
+			UnityPurchasing.TestPaysPurchases = true;
+			Press("CurrencyButton");
+			Press("Buy_credit_doubler");
+			Press("PurchasedOKButton");
+			Until(() => Shows("Credits: 525"), "the hangar with the doubler");
+
+			Fly();
+			Until(() => Part("LeftWing") != null, "the boss", 60);
+			foreach (var name in new[] { "LeftWing", "RightWing", "Core" })
+			{
+				var part = Part(name);
+				Until(() => part.enabled, name + " to open");
+				Until(() => { Steer(part.transform.position); return part.IsDestructed; }, name + " to explode");
+			}
+			Until(() => Shows("PopupLeft: Sector cleared. Warp drive charging."), "the PlayerWon group", 60);
+			var ship = LevelManager.Instance.Player;
+			Until(() => ship.GetComponent<Animation>().isPlaying, "the warp out");
+			Until(() => Shows("ClearedText: Sector cleared") && Shows("[LevelEndContinueButton]"), "the end screen");
+
+			var points = PointsManager.Instance;
+			int credits = 2 * points.Stars + 50;
+			string damage = points.ReceivedDamage > 0f ? "DamageTaken: Damage taken" : "NoDamageTaken: No damage taken";
+			Until(() => Shows("EarnedCredits: Credits " + credits) && Shows(damage) && Example.Host.Show().Count(l => l.EndsWith("amage taken")) == 1, "the end screen to count up");
+			Assert.True(Shows("Score: Score " + (points.Points + 100)) && Shows("DestroyedBeacons: 0 of 0 beacons")
+				&& Shows("DestroyedEnemies: " + Mathf.FloorToInt((float)points.DestroyedEnemies / 10f * 100) + " destroyed"));
+			Assert.True(Shows("PointsRewardCount: Points +100") && Shows("CreditsRewardCount: Credits +50"), "the quests done: 60 % again for points, beacons for credits");
+			Until(() => Record.WinCount == 1, "the report");
+			Assert.Equal(new[] { 0, 2 }, Record.Quests.OrderBy(q => q));
+
+			Press("LevelEndContinueButton");
+			Until(() => Shows("Credits: " + (525 + credits)) && Shows("Question: Do you like AldeTor?"), "the hangar with the rewards and the rating question");
+			Input.PressKey(KeyCode.Escape);
+			Press("MissionButton");
+			Until(() => Shows("EASYQuest2Done: done"), "the quest shown done");
+		}
+	}
+}
