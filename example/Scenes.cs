@@ -27,6 +27,7 @@ namespace Example
 			Engine.Scenes["StandbyScene"] = Engine.Scenes["ErrorScreen"] = Engine.Scenes["RefreshScreen"] = Standby;
 			Hangar.Register();
 			Mission.Register();
+			Tutorial.Register();
 		}
 
 		/// <summary>A UI GameObject (with a RectTransform) under _parent, or an inactive root when _parent is null (set active once wired).</summary>
