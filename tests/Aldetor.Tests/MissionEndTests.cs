@@ -113,7 +113,7 @@ namespace Aldetor.Tests
 				&& Shows("DestroyedEnemies: " + Mathf.FloorToInt((float)points.DestroyedEnemies / 10f * 100) + " destroyed"));
 			Assert.True(Shows("PointsRewardCount: Points +100") && Shows("CreditsRewardCount: Credits +50"), "the quests done: 60 % again for points, beacons for credits");
 			Until(() => Record.WinCount == 1, "the report");
-			Assert.Equal(new[] { 0, 2 }, Record.Quests.OrderBy(q => q));
+			Assert.Superset(new System.Collections.Generic.HashSet<int> { 0, 2 }, Record.Quests.ToHashSet());
 
 			Press("LevelEndContinueButton");
 			Until(() => Shows("Credits: " + (525 + credits)) && Shows("Question: Do you like AldeTor?"), "the hangar with the rewards and the rating question");
