@@ -12,7 +12,7 @@ namespace aldetor
         public bool activated = false;
     }
 
-	public class FSMTrigger : BaseTrigger {
+	public class ActivatableTrigger : BaseTrigger {
 
         public List<FSMTriggerConfig> Config;
         float elapsedTime = 0;

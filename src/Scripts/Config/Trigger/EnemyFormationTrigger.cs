@@ -15,7 +15,7 @@ namespace aldetor
 	}
 
 	[ExecuteInEditMode]
-	public class FormationTrigger : BaseTrigger, IPrefetchable {
+	public class EnemyFormationTrigger : BaseTrigger, IPrefetchable {
 
 		public float Length = 0;
 		public int LevelVariance = 0;
