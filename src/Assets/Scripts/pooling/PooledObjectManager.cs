@@ -12,7 +12,7 @@ namespace aldetor
             public int Count;
         }
 
-        private List<PooledObjectConfig> PooledObjects = new List<PooledObjectConfig>();
+        public List<PooledObjectConfig> PooledObjects = new List<PooledObjectConfig>();
         private Dictionary<string, ObjectPool> pools = new Dictionary<string, ObjectPool>();
 
         private static PooledObjectManager instance = null;

@@ -18,7 +18,9 @@ namespace aldetor
 		void OnTriggerEnter(){
 			if(!activated){
                 activated = true;
-                PooledObjectManager.GetManagedObjectById(enemyId, transform.position, transform.rotation);
+                Boss boss = PooledObjectManager.GetManagedObjectById(enemyId, transform.position + offset, transform.rotation).GetComponent<Boss>();
+                boss.OnDestruction += OnOnBossDestruction;
+                boss.ActivateBoss();
 			}
 		}
         void OnOnBossDestruction(GameObject gameObject)

@@ -56,10 +56,12 @@ namespace aldetor
         void ClosePopup()
         {
             touchController.OnNextTouch -= ClosePopup;
+            popup.HidePopup();
         }
         void processPopupData(GameObject _selectedObj = null)
         {
             if(ShowPopup){
+                popup.ShowPopup(TutorialSprite, Text, PopupPosition);
                 if (_selectedObj != null)
                 {
                     popup.SelectObject(_selectedObj);
