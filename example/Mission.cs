@@ -19,7 +19,7 @@ namespace Example
 		static readonly Dictionary<string, Action<Transform>> scripts = new Dictionary<string, Action<Transform>>
 		{
 			{ "Mission1", _level => Script(_level, 3, 4, 1) },
-			{ "Mission2", _level => Script(_level, 4, 5, 2) },
+			{ "Mission2", TriggerLevel.Script },
 			{ "Mission3", _level => Script(_level, 5, 6, 3) },
 		};
 
@@ -173,11 +173,11 @@ namespace Example
 			return m;
 		}
 
-		static InstantiateObjectCmd Spawn(UniqueId _prefab, bool _onGround = false) =>
+		internal static InstantiateObjectCmd Spawn(UniqueId _prefab, bool _onGround = false) =>
 			new InstantiateObjectCmd { Prefab = _prefab, IgnoreRelativeMovement = _onGround, DestroyMode = CommandContextDestroyMode.OutOfScreen };
 
 		/// <summary>A flight over _seconds through points relative to the ship's place on the path.</summary>
-		static MoveOnSplineCmd Fly(float _seconds, params Vector3[] _points)
+		internal static MoveOnSplineCmd Fly(float _seconds, params Vector3[] _points)
 		{
 			var fly = new MoveOnSplineCmd();
 			for (int i = 0; i < _points.Length; i++) fly.points.Add(new PointWithTime { point = _points[i], time = _seconds * i / (_points.Length - 1) });

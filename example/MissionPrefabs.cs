@@ -71,7 +71,7 @@ namespace Example
 		}
 
 		/// <summary>An enemy (or boss part): Enemy with its balancing per category, Destructible, collision damage, a model and a gun.</summary>
-		static GameObject Foe(string _name, string _id, Transform _parent, float _size, float _health, int _points, float _stars, UniqueId _bullet, float _reload)
+		internal static GameObject Foe(string _name, string _id, Transform _parent, float _size, float _health, int _points, float _stars, UniqueId _bullet, float _reload)
 		{
 			var g = Body(_name, _id, Enemy, _size, true, _parent);
 			Model(g.transform);
@@ -143,6 +143,7 @@ namespace Example
 			boss.transform.SetParent(p, false);
 			Boss = boss.AddComponent<UniqueId>();
 			Boss.ID = "boss";
+			boss.SetActive(false); // saved inactive: a pool filled as a scene loads wakes its copies only when they are spawned, once LevelManager (read by Boss.OnEnable) runs
 			boss.AddComponent<aldetor.Boss>();
 			var wings = new BossPart[2];
 			for (int i = 0; i < 2; i++)

@@ -26,7 +26,7 @@ namespace Aldetor.Tests
 		}
 
 		/// <summary>Sector 1 won on EASY with every quest and a score: sector 2 and MEDIUM open, sector 3 waits for sector 2.</summary>
-		static void WinFirstSector(string _user)
+		internal static void WinFirstSector(string _user)
 		{
 			var start = new StartMissionCommand(_user);
 			start.SetMission(Example.Configs.Missions[0]);

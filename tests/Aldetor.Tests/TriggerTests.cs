@@ -1,0 +1,135 @@
+using System.Linq;
+using aldetor;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Aldetor.Tests.TestHost;
+
+namespace Aldetor.Tests
+{
+	/// <summary>The trigger level (GAMEPLAY_JOBS J7, UI_JOBS J69): sector 2's scene, scripted with trigger volumes that the ship flies into.</summary>
+	public class TriggerTests : System.IDisposable
+	{
+		readonly int port = FreePort();
+		readonly GameServer.Server server;
+
+		public TriggerTests()
+		{
+			Fresh();
+			server = StartServer(port);
+		}
+
+		public void Dispose()
+		{
+			server.Stop();
+			Engine.Reset();
+		}
+
+		static PlayerShip Ship => LevelManager.Instance.Player;
+
+		static Enemy[] Active(string _name) => Object.FindObjectsOfType<Enemy>().Where(e => e.name == _name && e.gameObject.activeInHierarchy).ToArray();
+
+		static bool Paused => TimeManager.TimeScale < 0.001f;
+
+		/// <summary>Sector 1 won, sector 2 started from the hangar, the first touch at screen x _x.</summary>
+		void Fly(float _x = 360f)
+		{
+			EnterHangar(port, MissionSelectTests.WinFirstSector);
+			Press("MissionButton");
+			Until(() => Shows("MissionName: Mission2"), "sector 2");
+			Press("StartMissionButton");
+			Press("ContinueButton");
+			Input.SetTouch(new Vector2(_x, 300f));
+		}
+
+		/// <summary>Lifts the finger and touches again at screen x _x, as a player closes a tutorial pause.</summary>
+		static void Tap(float _x = 360f)
+		{
+			Input.ReleaseTouch();
+			for (int i = 0; i < 2; i++) Engine.Step(Example.Host.Step);
+			Input.SetTouch(new Vector2(_x, 300f));
+			for (int i = 0; i < 2; i++) Engine.Step(Example.Host.Step);
+		}
+
+		/// <summary>Flies on (the finger at screen x _x) until _done, tapping through the tutorial pauses.</summary>
+		static void FlyUntil(System.Func<bool> _done, string _what, float _x = 360f) => Until(() =>
+		{
+			if (Paused) Tap(_x);
+			return _done();
+		}, _what);
+
+		[Fact]
+		public void TheAmbushBoxShowsAndActivatesItsStateMachinesAfterItsDelay()
+		{
+			Fly();
+			var ambush = Object.FindObjectOfType<ActivatableTrigger>().Config[0].obj;
+			Assert.False(ambush.activeInHierarchy);
+			FlyUntil(() => ambush.activeInHierarchy, "the ambush");
+			Assert.InRange(Ship.transform.position.z, 101.5f, 102.5f); // in at 96.75 (the near side, less half the ship), then 0.5 s at 10/s
+			Assert.Equal(2, Active("Fighter(Clone)").Length);
+			FlyUntil(() => Active("Fighter(Clone)").Length == 4, "the second fighter of each pair");
+		}
+
+		[Fact]
+		public void TheFormationFliesItsPathsAlongWithTheShipAtTheLevelsEnemyLevelAndLeavesAtTheirEnd()
+		{
+			Fly(650f);
+			FlyUntil(() => Active("Raider(Clone)").Length > 0, "the formation's leader", 650f);
+			var leader = Active("Raider(Clone)")[0];
+			Assert.InRange((leader.transform.position - Ship.ShipPosition).z, 55f, 56f);
+			Assert.Equal(12.5f, leader.GetComponent<Destructible>().MaxHealth);
+			FlyUntil(() => Active("Raider(Clone)").Length == 3, "its wings", 650f);
+			FlyUntil(() => (leader.transform.position - Ship.ShipPosition).z < 0f, "the leader to pass the ship", 650f);
+			Assert.InRange(leader.transform.position.x, -0.5f, 0.5f);
+			FlyUntil(() => !leader.gameObject.activeInHierarchy, "the leader to go back to its pool", 650f);
+			Assert.False(leader.GetComponent<Destructible>().IsDestructed, "at the end of its path");
+		}
+
+		[Fact]
+		public void TheTutorialBoxesMarkTheirEnemyAndPauseUntilTheNextTouch()
+		{
+			Fly();
+			var popup = Object.FindObjectOfType<TutorialPopup>();
+			Until(() => Paused, "the ambush's tutorial pause");
+			Assert.Equal("Fighter(Clone)", popup.Selector.Target.name);
+			Assert.False(popup.Popup.activeInHierarchy);
+			Tap();
+			Until(() => TimeManager.TimeScale > 0.99f, "the game to go on");
+
+			Until(() => Paused, "the formation's tutorial pause");
+			Assert.Equal("Raider(Clone)", popup.Selector.Target.name);
+			Until(() => Shows("TutorialTextLeft: The leader first: shoot it down!"), "the popup");
+			Tap();
+			Until(() => !popup.Popup.activeInHierarchy && TimeManager.TimeScale > 0.99f, "the popup to close and the game to go on");
+		}
+
+		static Destructible Part(string _name) => Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
+
+		[Fact]
+		public void TheBossBoxBringsInTheBossAheadWhichFightsAndIsReleasedOnceDestroyed()
+		{
+			Fly(650f);
+			FlyUntil(() => Part("Core") != null, "the boss", 650f);
+			var boss = Part("Core").transform.parent.gameObject;
+			Assert.Equal(new Vector3(0f, 0f, 245f), boss.transform.position);
+			Until(() => Part("LeftWing").enabled && Part("RightWing").enabled, "the wings to fight");
+			foreach (var wing in new[] { "LeftWing", "RightWing" }) Part(wing).AddDamage(100f, DamageType.Projectile, false, DeathContext.PlayerContext);
+			Until(() => Part("Core").enabled, "the core to open");
+			Part("Core").AddDamage(200f, DamageType.Projectile, false, DeathContext.PlayerContext);
+			Until(() => !boss.activeInHierarchy, "the boss to go back to its pool");
+		}
+
+		[Theory]
+		[InlineData("NextLevelButton", "Mission3")]
+		[InlineData("HangarButton", "Hangar")]
+		public void TheLevelBoxWarpsTheShipOutAndTheFinishedScreenLoadsTheNextSectorOrTheHangar(string _button, string _scene)
+		{
+			Fly();
+			FlyUntil(() => Shows("LevelFinishedTitle: Sector passed"), "the level finished screen");
+			Assert.True(Ship.GetComponentInChildren<LensFlare>() != null, "warped out");
+			Assert.True(Paused);
+			Press(_button);
+			Until(() => SceneManager.GetActiveScene().name == _scene, _scene);
+		}
+	}
+}
