@@ -19,7 +19,7 @@ namespace Example
 		static readonly Dictionary<string, Action<Transform>> scripts = new Dictionary<string, Action<Transform>>
 		{
 			{ "Mission1", _level => Script(_level, 3, 4, 1) },
-			{ "Mission2", _level => Script(_level, 4, 5, 2) },
+			{ "Mission2", TriggerLevel.Script },
 			{ "Mission3", _level => Script(_level, 5, 6, 3) },
 		};
 

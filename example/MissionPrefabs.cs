@@ -143,6 +143,7 @@ namespace Example
 			boss.transform.SetParent(p, false);
 			Boss = boss.AddComponent<UniqueId>();
 			Boss.ID = "boss";
+			boss.SetActive(false); // saved inactive: a pool filled as a scene loads wakes its copies only when they are spawned, once LevelManager (read by Boss.OnEnable) runs
 			boss.AddComponent<aldetor.Boss>();
 			var wings = new BossPart[2];
 			for (int i = 0; i < 2; i++)

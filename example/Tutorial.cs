@@ -1,6 +1,6 @@
 // The tutorial mission (Configs.Tutorial, SceneId "Tutorial"), built like the mission scenes with its own script: lessons at places on the
 // path (popups that pause the game or wait for the finger, slow motion, tracking events), a scout wave, then an ambush by a dreadnought
-// that a TutorialTrigger marks while it puts the ship in story mode (no steering, weapons off) until the ship is lost; the PlayerDeath group
+// that a TutorialTrigger marks and announces while it puts the ship in story mode (no steering, weapons off) until the ship is lost; the PlayerDeath group
 // tells the rescue in story overlays, and the game marks the tutorial done and loads the Hangar. Also the tutorial popup of every mission scene.
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,15 +40,15 @@ namespace Example
 		{
 			var canvas = Scenes.Go<Canvas>("TutorialCanvas", null);
 			var popup = canvas.gameObject.AddComponent<TutorialPopup>();
-			popup.Popup = Scenes.Go("Popup", canvas.transform);
+			popup.Popup = Scenes.Go("TutorialBubble", canvas.transform);
 			var p = popup.Popup.transform;
-			popup.TutorialImageLeft = Scenes.Go<Image>("PortraitLeft", p);
-			popup.TextFieldLeft = Scenes.Typing("PopupLeft", p);
-			popup.TutorialImageRight = Scenes.Go<Image>("PortraitRight", p);
-			popup.TextFieldRight = Scenes.Typing("PopupRight", p);
+			popup.TextFieldLeft = Scenes.Typing("TutorialTextLeft", p);
+			popup.TutorialImageLeft = Scenes.Go<Image>("TutorialImageLeft", p);
+			popup.TextFieldRight = Scenes.Typing("TutorialTextRight", p);
+			popup.TutorialImageRight = Scenes.Go<Image>("TutorialImageRight", p);
 			popup.Popup.SetActive(false);
-			popup.Selector = Scenes.Go<TutorialSelector>("Marker", canvas.transform);
-			Scenes.Go<Text>("MarkerText", popup.Selector.transform).text = "target";
+			popup.Selector = Scenes.Go<TutorialSelector>("TutorialSelector", canvas.transform);
+			Scenes.Go<Text>("Marker", popup.Selector.transform).text = "selected";
 			popup.Selector.gameObject.SetActive(false);
 			return canvas.gameObject;
 		}
@@ -81,9 +81,8 @@ namespace Example
 				Mission.Fly(7f, new Vector3(-25f, 0f, 60f), new Vector3(-8f, 0f, 40f), new Vector3(4f, 0f, 30f), new Vector3(45f, 0f, 10f)));
 
 			var ambush = Mission.Group(_level, "Ambush", 180f, start, ComboGroup.Combo_Boss);
-			Mission.Machine(ambush, "Warning", Vector3.zero, 1, 0f, new SendTrackingEventCmd { EventContext = "ambush" },
-				Say("A dreadnought! Our weapons are jammed!", 4f));
-			Mission.Machine(ambush, "Dreadnought", Vector3.zero, 1, 0f, Mission.Spawn(dreadnought), Mission.Tween(new Vector3(0f, 0f, 70f), 0f),
+			Mission.Machine(ambush, "Dreadnought", Vector3.zero, 1, 0f, new SendTrackingEventCmd { EventContext = "ambush" }, Mission.Spawn(dreadnought),
+				Mission.Tween(new Vector3(0f, 0f, 70f), 0f),
 				Mission.Tween(new Vector3(0f, 0f, 30f), 2f), new ActivateWeaponCmd(), new WaitCmd { Duration = 600f });
 
 			var trigger = MissionPrefabs.Body("AmbushTrigger", null, MissionPrefabs.Trigger, 1f, true, _level).AddComponent<TutorialTrigger>();
@@ -91,6 +90,8 @@ namespace Example
 			trigger.transform.localPosition = new Vector3(0f, 0f, 185f);
 			trigger.ShowPopup = trigger.ShowMarker = trigger.WaitForTrigger = trigger.StoryMode = true;
 			trigger.TriggerObject = dreadnought;
+			trigger.Text = "A dreadnought! Our weapons are jammed!";
+			trigger.PopupPosition = TutorialPopupPosition.Right;
 			trigger.SearchViewportMax = new Vector2(1f, 1f);
 
 			var story = new ShowOverlayDialogCmd();

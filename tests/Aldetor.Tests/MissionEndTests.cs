@@ -59,7 +59,7 @@ namespace Aldetor.Tests
 				var foe = Object.FindObjectsOfType<Enemy>().Where(e => !e.GetComponent<Destructible>().IsDestructed)
 					.OrderBy(e => (e.transform.position - LevelManager.Instance.Player.transform.position).sqrMagnitude).FirstOrDefault();
 				if (foe != null) Steer(foe.transform.position, null);
-				return Shows("PopupLeft: Mayday! The Falcon is going down.");
+				return Shows("TutorialTextLeft: Mayday! The Falcon is going down.");
 			}, "the ship to be lost");
 			Until(() => Shows("FailedText: Sector failed") && Shows("[LevelEndContinueButton]"), "the end screen");
 			Assert.False(Shows("ClearedText: Sector cleared"));
@@ -100,7 +100,7 @@ namespace Aldetor.Tests
 				Until(() => part.enabled, name + " to open");
 				Until(() => { Steer(part.transform.position); return part.IsDestructed; }, name + " to explode");
 			}
-			Until(() => Shows("PopupLeft: Sector cleared. Warp drive charging."), "the PlayerWon group", 60);
+			Until(() => Shows("TutorialTextLeft: Sector cleared. Warp drive charging."), "the PlayerWon group", 60);
 			var ship = LevelManager.Instance.Player;
 			Until(() => ship.GetComponent<Animation>().isPlaying, "the warp out");
 			Until(() => Shows("ClearedText: Sector cleared") && Shows("[LevelEndContinueButton]"), "the end screen");

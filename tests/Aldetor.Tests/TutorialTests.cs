@@ -41,14 +41,14 @@ namespace Aldetor.Tests
 			Press("PlayButton");
 			Until(() => LevelManager.Instance != null && LevelManager.Instance.IsTutorialMission, "the tutorial");
 			Input.SetTouch(new Vector2(360f, 300f));
-			Until(() => Shows("PopupLeft: Welcome, pilot! Your Falcon flies where your finger is. Touch the screen to go on.") && TimeManager.TimeScale == 0f, "the paused first lesson");
+			Until(() => Shows("TutorialTextLeft: Welcome, pilot! Your Falcon flies where your finger is. Touch the screen to go on.") && TimeManager.TimeScale == 0f, "the paused first lesson");
 			Tap();
-			Until(() => Shows("PopupLeft: Now lift your finger."), "the second lesson");
+			Until(() => Shows("TutorialTextLeft: Now lift your finger."), "the second lesson");
 			Input.ReleaseTouch();
-			Until(() => Shows("PopupLeft: Without your finger time runs slow: pick an ability, then touch the screen to fly on.")
+			Until(() => Shows("TutorialTextLeft: Without your finger time runs slow: pick an ability, then touch the screen to fly on.")
 				&& System.Math.Abs(TimeManager.TimeScale - TimeManager.TacticSpeed) < 0.001f, "slow motion");
 			Tap();
-			Until(() => Shows("MarkerText: target") && Shows("PopupRight: A dreadnought! Our weapons are jammed!"), "the ambush");
+			Until(() => Shows("Marker: selected") && Shows("TutorialTextRight: A dreadnought! Our weapons are jammed!"), "the ambush");
 			var ship = LevelManager.Instance.Player.transform;
 			float x = ship.position.x;
 			Input.SetTouch(new Vector2(100f, 300f));
