@@ -47,7 +47,7 @@ namespace Aldetor.Tests
 			Input.SetTouch(new Vector2(p.x, _y ?? p.y));
 		}
 
-		GameServer.CategoryRecord Record => server.GetUser(LocalDataManager.Instance.GetUserId()).Missions.TryGetValue("mission1", out var m) ? m[0] : null;
+		GameServer.CategoryRecord Record => server.GetUser(LocalDataManager.Instance.GetUserId()).Missions.TryGetValue("mission1", out var m) && m.TryGetValue(0, out var r) ? r : null;
 
 		[Fact]
 		public void RammingEnemiesLosesTheShipRunsThePlayerDeathGroupAndReportsAFailedMission()
@@ -71,6 +71,19 @@ namespace Aldetor.Tests
 			Assert.Contains(group.GetComponentsInChildren<CommandStateMachine>(), m => m.name == (string)death["command"]);
 			Assert.Contains((string)death["type"], new[] { "Collision", "Projectile" });
 			Assert.InRange((float)death["distanceOnPath"], 50f, 1500f);
+		}
+
+		/// <summary>The trigger level's formation and boss carry no death context, unlike enemies of command groups: a ship they destroy
+		/// (here a hit without one) still ends the mission and reports where it was lost.</summary>
+		[Fact]
+		public void AShipLostToAnEnemyWithoutDeathContextStillEndsTheMission()
+		{
+			EnterHangar(port);
+			Fly();
+			Until(() => LevelManager.Instance.Player.FlownPathDistance > 50f, "the flight");
+			LevelManager.Instance.Player.GetComponent<Destructible>().AddDamage(1000f, DamageType.Projectile, false, null);
+			Until(() => Shows("FailedText: Sector failed") && Record?.FailCount == 1, "the end screen and the report");
+			Assert.True(string.IsNullOrEmpty((string)Record.Deaths.Single()["commandGroup"]));
 		}
 
 		/// <summary>A pilot with the credit doubler who has lost the mission once with the 60 % quest done flies it again and destroys the boss.</summary>

@@ -836,7 +836,7 @@ namespace aldetor
 
             if (!_succeeded)
             {
-                mission.SetMissionFailedData(playerShip.FlownPathDistance, playerShip.DeathReason.ToString(), playerShip.DeathContext);
+                mission.SetMissionFailedData(playerShip.FlownPathDistance, playerShip.DeathReason.ToString(), playerShip.DeathContext ?? new DeathContext());
             }
 
             TouchController tc = FindObjectOfType<TouchController>() as TouchController;
