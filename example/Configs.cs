@@ -158,6 +158,12 @@ namespace Example
 
 			EnergyAbilities = new[] { EnergyAbility("drones", 30, "Two drones fire at your enemies."),
 				EnergyAbility("missiles", 20, "A salvo of four homing missiles."), EnergyAbility("shield", 40, "A shield takes the hits for a while.") };
+			foreach (var type in new[] { AbilityType.Drone, AbilityType.Missile, AbilityType.Shield })
+			{
+				var t = Make<AbilityTypeConfig>(type + "s");
+				t.Name = t.name;
+				t.Type = type;
+			}
 
 			var rating = Make<RatingConfig>("Rating");
 			rating.Mission = m1;

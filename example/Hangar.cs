@@ -57,6 +57,15 @@ namespace Example
 			return l;
 		}
 
+		/// <summary>An icon with a count (IconWithCount and the CanvasGroup it fades), under the prefab root; _template holds the count as ##1##.</summary>
+		internal static IconWithCount Icon(string _name, string _template)
+		{
+			var icon = Scenes.Go<IconWithCount>(_name + "Icon", Scenes.prefabs);
+			icon.gameObject.AddComponent<CanvasGroup>();
+			icon.CountLabel = Label(_name + "Count", icon.transform, _template);
+			return icon;
+		}
+
 		/// <summary>A popup overlay's backdrop and box: a Button and a RectTransform, each with the CanvasGroup the overlay fades.</summary>
 		internal static (Button, RectTransform) Popup(Transform _overlay)
 		{

@@ -19,7 +19,6 @@ namespace Example
 			Engine.Reset();
 			Configs.Register(_port, _live);
 			Scenes.Register();
-			MainMenuScene.Register();
 			SceneManager.LoadScene(_mainMenu ? "MainMenu" : "LoadingScene");
 		}
 

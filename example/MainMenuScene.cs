@@ -17,21 +17,12 @@ namespace Example
 		static PauseMenuController pauseMenu;
 		static NotEnoughMoneyOverlayController notEnoughMoney;
 
-		/// <summary>Registers the ability type configs (the abilities are the mission's energy abilities, Configs.EnergyAbilities), the prefabs (under Scenes' prefab root) and the "MainMenu" builder; after Scenes.Register.</summary>
+		/// <summary>Registers the prefabs (under Scenes' prefab root) and the "MainMenu" builder. The inventory lists the energy abilities (Configs.EnergyAbilities).</summary>
 		public static void Register()
 		{
-			foreach (var type in new[] { AbilityType.Drone, AbilityType.Missile, AbilityType.Shield })
-			{
-				var c = ScriptableObject.CreateInstance<AbilityTypeConfig>();
-				c.name = c.Name = type + "s";
-				c.Type = type;
-				Engine.AddResource("Config", c);
-			}
 			BuildPrefabs();
 			Engine.Scenes["MainMenu"] = Build;
 		}
-
-		static AnimationClip Clip(string _name) => new AnimationClip { name = _name, length = 0.3f };
 
 		/// <summary>A power-up entry (inventory item or drop slot) at (_x, _y) under _parent.</summary>
 		static PowerupGroupEntry Entry(string _name, Transform _parent, float _x, float _y)
@@ -60,8 +51,8 @@ namespace Example
 			missions.MissionButtonPrefab = missionButton;
 			missions.MissionButtonTransforms = new Transform[3];
 			for (int i = 0; i < 3; i++) missions.MissionButtonTransforms[i] = Go("MissionSlot" + i, missions.UI.transform).transform;
-			missions.FadeInClip = Clip("FadeIn");
-			missions.FadeOutClip = Clip("FadeOut");
+			missions.FadeInClip = Hangar.Clip("FadeIn");
+			missions.FadeOutClip = Hangar.Clip("FadeOut");
 
 			var inventory = Go<InventoryControll>("InventoryControll", prefabs);
 			var inv = inventory.transform;
@@ -101,13 +92,8 @@ namespace Example
 			bottomMenu.LevelButton = Go<Button>("LevelButton", b);
 			bottomMenu.MissionScreen = missions;
 			bottomMenu.InventoryScreen = equip;
-			bottomMenu.FadeInClip = Clip("FadeIn");
-			bottomMenu.FadeOutClip = Clip("FadeOut");
-
-			var confirm = Go<AbortConfirmationOverlay>("AbortConfirmationOverlay", prefabs);
-			confirm.AbortButton = Go<Button>("ConfirmAbortButton", confirm.transform);
-			confirm.BackButton = Go<Button>("ConfirmBackButton", confirm.transform);
-			confirm.ClickCatcher = Go<Button>("ClickCatcher", confirm.transform);
+			bottomMenu.FadeInClip = Hangar.Clip("FadeIn");
+			bottomMenu.FadeOutClip = Hangar.Clip("FadeOut");
 
 			pauseMenu = Go<PauseMenuController>("PauseMenu", prefabs);
 			var p = pauseMenu.transform;
@@ -115,7 +101,7 @@ namespace Example
 			pauseMenu.AbortBtn = Go<Button>("AbortBtn", p);
 			pauseMenu.ConstrainedTgl = Go<Toggle>("ConstrainedTgl", p);
 			pauseMenu.FreeTgl = Go<Toggle>("FreeTgl", p);
-			pauseMenu.ConfirmationPopup = confirm;
+			pauseMenu.ConfirmationPopup = MissionPrefabs.AbortConfirmation;
 
 			notEnoughMoney = Go<NotEnoughMoneyOverlayController>("NotEnoughMoneyOverlay", prefabs);
 			notEnoughMoney.UI = Go("UI", notEnoughMoney.transform);
@@ -187,19 +173,13 @@ namespace Example
 				AllowAbort = true, ContinueCallback = () => ScreenController.Instance.PopOverlay(), AbortCallback = () => SceneManager.LoadSceneAsync("Hangar") }));
 			Go<Button>("NotEnoughMoneyButton", t).onClick.AddListener(() => ScreenController.Instance.PushOverlay(notEnoughMoney));
 
-			var sc = canvas.gameObject.AddComponent<ScreenController>();
-			sc.HudLayer = Go<RectTransform>("HudLayer", t);
-			sc.ScreenLayer = Go<RectTransform>("ScreenLayer", t);
-			sc.OverlayLayer = Go<RectTransform>("OverlayLayer", t);
-			sc.LoadingPopupLayer = Go<RectTransform>("LoadingPopupLayer", t);
-			sc.BlackFader = Go<CanvasGroup>("BlackFader", t);
-			sc.ClickBlocker = Go<ClickBlocker>("ClickBlocker", t).gameObject;
-			sc.LoadingPopup = loadingPopup;
+			var sc = Controller(null);
 			sc.BottomMenuHudPrefab = bottomMenu;
 
 			events.gameObject.SetActive(true);
 			state.gameObject.SetActive(true);
 			canvas.gameObject.SetActive(true);
+			sc.gameObject.SetActive(true);
 		}
 	}
 }

@@ -161,10 +161,10 @@ namespace Example
 			return g;
 		}
 
-		/// <summary>A state machine at _at (relative to its group), run _count times _delay apart, with the command list as the scene stores it.</summary>
-		internal static CommandStateMachine Machine(CommandGroup _group, string _name, Vector3 _at, int _count, float _delay, params ICommand[] _commands)
+		/// <summary>A state machine at _at (relative to its group or other parent), run _count times _delay apart, with the command list as the scene stores it.</summary>
+		internal static CommandStateMachine Machine(Component _parent, string _name, Vector3 _at, int _count, float _delay, params ICommand[] _commands)
 		{
-			var m = Child<CommandStateMachine>(_name, _group.transform);
+			var m = Child<CommandStateMachine>(_name, _parent.transform);
 			m.transform.localPosition = _at;
 			m.Repeat = _count > 1;
 			m.Count = _count;

@@ -21,6 +21,7 @@ namespace Example
 		internal static EnemyWaveResultController WaveResult;
 		internal static InGameOverlaysController Overlays;
 		internal static MissionSettingsScreen PauseMenu;
+		internal static AbortConfirmationOverlay AbortConfirmation;
 		internal static LevelEndScreen LevelEnd;
 		internal static PlayerShield PlayerShield;
 
@@ -113,8 +114,6 @@ namespace Example
 			return quality;
 		}
 
-		static LocalizedText Label(string _name, Transform _parent, string _text) => Hangar.Label(_name, _parent, _text);
-
 		public static void Build()
 		{
 			var p = Scenes.prefabs;
@@ -190,7 +189,7 @@ namespace Example
 
 			EnergyAbilities();
 
-			var abort = Scenes.Go<AbortConfirmationOverlay>("AbortConfirmationOverlay", p);
+			var abort = AbortConfirmation = Scenes.Go<AbortConfirmationOverlay>("AbortConfirmationOverlay", p);
 			abort.ClickCatcher = Scenes.Go<Button>("BackgroundCatcher", abort.transform);
 			Scenes.Go<Text>("AbortQuestion", abort.transform).text = "Abort the mission?";
 			abort.AbortButton = Scenes.Go<Button>("ConfirmAbortButton", abort.transform);
@@ -201,8 +200,8 @@ namespace Example
 			Scenes.Go<Text>("PauseTitle", m).text = "Paused";
 			PauseMenu.musicSlider = Scenes.Go<Slider>("MusicVolume", m);
 			PauseMenu.sfxSlider = Scenes.Go<Slider>("EffectsVolume", m);
-			PauseMenu.controllModeFreeCB = Checkbox("FreeControl", m);
-			PauseMenu.controllModeFollowCB = Checkbox("FollowControl", m);
+			PauseMenu.controllModeFreeCB = Settings.Box("FreeControl", m, true);
+			PauseMenu.controllModeFollowCB = Settings.Box("FollowControl", m, true);
 			PauseMenu.ContinueButton = Scenes.Go<Button>("ContinueButton", m);
 			PauseMenu.AbortButton = Scenes.Go<Button>("AbortButton", m);
 			PauseMenu.ConfirmationPopup = abort;
@@ -214,11 +213,11 @@ namespace Example
 			LevelEnd.SectorFailed = Scenes.Go("SectorFailed", e);
 			Scenes.Go<Text>("FailedText", LevelEnd.SectorFailed.transform).text = "Sector failed";
 			LevelEnd.ContinueButton = Scenes.Go<Button>("LevelEndContinueButton", e);
-			LevelEnd.Score = Label("Score", e, "Score ##1##");
-			LevelEnd.Currency = Label("EarnedCredits", e, "Credits ##1##");
+			LevelEnd.Score = Hangar.Label("Score", e, "Score ##1##");
+			LevelEnd.Currency = Hangar.Label("EarnedCredits", e, "Credits ##1##");
 			LevelEnd.CreditDoublerIcon = Scenes.Go<CanvasGroup>("CreditDoubler", e);
-			LevelEnd.DestroyedEnemies = Label("DestroyedEnemies", e, "##1## destroyed");
-			LevelEnd.DestryoedBeacons = Label("DestroyedBeacons", e, "##1## of ##2## beacons");
+			LevelEnd.DestroyedEnemies = Hangar.Label("DestroyedEnemies", e, "##1## destroyed");
+			LevelEnd.DestryoedBeacons = Hangar.Label("DestroyedBeacons", e, "##1## of ##2## beacons");
 			LevelEnd.EnemyProgress = Progress("EnemyProgress", e);
 			LevelEnd.BeaconProgress = Progress("BeaconProgress", e);
 			LevelEnd.Enemy60Reward = Scenes.Go("Enemy60Reward", e).transform;
@@ -229,13 +228,7 @@ namespace Example
 			LevelEnd.DamageTakenText.GetComponent<Text>().text = "Damage taken";
 			LevelEnd.NoDamageTakenText = Scenes.Go<Text>("NoDamageTaken", e).gameObject;
 			LevelEnd.NoDamageTakenText.GetComponent<Text>().text = "No damage taken";
-			foreach (var reward in Configs.Rewards)
-			{
-				var icon = Scenes.Go<IconWithCount>(reward.name + "Icon", p);
-				icon.gameObject.AddComponent<CanvasGroup>();
-				icon.CountLabel = Label(reward.name + "Count", icon.transform, reward.name.Replace("Reward", "") + " +##1##");
-				reward.Icon = icon;
-			}
+			foreach (var reward in Configs.Rewards) reward.Icon = Hangar.Icon(reward.name, reward.name.Replace("Reward", "") + " +##1##");
 		}
 
 		/// <summary>The energy abilities' prefabs and buttons: drones that beam the nearest enemy, a missile salvo, a shield.</summary>
@@ -284,16 +277,6 @@ namespace Example
 				Configs.EnergyAbilities[i].Ability = abilities[i];
 				Configs.EnergyAbilities[i].Button = button;
 			}
-		}
-
-		/// <summary>A checkbox whose mark carries a text, so that `show` lists it while it is checked.</summary>
-		static Checkbox Checkbox(string _name, Transform _parent)
-		{
-			var box = Scenes.Go<Checkbox>(_name, _parent);
-			box.Button = Scenes.Go<Button>(_name + "Button", box.transform);
-			box.Mark = Scenes.Go<Image>(_name + "Mark", box.transform);
-			Scenes.Go<Text>(_name + "On", box.Mark.transform).text = "checked";
-			return box;
 		}
 
 		static ProgressBar Progress(string _name, Transform _parent)

@@ -11,7 +11,7 @@ namespace Example
 	{
 		internal static Transform prefabs;
 		static StartupScreen startupScreen;
-		internal static LoadingPopup loadingPopup;
+		static LoadingPopup loadingPopup;
 		static UnstableConnectionPopup connectionPopup;
 		static ServerErrorPopup serverErrorPopup;
 
@@ -28,6 +28,7 @@ namespace Example
 			Hangar.Register();
 			Mission.Register();
 			Tutorial.Register();
+			MainMenuScene.Register();
 		}
 
 		/// <summary>A UI GameObject (with a RectTransform) under _parent, or an inactive root when _parent is null (set active once wired).</summary>

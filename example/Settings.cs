@@ -12,7 +12,7 @@ namespace Example
 	public static class Settings
 	{
 		/// <summary>A Checkbox (Button and Mark) whose mark carries a text, so that `show` lists it while it is checked.</summary>
-		static Checkbox Box(string _name, Transform _parent, bool _onlyAllowChecking = false)
+		internal static Checkbox Box(string _name, Transform _parent, bool _onlyAllowChecking = false)
 		{
 			var box = Scenes.Go<Checkbox>(_name, _parent);
 			box.Button = box.gameObject.AddComponent<Button>();

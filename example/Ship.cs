@@ -23,13 +23,7 @@ namespace Example
 			model.AddComponent<SelfRotating>();
 			Configs.Ship.MenuShip = menu;
 
-			foreach (var ability in Configs.Ship.Abilities)
-			{
-				var icon = Scenes.Go<IconWithCount>(ability.Name + "Icon", Scenes.prefabs);
-				icon.gameObject.AddComponent<CanvasGroup>();
-				icon.CountLabel = Hangar.Label(ability.Name + "Count", icon.transform, ability.Name + " x##1##");
-				ability.MenuImage = icon;
-			}
+			foreach (var ability in Configs.Ship.Abilities) ability.MenuImage = Hangar.Icon(ability.Name, ability.Name + " x##1##");
 
 			var bullet = MissionPrefabs.Bullet("PlayerBullet", "player_bullet", MissionPrefabs.PlayerProjectile);
 			for (int w = 0; w < Configs.Weapons.Length; w++)

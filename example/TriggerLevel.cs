@@ -27,16 +27,6 @@ namespace Example
 			return g.AddComponent<T>();
 		}
 
-		static void Machine(Transform _parent, string _name, params ICommand[] _commands)
-		{
-			var m = Mission.Child<CommandStateMachine>(_name, _parent);
-			m.Repeat = true;
-			m.Count = 2;
-			m.Delay = 0.7f;
-			foreach (var c in _commands) m.serializedCommands.Add(c.Serialize());
-			m.OnAfterDeserialize();
-		}
-
 		/// <summary>A formation path (points relative to the ship, seconds), under the trigger that SplineMover measures it from.</summary>
 		static EnemyPath Path(EnemyFormationTrigger _trigger, float _x, float _delay)
 		{
@@ -63,9 +53,9 @@ namespace Example
 
 			// the ambush: two pairs of fighters crossing ahead, from state machines that the trigger shows and activates
 			var ambush = Scenes.Go("Ambush", _level);
-			Machine(ambush.transform, "LeftPair", Mission.Spawn(MissionPrefabs.Fighter), new ActivateWeaponCmd(),
+			Mission.Machine(ambush.transform, "LeftPair", Vector3.zero, 2, 0.7f, Mission.Spawn(MissionPrefabs.Fighter), new ActivateWeaponCmd(),
 				Mission.Fly(6f, new Vector3(-22f, 0f, 50f), new Vector3(-6f, 0f, 34f), new Vector3(10f, 0f, 30f), new Vector3(30f, 0f, 44f)));
-			Machine(ambush.transform, "RightPair", Mission.Spawn(MissionPrefabs.Fighter), new ActivateWeaponCmd(),
+			Mission.Machine(ambush.transform, "RightPair", Vector3.zero, 2, 0.7f, Mission.Spawn(MissionPrefabs.Fighter), new ActivateWeaponCmd(),
 				Mission.Fly(6f, new Vector3(22f, 0f, 50f), new Vector3(6f, 0f, 34f), new Vector3(-10f, 0f, 30f), new Vector3(-30f, 0f, 44f)));
 			Box<ActivatableTrigger>("AmbushTrigger", _level, 100f).Config = new List<FSMTriggerConfig> { new FSMTriggerConfig { obj = ambush, delay = 0.5f } };
 			var mark = Box<TutorialEventTrigger>("AmbushTutorial", _level, 100f);

@@ -20,18 +20,10 @@ namespace Example
 			var ship = MissionPrefabs.Foe("Dreadnought", "dreadnought", null, 8f, 3000f, 5000, 0f, bullet, 0.5f);
 			ship.GetComponentInChildren<BurstProjectileWeapon>().Damage = 50f;
 			dreadnought = ship.GetComponent<UniqueId>();
-			rescue = new[] { Story("RescueStory1", "The Falcon was shot down, but a rescue team pulled you out of the wreck."),
-				Story("RescueStory2", "Upgrade your ship in the hangar, pilot, and pay them back.") };
+			var blocking = TutorialOverlay.TutorialOverlayMode.Modal_Blocking;
+			rescue = new[] { Tutorials.Story("RescueStory1", blocking, "The Falcon was shot down, but a rescue team pulled you out of the wreck."),
+				Tutorials.Story("RescueStory2", blocking, "Upgrade your ship in the hangar, pilot, and pay them back.") };
 			Engine.Scenes[Configs.Tutorial.SceneId] = () => Mission.Scene(Script);
-		}
-
-		static TutorialOverlay Story(string _name, string _text)
-		{
-			var story = Scenes.Go<TutorialOverlay>(_name, Scenes.prefabs);
-			(story.BackgroundCatcher, story.PopupTransform) = Hangar.Popup(story.transform);
-			Scenes.Go<Text>(_name + "Text", story.PopupTransform).text = _text;
-			story.FadeTime = 0.2f;
-			return story;
 		}
 
 		/// <summary>The TutorialPopup on its own canvas (a typed text beside a portrait on either side, and the marker it puts on an object),

@@ -11,24 +11,28 @@ namespace Example
 {
 	public static class Tutorials
 	{
-		static TutorialConfig.TutorialDialog Story(string _name, TutorialOverlay.TutorialOverlayMode _mode, string _text)
+		/// <summary>A story overlay that shows _text and closes as its _mode says.</summary>
+		internal static TutorialOverlay Story(string _name, TutorialOverlay.TutorialOverlayMode _mode, string _text)
 		{
 			var story = Scenes.Go<TutorialOverlay>(_name, Scenes.prefabs);
 			(story.BackgroundCatcher, story.PopupTransform) = Hangar.Popup(story.transform);
 			Scenes.Go<Text>(_name + "Text", story.PopupTransform).text = _text;
 			story.Mode = _mode;
 			story.FadeTime = 0.2f;
-			return new TutorialConfig.TutorialDialog { Overlay = story };
+			return story;
 		}
+
+		static TutorialConfig.TutorialDialog Dialog(string _name, TutorialOverlay.TutorialOverlayMode _mode, string _text) =>
+			new TutorialConfig.TutorialDialog { Overlay = Story(_name, _mode, _text) };
 
 		public static void Build()
 		{
 			var tutorial = Configs.HangarTutorial;
 			tutorial.Screen = Hangar.Screen;
 			tutorial.dialog = new List<TutorialConfig.TutorialDialog> {
-				Story("UpgradeStory1", TutorialOverlay.TutorialOverlayMode.Modal_Blocking, "Pilot, three missions flown and your ship is still as it left the yard."),
-				Story("UpgradeStory2", TutorialOverlay.TutorialOverlayMode.Modal_Nonblocking, "The credits you bring home buy better shields, energy and weapons."),
-				Story("UpgradeStory3", TutorialOverlay.TutorialOverlayMode.Modal_Nonblocking, "Open the upgrades.") };
+				Dialog("UpgradeStory1", TutorialOverlay.TutorialOverlayMode.Modal_Blocking, "Pilot, three missions flown and your ship is still as it left the yard."),
+				Dialog("UpgradeStory2", TutorialOverlay.TutorialOverlayMode.Modal_Nonblocking, "The credits you bring home buy better shields, energy and weapons."),
+				Dialog("UpgradeStory3", TutorialOverlay.TutorialOverlayMode.Modal_Nonblocking, "Open the upgrades.") };
 			((TutorialOverlay)tutorial.dialog[2].Overlay).waitForTutorialId = "hangar_level";
 
 			var highlight = tutorial.HighlightPrefab = Scenes.Go<TutorialHighlight>("TutorialHighlight", Scenes.prefabs);

@@ -98,7 +98,7 @@ namespace Aldetor.Tests
 
 			Press("PauseMenuButton");
 			Press("AbortBtn");
-			Press("ConfirmBackButton");
+			Press("CancelAbortButton");
 			Press("AbortBtn");
 			Assert.Equal("Hangar", Loads("ConfirmAbortButton"));
 		}

@@ -99,7 +99,7 @@ namespace Aldetor.Tests
 			Assert.True(Object.FindObjectOfType<AbilityGroup>().ButtonGroup.interactable);
 
 			Input.PressKey(KeyCode.Escape);
-			Press("FollowControlButton");
+			Press("FollowControl");
 			Press("ContinueButton");
 			Input.SetTouch(new Vector2(360f, 300f));
 			Step(15);
