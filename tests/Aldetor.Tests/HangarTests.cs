@@ -7,23 +7,8 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>The Hangar scene (UI_JOBS §2.1, §2.3, §2.4): ship stats, spinning the ship, the bars, the fuel gate, the reward box, back, quit and resume.</summary>
-	public class HangarTests : System.IDisposable
+	public class HangarTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
-
-		public HangarTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
-		{
-			server.Stop();
-			Engine.Reset();
-		}
-
 		static void Spend(string _user, int _batteries, int _healItems = 0)
 		{
 			for (int i = 0; i < _batteries; i++)

@@ -7,23 +7,8 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>The hangar's guided step (UI_JOBS J57, J58): blocked buttons, story overlays and the highlight.</summary>
-	public class MenuTutorialTests : System.IDisposable
+	public class MenuTutorialTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
-
-		public MenuTutorialTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
-		{
-			server.Stop();
-			Engine.Reset();
-		}
-
 		[Fact]
 		public void ThreeMissionsWithoutUpgradeGuideToTheUpgradesOnly()
 		{

@@ -11,24 +11,8 @@ namespace Aldetor.Tests
 {
 	/// <summary>The end of a mission (GAMEPLAY_JOBS J18–J20, UI_JOBS J67): the ship lost or every group done, the quests, the report to the
 	/// server, the level end screen and the hangar after it.</summary>
-	public class MissionEndTests : System.IDisposable
+	public class MissionEndTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
-
-		public MissionEndTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
-		{
-			UnityPurchasing.TestPaysPurchases = false;
-			server.Stop();
-			Engine.Reset();
-		}
-
 		static Destructible Part(string _name) => Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
 
 		/// <summary>From the hangar: Missions, Start, Continue, the first touch.</summary>

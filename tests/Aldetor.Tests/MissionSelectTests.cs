@@ -8,23 +8,8 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>Mission select (UI_JOBS §2.9): the sector chain and progress, selecting a sector and a difficulty, the launch.</summary>
-	public class MissionSelectTests : System.IDisposable
+	public class MissionSelectTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
-
-		public MissionSelectTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
-		{
-			server.Stop();
-			Engine.Reset();
-		}
-
 		/// <summary>Sector 1 won on EASY with every quest and a score: sector 2 and MEDIUM open, sector 3 waits for sector 2.</summary>
 		internal static void WinFirstSector(string _user)
 		{

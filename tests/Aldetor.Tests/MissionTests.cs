@@ -9,23 +9,8 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>A mission from the hangar (GAMEPLAY_JOBS J1–J17, J22; UI_JOBS J59–J66): start, flight, waves, boss, weapons, kills, abilities, HUD and pause.</summary>
-	public class MissionTests : System.IDisposable
+	public class MissionTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
-
-		public MissionTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
-		{
-			server.Stop();
-			Engine.Reset();
-		}
-
 		static PlayerShip Ship => LevelManager.Instance.Player;
 
 		static void Step(int _frames)

@@ -9,23 +9,14 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>The Play Games panel (UI_JOBS J17, J52-J55) and the cloud-save conflict (J56).</summary>
-	public class PlayGamesTests : System.IDisposable
+	public class PlayGamesTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
 		readonly Output output = new Output();
 
-		public PlayGamesTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
+		public override void Dispose()
 		{
 			output.Dispose();
-			server.Stop();
-			Engine.Reset();
+			base.Dispose();
 		}
 
 		[Fact]

@@ -10,24 +10,15 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>The rating prompts after a won mission (UI_JOBS J45-J47) and what the server keeps of the answers.</summary>
-	public class RatingTests : System.IDisposable
+	public class RatingTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
 		readonly Output output = new Output();
 		string user;
 
-		public RatingTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
+		public override void Dispose()
 		{
 			output.Dispose();
-			server.Stop();
-			Engine.Reset();
+			base.Dispose();
 		}
 
 		/// <summary>Wins RatingConfig's mission on EASY (the commands a mission sends) and sets LAST_MISSION_WON as the mission's end does.</summary>

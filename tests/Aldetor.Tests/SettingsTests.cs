@@ -8,23 +8,14 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>The settings from the hangar's top bar (UI_JOBS J15, J16, J48-J51): volumes, checkboxes, support, cloud save, cheat screen.</summary>
-	public class SettingsTests : System.IDisposable
+	public class SettingsTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
 		readonly Output output = new Output();
 
-		public SettingsTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
+		public override void Dispose()
 		{
 			output.Dispose();
-			server.Stop();
-			Engine.Reset();
+			base.Dispose();
 		}
 
 		internal static string CloudSave => File.ReadAllText(Path.Combine(Application.persistentDataPath, "SavedGames", "hyperforce_default"));

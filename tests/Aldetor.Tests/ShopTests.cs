@@ -7,25 +7,13 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>The shop (UI_JOBS §2.8): the offers, a purchase unpaid and (a test's own switch) paid, the ad for credits.</summary>
-	public class ShopTests : System.IDisposable
+	public class ShopTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
-
 		public ShopTests()
 		{
-			Fresh();
-			server = StartServer(port);
 			EnterHangar(port);
 			Press("CurrencyButton");
 			Until(() => Shows("[Buy_credit_doubler]"), "the shop");
-		}
-
-		public void Dispose()
-		{
-			UnityPurchasing.TestPaysPurchases = false;
-			server.Stop();
-			Engine.Reset();
 		}
 
 		[Fact]

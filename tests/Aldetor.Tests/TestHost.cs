@@ -100,4 +100,25 @@ namespace Aldetor.Tests
 			}
 		}
 	}
+
+	/// <summary>A test class with a fresh data folder and the game server stand-in on a port of its own; after each test the server stops,
+	/// purchases go back to unpaid and the engine is reset.</summary>
+	public abstract class ServerTest : IDisposable
+	{
+		protected readonly int port = TestHost.FreePort();
+		protected readonly GameServer.Server server;
+
+		protected ServerTest()
+		{
+			TestHost.Fresh();
+			server = TestHost.StartServer(port);
+		}
+
+		public virtual void Dispose()
+		{
+			UnityEngine.Purchasing.UnityPurchasing.TestPaysPurchases = false;
+			server.Stop();
+			Engine.Reset();
+		}
+	}
 }

@@ -8,23 +8,8 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>The trigger level (GAMEPLAY_JOBS J7, UI_JOBS J69): sector 2's scene, scripted with trigger volumes that the ship flies into.</summary>
-	public class TriggerTests : System.IDisposable
+	public class TriggerTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
-
-		public TriggerTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
-		{
-			server.Stop();
-			Engine.Reset();
-		}
-
 		static PlayerShip Ship => LevelManager.Instance.Player;
 
 		static Enemy[] Active(string _name) => Object.FindObjectsOfType<Enemy>().Where(e => e.name == _name && e.gameObject.activeInHierarchy).ToArray();

@@ -8,23 +8,8 @@ namespace Aldetor.Tests
 {
 	/// <summary>The tutorial mission (GAMEPLAY_JOBS J21, UI_JOBS J68): a new pilot's first Play, its lessons, the ambush, the rescue story, and
 	/// the state that sends the next start's Play straight to the hangar.</summary>
-	public class TutorialTests : System.IDisposable
+	public class TutorialTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
-
-		public TutorialTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
-		{
-			server.Stop();
-			Engine.Reset();
-		}
-
 		static void Tap()
 		{
 			Input.ReleaseTouch();

@@ -8,23 +8,8 @@ using static Aldetor.Tests.TestHost;
 namespace Aldetor.Tests
 {
 	/// <summary>Tech upgrades, abilities and the not-enough-credits overlay (UI_JOBS §2.5-§2.7), from the hangar.</summary>
-	public class UpgradeTests : System.IDisposable
+	public class UpgradeTests : ServerTest
 	{
-		readonly int port = FreePort();
-		readonly GameServer.Server server;
-
-		public UpgradeTests()
-		{
-			Fresh();
-			server = StartServer(port);
-		}
-
-		public void Dispose()
-		{
-			server.Stop();
-			Engine.Reset();
-		}
-
 		static void Cheat(string _user, int _credits) => Send(new CheatCurrencyCommand(_user, _credits));
 
 		/// <summary>A tech line as `show` lists it: "Name: _name", the level page, "Points: _points", then _state (the cost or "maxed")
