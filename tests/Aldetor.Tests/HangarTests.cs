@@ -9,22 +9,6 @@ namespace Aldetor.Tests
 	/// <summary>The Hangar scene (UI_JOBS §2.1, §2.3, §2.4): ship stats, spinning the ship, the bars, the fuel gate, the reward box, back, quit and resume.</summary>
 	public class HangarTests : ServerTest
 	{
-		static void Spend(string _user, int _batteries, int _healItems = 0)
-		{
-			for (int i = 0; i < _batteries; i++)
-			{
-				var start = new StartMissionCommand(_user);
-				start.SetMission(Example.Configs.Missions[0]);
-				Send(start);
-			}
-			for (int i = 0; i < _healItems; i++)
-			{
-				var buy = new BuyAbilityCommand(_user);
-				buy.SetAbility(Example.Configs.Ship, Example.Configs.Ship.Abilities[0]);
-				Send(buy);
-			}
-		}
-
 		[Fact]
 		public void StatsFollowBalancingAndServerLevelsWithBadgesAndMusic()
 		{

@@ -1,5 +1,3 @@
-using aldetor.balancing;
-using aldetor.server.command;
 using UnityEngine;
 using Xunit;
 using static Aldetor.Tests.TestHost;
@@ -14,13 +12,7 @@ namespace Aldetor.Tests
 		{
 			EnterHangar(port, user =>
 			{
-				for (int i = 0; i < 3; i++)
-				{
-					var start = new StartMissionCommand(user);
-					start.SetMission(Example.Configs.Missions[0]);
-					Send(start);
-					Send(new CompleteMissionCommand(user, "mission1", MissionCategory.EASY, false));
-				}
+				for (int i = 0; i < 3; i++) FlySector1(user, false);
 			});
 			Until(() => Shows("UpgradeStory1Text: Pilot, three missions flown and your ship is still as it left the yard."), "the first story");
 			Assert.True(Example.Host.Click("MissionButton") && Example.Host.Click("SettingsButton"));

@@ -1,7 +1,5 @@
 using System.Linq;
 using aldetor;
-using aldetor.balancing;
-using aldetor.server.command;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -74,15 +72,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void WinningRunsThePlayerWonGroupWarpsOutAndTheEndScreenAndHangarShowWhatTheServerGave()
 		{
-			EnterHangar(port, user =>
-			{
-				var start = new StartMissionCommand(user);
-				start.SetMission(Example.Configs.Missions[0]);
-				Send(start);
-				var lost = new CompleteMissionCommand(user, "mission1", MissionCategory.EASY, false);
-				lost.SetQuest(MissionQuestType.Enemies_60_percent);
-				Send(lost);
-			});
+			EnterHangar(port, user => FlySector1(user, false, _lost => _lost.SetQuest(MissionQuestType.Enemies_60_percent)));
 			UnityPurchasing.TestPaysPurchases = true;
 			Press("CurrencyButton");
 			Press("Buy_credit_doubler");

@@ -1,5 +1,4 @@
 using aldetor;
-using aldetor.balancing;
 using aldetor.server.command;
 using UnityEngine;
 using Xunit;
@@ -13,13 +12,11 @@ namespace Aldetor.Tests
 		/// <summary>Sector 1 won on EASY with every quest and a score: sector 2 and MEDIUM open, sector 3 waits for sector 2.</summary>
 		internal static void WinFirstSector(string _user)
 		{
-			var start = new StartMissionCommand(_user);
-			start.SetMission(Example.Configs.Missions[0]);
-			Send(start);
-			var complete = new CompleteMissionCommand(_user, "mission1", MissionCategory.EASY, true);
-			complete.SetScore(1234, 0, 10);
-			foreach (MissionQuestType q in System.Enum.GetValues(typeof(MissionQuestType))) complete.SetQuest(q);
-			Send(complete);
+			FlySector1(_user, true, _won =>
+			{
+				_won.SetScore(1234, 0, 10);
+				foreach (MissionQuestType q in System.Enum.GetValues(typeof(MissionQuestType))) _won.SetQuest(q);
+			});
 		}
 
 		[Fact]

@@ -1,5 +1,4 @@
 using aldetor;
-using aldetor.balancing;
 using aldetor.server.command;
 using aldetor.ui;
 using UnityEngine;
@@ -27,12 +26,7 @@ namespace Aldetor.Tests
 			Press("GoogleSignInButton");
 			Until(() => Shows("[AchievementsButton]") && Shows("[LeaderboardsButton]"), "signed in");
 			string user = LocalDataManager.Instance.GetUserId();
-			var start = new StartMissionCommand(user);
-			start.SetMission(Example.Configs.Missions[0]);
-			Send(start);
-			var complete = new CompleteMissionCommand(user, "mission1", MissionCategory.EASY, true);
-			complete.SetScore(300, 150, 12);
-			Send(complete);
+			FlySector1(user, true, _won => _won.SetScore(300, 150, 12));
 			Until(() => server.GetUser(user).Achievements.Contains("first_victory"), "the achievement on the server");
 			Press("AchievementsButton");
 			Press("LeaderboardsButton");

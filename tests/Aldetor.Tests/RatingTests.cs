@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using aldetor;
-using aldetor.balancing;
-using aldetor.server.command;
 using UnityEngine;
 using Xunit;
 using static Aldetor.Tests.TestHost;
@@ -24,10 +22,7 @@ namespace Aldetor.Tests
 		/// <summary>Wins RatingConfig's mission on EASY (the commands a mission sends) and sets LAST_MISSION_WON as the mission's end does.</summary>
 		static void WinMission(string _user)
 		{
-			var start = new StartMissionCommand(_user);
-			start.SetMission(Example.Configs.Missions[0]);
-			Send(start);
-			Send(new CompleteMissionCommand(_user, "mission1", MissionCategory.EASY, true));
+			FlySector1(_user, true);
 			GameContext.Instance.SetState("LAST_MISSION_WON", true);
 		}
 

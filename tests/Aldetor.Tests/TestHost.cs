@@ -71,6 +71,34 @@ namespace Aldetor.Tests
 			Until(() => Shows("[MissionButton]"), "the hangar");
 		}
 
+		/// <summary>What a flight of sector 1 sends: StartMissionCommand, then CompleteMissionCommand on EASY, won or lost, as _report fills it.</summary>
+		public static void FlySector1(string _user, bool _won, Action<aldetor.server.command.CompleteMissionCommand> _report = null)
+		{
+			var start = new aldetor.server.command.StartMissionCommand(_user);
+			start.SetMission(Example.Configs.Missions[0]);
+			Send(start);
+			var complete = new aldetor.server.command.CompleteMissionCommand(_user, "mission1", aldetor.balancing.MissionCategory.EASY, _won);
+			_report?.Invoke(complete);
+			Send(complete);
+		}
+
+		/// <summary>Spends fuel cells (each a start of sector 1) and credits (each a heal item bought).</summary>
+		public static void Spend(string _user, int _batteries, int _healItems = 0)
+		{
+			for (int i = 0; i < _batteries; i++)
+			{
+				var start = new aldetor.server.command.StartMissionCommand(_user);
+				start.SetMission(Example.Configs.Missions[0]);
+				Send(start);
+			}
+			for (int i = 0; i < _healItems; i++)
+			{
+				var buy = new aldetor.server.command.BuyAbilityCommand(_user);
+				buy.SetAbility(Example.Configs.Ship, Example.Configs.Ship.Abilities[0]);
+				Send(buy);
+			}
+		}
+
 		public static int FreePort()
 		{
 			var l = new TcpListener(IPAddress.Loopback, 0);

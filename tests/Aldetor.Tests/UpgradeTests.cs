@@ -76,15 +76,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void ShortOfCreditsTheOverlayClosesOrLeadsToTheShop()
 		{
-			EnterHangar(port, user =>
-			{
-				for (int i = 0; i < 10; i++)
-				{
-					var buy = new BuyAbilityCommand(user);
-					buy.SetAbility(Example.Configs.Ship, Example.Configs.Ship.Abilities[0]);
-					Send(buy);
-				}
-			});
+			EnterHangar(port, user => Spend(user, 0, 10));
 			Press("LevelButton");
 			Press("SecondaryWeapon/UpgradeButton");
 			Until(() => Shows("Text: You need 1000 more credits."), "the overlay");
