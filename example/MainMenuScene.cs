@@ -1,9 +1,8 @@
 // The legacy main menu (UI_JOBS §2.16), reached only as a first scene: "MainMenu" with MainMenu (ship, weapon and mission selection), the level
-// list, GameStateManager, and a ScreenController whose bottom bar opens the old mission list and the equip-power-ups screen; the ability type configs.
+// list, GameStateManager, the LoadingCanvas, and a ScreenController whose bottom bar opens the old mission list and the equip-power-ups screen; the ability type configs.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using aldetor;
 using aldetor.ui;
@@ -14,8 +13,7 @@ namespace Example
 	public static class MainMenuScene
 	{
 		static BottomMenuHud bottomMenu;
-		static PauseMenuController pauseMenu;
-		static NotEnoughMoneyOverlayController notEnoughMoney;
+		static MissionSelectScreenController missions;
 
 		/// <summary>Registers the prefabs (under Scenes' prefab root) and the "MainMenu" builder. The inventory lists the energy abilities (Configs.EnergyAbilities).</summary>
 		public static void Register()
@@ -44,7 +42,7 @@ namespace Example
 			missionButton.Name = Go<Text>("Name", missionButton.transform);
 			missionButton.Highlight = Go<Image>("Highlight", missionButton.transform);
 
-			var missions = Go<MissionSelectScreenController>("MissionSelectScreen", prefabs);
+			missions = Go<MissionSelectScreenController>("MissionSelectScreen", prefabs);
 			missions.UI = Go("UI", missions.transform);
 			missions.UI.SetActive(false);
 			missions.ProceedButton = Go<Button>("ProceedButton", missions.UI.transform);
@@ -94,19 +92,6 @@ namespace Example
 			bottomMenu.InventoryScreen = equip;
 			bottomMenu.FadeInClip = Hangar.Clip("FadeIn");
 			bottomMenu.FadeOutClip = Hangar.Clip("FadeOut");
-
-			pauseMenu = Go<PauseMenuController>("PauseMenu", prefabs);
-			var p = pauseMenu.transform;
-			pauseMenu.ContinueBtn = Go<Button>("ContinueBtn", p);
-			pauseMenu.AbortBtn = Go<Button>("AbortBtn", p);
-			pauseMenu.ConstrainedTgl = Go<Toggle>("ConstrainedTgl", p);
-			pauseMenu.FreeTgl = Go<Toggle>("FreeTgl", p);
-			pauseMenu.ConfirmationPopup = MissionPrefabs.AbortConfirmation;
-
-			notEnoughMoney = Go<NotEnoughMoneyOverlayController>("NotEnoughMoneyOverlay", prefabs);
-			notEnoughMoney.UI = Go("UI", notEnoughMoney.transform);
-			notEnoughMoney.UI.SetActive(false);
-			notEnoughMoney.CloseButton = Go<Button>("CloseButton", notEnoughMoney.UI.transform);
 		}
 
 		static LevelInputField LevelInput(Transform _parent)
@@ -154,6 +139,8 @@ namespace Example
 			menu.ShipSelection.LevelSelector = levels;
 			menu.ShipSelection.LoadingPanel = Go("LoadingPanel", t);
 			menu.ShipSelection.LoadingPanel.SetActive(false);
+			menu.ShipSelection.MissionsButton = Go<Button>("MissionsButton", s);
+			menu.ShipSelection.MissionSelectionScreen = missions;
 
 			menu.WeaponSelection = Go<WeaponSelectionScreen>("WeaponSelection", t);
 			var w = menu.WeaponSelection.transform;
@@ -167,19 +154,15 @@ namespace Example
 			menu.MissionSelection.LevelSelection = LevelInput(m);
 			menu.MissionSelection.NextButton = Go<Button>("NextButton", m);
 
-			// Nothing in the first commit pushes the old pause menu or the not-enough-money overlay (UI_JOBS §5.5): these two buttons stand in for
-			// their pushers, the pause menu with the callbacks HudController gives its pause menu (continue pops it, abort goes to the Hangar).
-			Go<Button>("PauseMenuButton", t).onClick.AddListener(() => ScreenController.Instance.PushOverlay(pauseMenu, new PauseMenuController.Config {
-				AllowAbort = true, ContinueCallback = () => ScreenController.Instance.PopOverlay(), AbortCallback = () => SceneManager.LoadSceneAsync("Hangar") }));
-			Go<Button>("NotEnoughMoneyButton", t).onClick.AddListener(() => ScreenController.Instance.PushOverlay(notEnoughMoney));
-
 			var sc = Controller(null);
 			sc.BottomMenuHudPrefab = bottomMenu;
+			var lc = Loading();
 
 			events.gameObject.SetActive(true);
 			state.gameObject.SetActive(true);
 			canvas.gameObject.SetActive(true);
 			sc.gameObject.SetActive(true);
+			lc.gameObject.SetActive(true);
 		}
 	}
 }

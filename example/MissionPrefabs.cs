@@ -21,7 +21,6 @@ namespace Example
 		internal static EnemyWaveResultController WaveResult;
 		internal static InGameOverlaysController Overlays;
 		internal static MissionSettingsScreen PauseMenu;
-		internal static AbortConfirmationOverlay AbortConfirmation;
 		internal static LevelEndScreen LevelEnd;
 		internal static PlayerShield PlayerShield;
 
@@ -189,7 +188,7 @@ namespace Example
 
 			EnergyAbilities();
 
-			var abort = AbortConfirmation = Scenes.Go<AbortConfirmationOverlay>("AbortConfirmationOverlay", p);
+			var abort = Scenes.Go<AbortConfirmationOverlay>("AbortConfirmationOverlay", p);
 			abort.ClickCatcher = Scenes.Go<Button>("BackgroundCatcher", abort.transform);
 			Scenes.Go<Text>("AbortQuestion", abort.transform).text = "Abort the mission?";
 			abort.AbortButton = Scenes.Go<Button>("ConfirmAbortButton", abort.transform);

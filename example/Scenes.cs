@@ -132,7 +132,16 @@ namespace Example
 		{
 			var events = Go<EventSystem>("EventSystem", null);
 			var canvas = Controller(startupScreen);
+			var lc = Loading();
 
+			events.gameObject.SetActive(true);
+			canvas.gameObject.SetActive(true);
+			lc.gameObject.SetActive(true);
+		}
+
+		/// <summary>An inactive LoadingCanvas (it keeps itself across scenes): the fade and info panels, spinner and Continue button.</summary>
+		internal static LoadingCanvas Loading()
+		{
 			var lc = Go<LoadingCanvas>("LoadingCanvas", null);
 			var l = lc.transform;
 			lc.FadePanel = Go<CanvasGroup>("FadePanel", l);
@@ -142,10 +151,7 @@ namespace Example
 			lc.spinner.UI = lc.spinner.gameObject.AddComponent<CanvasGroup>();
 			lc.ContinueButton = Go<Button>("ContinueButton", lc.InfoFadePanel.transform);
 			lc.ContinueButton.gameObject.AddComponent<CanvasGroup>();
-
-			events.gameObject.SetActive(true);
-			canvas.gameObject.SetActive(true);
-			lc.gameObject.SetActive(true);
+			return lc;
 		}
 
 		static void Standby()

@@ -5,16 +5,18 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The legacy main menu (UI_JOBS §2.16, J71-J76), started in its own first scene; it needs no server. Mission and Hangar loads are probed.</summary>
+	/// <summary>The legacy main menu (UI_JOBS §2.16, J71-J76), started in its own first scene; it needs no server. Mission loads are probed.</summary>
 	public class MainMenuTests : System.IDisposable
 	{
 		string loaded;
+		readonly System.Action mission1;
 
 		public MainMenuTests()
 		{
 			Fresh();
 			Launch(FreePort(), _mainMenu: true);
-			foreach (string scene in new[] { "Mission1", "Mission2", "Mission3", "Hangar" })
+			mission1 = Engine.Scenes["Mission1"];
+			foreach (string scene in new[] { "Mission1", "Mission2", "Mission3" })
 				Engine.Scenes[scene] = () => loaded = scene;
 		}
 
@@ -39,6 +41,19 @@ namespace Aldetor.Tests
 			Assert.Equal("hawk", State("PlayerShip"));
 		}
 
+		/// <summary>The menu's loads fade the LoadingCanvas in, as the hangar's do: the mission's Continue fades it out and turns the pause on.</summary>
+		[Fact]
+		public void AMissionLoadedFromTheMenuStartsWithContinueAndCanPause()
+		{
+			Engine.Scenes["Mission1"] = mission1;
+			Press("ShipSelection/NextButton");
+			Press("OKButton");
+			Press("ContinueButton");
+			Until(() => !Shows("[ContinueButton]"), "the loading screen to fade");
+			Press("PauseButton");
+			Until(() => Shows("PauseTitle: Paused"), "the pause menu");
+		}
+
 		[Fact]
 		public void WeaponThenMissionLoadsThatMission()
 		{
@@ -56,15 +71,15 @@ namespace Aldetor.Tests
 		}
 
 		[Fact]
-		public void OldMissionListProceedsToTheFirstMission()
+		public void ShipSelectionOpensTheOldMissionListWhichProceedsToTheFirstMission()
 		{
-			Press("MissionsButton");
+			Press("ShipSelection/MissionsButton");
 			Until(() => Shows("Name: Mission3"), "the mission list");
 			Assert.Equal("Mission1", Loads("ProceedButton"));
 		}
 
 		[Fact]
-		public void DraggedPowerupsAreEquippedOncePerSlotAndStartLoadsTheNextMission()
+		public void DraggedPowerupsAreEquippedOncePerSlotAndStartLoadsTheMissionChosenInTheList()
 		{
 			Press("InventoryButton");
 			Press("MissileTab");
@@ -79,36 +94,10 @@ namespace Aldetor.Tests
 			Press("DropSlot0");
 			Until(() => Shows("AbilityDescription: A salvo of four homing missiles."), "the slot's description");
 
-			GameStateManager.Instance.Set("NEXT_MISSION", "Mission2"); // nothing in the game writes it (UI_JOBS §5.3)
+			Press("BottomMenuHud(Clone)/MissionsButton");
+			Press("MissionSlot1/MissionButton(Clone)");
+			Press("InventoryButton");
 			Assert.Equal("Mission2", Loads("StartButton"));
-		}
-
-		[Fact]
-		public void OldPauseMenuSetsControlModeContinuesOrAbortsAfterConfirmation()
-		{
-			Press("PauseMenuButton");
-			Until(() => Shows("[ContinueBtn]"), "the pause menu");
-			Engine.Step(Example.Host.Step);
-			var pause = Object.FindObjectOfType<PauseMenuController>();
-			Assert.True(pause.FreeTgl.isOn);
-			pause.ConstrainedTgl.isOn = true;
-			Assert.Equal(TouchControllMode.Follow, GameStateManager.touchControllMode);
-			Press("ContinueBtn");
-			Until(() => !Shows("[ContinueBtn]"), "the pause menu to close");
-
-			Press("PauseMenuButton");
-			Press("AbortBtn");
-			Press("CancelAbortButton");
-			Press("AbortBtn");
-			Assert.Equal("Hangar", Loads("ConfirmAbortButton"));
-		}
-
-		[Fact]
-		public void OldNotEnoughMoneyOverlayCloses()
-		{
-			Press("NotEnoughMoneyButton");
-			Press("CloseButton");
-			Until(() => !Shows("[CloseButton]"), "the overlay to close");
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace aldetor
             GameStateManager.Instance.Set("PlayerWeapon", WeaponSelection.Weapon);
             GameStateManager.Instance.Set("PlayerWeaponLevel",WeaponSelection.Level);
             GameStateManager.Instance.Set("PlayerMissionLevel",MissionSelection.Level);
-            SceneManager.LoadScene(MissionSelection.Mission);
+            LoadingCanvas.Instance.FadeToInfo(0.5f, () => SceneManager.LoadScene(MissionSelection.Mission));
 		}
 
 	    public void LoadLevel()

@@ -66,7 +66,7 @@ namespace aldetor {
 			string mission = GameStateManager.Instance.GetString("NEXT_MISSION", null);
 
 			ScreenController.Instance.ShowLoadingScreen();
-			SceneManager.LoadSceneAsync(mission);
+			LoadingCanvas.Instance.FadeToInfo(0.5f, () => SceneManager.LoadSceneAsync(mission));
 		}
 
 

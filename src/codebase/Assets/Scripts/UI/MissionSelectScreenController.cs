@@ -134,7 +134,7 @@ namespace aldetor
         private void onProceedButtonClicked()
         {
             ScreenController.Instance.ShowLoadingScreen();
-            SceneManager.LoadSceneAsync(missionConfigs[selectedMission].SceneId);
+            LoadingCanvas.Instance.FadeToInfo(0.5f, () => SceneManager.LoadSceneAsync(missionConfigs[selectedMission].SceneId));
         }
 
         void onButtonSelected(int _idx, string _missionId)
@@ -145,6 +145,7 @@ namespace aldetor
             }
 
             selectedMission = _idx;
+            GameStateManager.Instance.Set("NEXT_MISSION", missionConfigs[_idx].SceneId);
         }
     }
 

@@ -86,6 +86,7 @@ namespace aldetor
             }
 
             LevelSelector.LevelSelected += OnLevelSelected;
+            MissionsButton.onClick.AddListener(OnMissionButtonPressed);
         }
 
         void OnMissionButtonPressed()
@@ -107,7 +108,7 @@ namespace aldetor
             LevelSelector.Hide();
             LoadingPanel.SetActive(true);
             GameStateManager.Instance.Set("PlayerShip", Ships[selectedIdx].ShipId);
-            SceneManager.LoadSceneAsync(_level);
+            LoadingCanvas.Instance.FadeToInfo(0.5f, () => SceneManager.LoadSceneAsync(_level));
         }
 
         private void OnEnable()
