@@ -203,6 +203,7 @@ namespace Example
 			TopBar.ShopScreen = BottomBar.ShopScreen = Screen.ShopScreen;
 			BottomBar.MissionScreen = Screen.MissionScreen;
 			BottomBar.LevelScreen = Screen.LevelScreen;
+			BottomBar.InventoryScreen = Screen.AbilityScreen;
 		}
 
 		static void Scene()

@@ -53,6 +53,8 @@ namespace Aldetor.Tests
 			Assert.True(Shows("Fuel: 4/5"));
 			Assert.Contains(Example.Host.Show(), l => l.StartsWith("FuelTimer: 30:00") || l.StartsWith("FuelTimer: 29:"));
 
+			Press("InventoryTab");
+			Until(() => Shows("HealCount: Heal x3") && Shows("BombCount: Bomb x-") && Shows("[BuyItemButton]"), "the inventory's items and their counts");
 			Press("MissionsTab");
 			Until(() => Shows("[StartMissionButton]"), "the mission select screen");
 			Press("ShopTab");
