@@ -48,6 +48,32 @@ namespace Aldetor.Tests
 		}
 
 		[Fact]
+		public void VolumesSetInTheHangarAndThePauseMenuAreKeptAfterARestart()
+		{
+			EnterHangar(port);
+			Press("SettingsButton");
+			Until(() => Shows("MusicVolume = 1"), "the settings");
+			Assert.True(Example.Host.Set("MusicVolume", 0.5f));
+			Press("SettingsBackground");
+
+			EnterHangar(port); // a restart with the same data folder
+			Assert.Equal(-6.02f, Mixer("musicVolume"), 2);
+			Press("MissionButton");
+			Press("StartMissionButton");
+			Press("ContinueButton");
+			Input.SetTouch(new Vector2(360f, 300f));
+			Until(() => !Shows("[ContinueButton]"), "the flight");
+			Input.PressKey(KeyCode.Escape);
+			Until(() => Shows("MusicVolume = 0.5") && Shows("EffectsVolume = 1"), "the pause menu");
+			Assert.True(Example.Host.Set("EffectsVolume", 0.1f));
+			Press("ContinueButton");
+			Until(() => !Shows("[ContinueButton]"), "the pause menu to close");
+
+			EnterHangar(port);
+			Assert.Equal(-20f, Mixer("sfxVolume"), 2);
+		}
+
+		[Fact]
 		public void CloudSaveOffDisablesItOnSignsInToPlayGamesAndSavesTheUser()
 		{
 			EnterHangar(port);

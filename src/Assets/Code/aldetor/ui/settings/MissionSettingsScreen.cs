@@ -129,6 +129,7 @@ namespace aldetor.ui.settings
 
 		public override void FadeOut(Action _callback)
 		{
+			AudioVolumeManager.Instance.SaveSettings();
 			_callback();
 		}
 

@@ -176,6 +176,7 @@ namespace aldetor.ui.settings
 
         public override void FadeOut(Action _callback)
         {
+            AudioVolumeManager.Instance.SaveSettings();
             _callback();
         }
 
