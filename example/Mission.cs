@@ -19,8 +19,8 @@ namespace Example
 		static readonly Dictionary<string, Action<Transform>> scripts = new Dictionary<string, Action<Transform>>
 		{
 			{ "Mission1", _level => Script(_level, 3, 4, 1) },
-			{ "Mission2", TriggerLevel.Script },
-			{ "Mission3", _level => Script(_level, 5, 6, 3) },
+			{ "Mission2", _level => Script(_level, 5, 6, 3) },
+			{ "Mission3", TriggerLevel.Script },
 		};
 
 		public static void Register()

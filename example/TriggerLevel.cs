@@ -1,8 +1,8 @@
-// The trigger level: the second sector's scene (Mission2), scripted with the trigger volumes of src/Scripts/Config/Trigger instead of
+// The trigger level: the last sector's scene (Mission3), scripted with the trigger volumes of src/Scripts/Config/Trigger instead of
 // command groups. Boxes on the Trigger layer across the path, which the ship flies into: an ambush of state machines (ActivatableTrigger),
 // a formation flying its own paths (EnemyFormationTrigger), two tutorial selections that pause the game (TutorialEventTrigger, and
 // TutorialTrigger with its popup), the boss (BossTrigger) and the level end (LevelTrigger), after which LevelFinishedController offers
-// Next (the next sector's scene) and Hangar. The scene's PooledObjectManager holds the pools of what the triggers spawn.
+// Next (the first sector's scene, as the chain has no later one) and Hangar. The scene's PooledObjectManager holds the pools of what the triggers spawn.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -77,7 +77,7 @@ namespace Example
 			boss.enemyId = MissionPrefabs.Boss.ID;
 			boss.offset = new Vector3(0f, 0f, 45f);
 
-			Box<LevelTrigger>("LevelTrigger", _level, 290f).LevelName = Configs.Missions.Find(_m => _m.SceneId == "Mission2").NextMission.SceneId;
+			Box<LevelTrigger>("LevelTrigger", _level, 290f).LevelName = Configs.Missions[0].SceneId; // the last sector: Next goes back to the first
 			var end = Mission.Child<LevelFinishedController>("LevelFinished", _level);
 			end.UI = Scenes.Go<CanvasGroup>("LevelFinishedScreen", end.transform);
 			Scenes.Go<Text>("LevelFinishedTitle", end.UI.transform).text = "Sector passed";

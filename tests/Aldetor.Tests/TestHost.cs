@@ -72,12 +72,16 @@ namespace Aldetor.Tests
 		}
 
 		/// <summary>What a flight of sector 1 sends: StartMissionCommand, then CompleteMissionCommand on EASY, won or lost, as _report fills it.</summary>
-		public static void FlySector1(string _user, bool _won, Action<aldetor.server.command.CompleteMissionCommand> _report = null)
+		public static void FlySector1(string _user, bool _won, Action<aldetor.server.command.CompleteMissionCommand> _report = null) => FlySector(_user, 1, _won, _report);
+
+		/// <summary>What a flight of sector _sector (1..3) sends, as FlySector1.</summary>
+		public static void FlySector(string _user, int _sector, bool _won, Action<aldetor.server.command.CompleteMissionCommand> _report = null)
 		{
+			var mission = Example.Configs.Missions[_sector - 1];
 			var start = new aldetor.server.command.StartMissionCommand(_user);
-			start.SetMission(Example.Configs.Missions[0]);
+			start.SetMission(mission);
 			Send(start);
-			var complete = new aldetor.server.command.CompleteMissionCommand(_user, "mission1", aldetor.balancing.MissionCategory.EASY, _won);
+			var complete = new aldetor.server.command.CompleteMissionCommand(_user, mission.id, aldetor.balancing.MissionCategory.EASY, _won);
 			_report?.Invoke(complete);
 			Send(complete);
 		}

@@ -7,7 +7,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The trigger level (GAMEPLAY_JOBS J7, UI_JOBS J69): sector 2's scene, scripted with trigger volumes that the ship flies into.</summary>
+	/// <summary>The trigger level (GAMEPLAY_JOBS J7, UI_JOBS J69): the last sector's scene (sector 3), scripted with trigger volumes that the ship flies into.</summary>
 	public class TriggerTests : ServerTest
 	{
 		static PlayerShip Ship => LevelManager.Instance.Player;
@@ -16,12 +16,16 @@ namespace Aldetor.Tests
 
 		static bool Paused => TimeManager.TimeScale < 0.001f;
 
-		/// <summary>Sector 1 won, sector 2 started from the hangar, the first touch at screen x _x.</summary>
+		/// <summary>Sectors 1 and 2 won, sector 3 started from the hangar, the first touch at screen x _x.</summary>
 		void Fly(float _x = 360f)
 		{
-			EnterHangar(port, MissionSelectTests.WinFirstSector);
+			EnterHangar(port, _user =>
+			{
+				MissionSelectTests.WinFirstSector(_user);
+				FlySector(_user, 2, true);
+			});
 			Press("MissionButton");
-			Until(() => Shows("MissionName: Mission2"), "sector 2");
+			Until(() => Shows("MissionName: Mission3"), "sector 3");
 			Press("StartMissionButton");
 			Press("ContinueButton");
 			Input.SetTouch(new Vector2(_x, 300f));
@@ -105,9 +109,9 @@ namespace Aldetor.Tests
 		}
 
 		[Theory]
-		[InlineData("NextLevelButton", "Mission3")]
+		[InlineData("NextLevelButton", "Mission1")]
 		[InlineData("HangarButton", "Hangar")]
-		public void TheLevelBoxWarpsTheShipOutAndTheFinishedScreenLoadsTheNextSectorOrTheHangar(string _button, string _scene)
+		public void TheLevelBoxWarpsTheShipOutAndTheFinishedScreenLoadsTheFirstSectorOrTheHangar(string _button, string _scene)
 		{
 			Fly();
 			FlyUntil(() => Shows("LevelFinishedTitle: Sector passed"), "the level finished screen");
