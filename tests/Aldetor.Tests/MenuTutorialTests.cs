@@ -16,7 +16,7 @@ namespace Aldetor.Tests
 			});
 			Until(() => Shows("UpgradeStory1Text: Pilot, three missions flown and your ship is still as it left the yard."), "the first story");
 			Assert.True(Example.Host.Click("MissionButton") && Example.Host.Click("SettingsButton"));
-			for (int i = 0; i < 15; i++) Engine.Step(Example.Host.Step);
+			Step(15);
 			Assert.False(Shows("[StartMissionButton]") || Shows("[SupportButton]"));
 
 			Press("BackgroundCatcher");

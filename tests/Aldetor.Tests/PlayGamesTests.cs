@@ -10,14 +10,6 @@ namespace Aldetor.Tests
 	/// <summary>The Play Games panel (UI_JOBS J17, J52-J55) and the cloud-save conflict (J56).</summary>
 	public class PlayGamesTests : ServerTest
 	{
-		readonly Output output = new Output();
-
-		public override void Dispose()
-		{
-			output.Dispose();
-			base.Dispose();
-		}
-
 		[Fact]
 		public void PanelSignsInShowsAchievementsAndLeaderboardsSignsOutAndRepairs()
 		{

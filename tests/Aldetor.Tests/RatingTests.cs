@@ -10,14 +10,7 @@ namespace Aldetor.Tests
 	/// <summary>The rating prompts after a won mission (UI_JOBS J45-J47) and what the server keeps of the answers.</summary>
 	public class RatingTests : ServerTest
 	{
-		readonly Output output = new Output();
 		string user;
-
-		public override void Dispose()
-		{
-			output.Dispose();
-			base.Dispose();
-		}
 
 		/// <summary>Wins RatingConfig's mission on EASY (the commands a mission sends) and sets LAST_MISSION_WON as the mission's end does.</summary>
 		static void WinMission(string _user)
@@ -43,7 +36,7 @@ namespace Aldetor.Tests
 			Press("ShopButton");
 			Press("BackButton");
 			Until(() => Shows("[MissionButton]"), "the hangar");
-			for (int i = 0; i < 30; i++) Engine.Step(Example.Host.Step);
+			Step(30);
 			return Shows("[YesButton]");
 		}
 

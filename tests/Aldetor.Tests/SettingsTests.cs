@@ -10,14 +10,6 @@ namespace Aldetor.Tests
 	/// <summary>The settings from the hangar's top bar (UI_JOBS J15, J16, J48-J51): volumes, checkboxes, support, cloud save, cheat screen.</summary>
 	public class SettingsTests : ServerTest
 	{
-		readonly Output output = new Output();
-
-		public override void Dispose()
-		{
-			output.Dispose();
-			base.Dispose();
-		}
-
 		internal static string CloudSave => File.ReadAllText(Path.Combine(Application.persistentDataPath, "SavedGames", "hyperforce_default"));
 
 		static float Mixer(string _parameter)

@@ -2,10 +2,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using aldetor;
 using UnityEngine;
 using Xunit;
 
@@ -99,6 +101,40 @@ namespace Aldetor.Tests
 			}
 		}
 
+		public static PlayerShip Ship => LevelManager.Instance.Player;
+
+		public static Destructible Part(string _name) => UnityEngine.Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
+
+		public static void Step(int _frames)
+		{
+			for (int i = 0; i < _frames; i++) Engine.Step(Example.Host.Step);
+		}
+
+		/// <summary>From the hangar to a flying ship: Missions, Start, Continue on the loading screen, the first touch at screen x _x.</summary>
+		public static void Fly(float _x = 360f)
+		{
+			Press("MissionButton");
+			Press("StartMissionButton");
+			Press("ContinueButton");
+			Input.SetTouch(new Vector2(_x, 300f));
+		}
+
+		/// <summary>Puts the finger where the camera sees the world point, near the bottom of the screen unless _y (null: at the point).</summary>
+		public static void Steer(Vector3 _world, float? _y = 300f)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(_world);
+			Input.SetTouch(new Vector2(p.x, _y ?? p.y));
+		}
+
+		/// <summary>Lifts the finger and touches again at screen x _x, as a player closes a tutorial pause.</summary>
+		public static void Tap(float _x = 360f)
+		{
+			Input.ReleaseTouch();
+			Step(2);
+			Input.SetTouch(new Vector2(_x, 300f));
+			Step(2);
+		}
+
 		public static int FreePort()
 		{
 			var l = new TcpListener(IPAddress.Loopback, 0);
@@ -129,12 +165,13 @@ namespace Aldetor.Tests
 		}
 	}
 
-	/// <summary>A test class with a fresh data folder and the game server stand-in on a port of its own; after each test the server stops,
-	/// purchases go back to unpaid and the engine is reset.</summary>
+	/// <summary>A test class with a fresh data folder, the game server stand-in on a port of its own and the printed lines captured; after
+	/// each test the server stops, purchases go back to unpaid and the engine is reset.</summary>
 	public abstract class ServerTest : IDisposable
 	{
 		protected readonly int port = TestHost.FreePort();
 		protected readonly GameServer.Server server;
+		protected readonly Output output = new Output();
 
 		protected ServerTest()
 		{
@@ -142,8 +179,9 @@ namespace Aldetor.Tests
 			server = TestHost.StartServer(port);
 		}
 
-		public virtual void Dispose()
+		public void Dispose()
 		{
+			output.Dispose();
 			UnityEngine.Purchasing.UnityPurchasing.TestPaysPurchases = false;
 			server.Stop();
 			Engine.Reset();

@@ -10,30 +10,15 @@ namespace Aldetor.Tests
 	/// <summary>The trigger level (GAMEPLAY_JOBS J7, UI_JOBS J69): sector 2's scene, scripted with trigger volumes that the ship flies into.</summary>
 	public class TriggerTests : ServerTest
 	{
-		static PlayerShip Ship => LevelManager.Instance.Player;
-
 		static Enemy[] Active(string _name) => Object.FindObjectsOfType<Enemy>().Where(e => e.name == _name && e.gameObject.activeInHierarchy).ToArray();
 
 		static bool Paused => TimeManager.TimeScale < 0.001f;
 
-		/// <summary>Sector 1 won, sector 2 started from the hangar, the first touch at screen x _x.</summary>
-		void Fly(float _x = 360f)
+		/// <summary>Sector 1 won, sector 2 (which the mission select picks as newly unlocked) started from the hangar, the first touch at screen x _x.</summary>
+		void FlyTriggerLevel(float _x = 360f)
 		{
 			EnterHangar(port, MissionSelectTests.WinFirstSector);
-			Press("MissionButton");
-			Until(() => Shows("MissionName: Mission2"), "sector 2");
-			Press("StartMissionButton");
-			Press("ContinueButton");
-			Input.SetTouch(new Vector2(_x, 300f));
-		}
-
-		/// <summary>Lifts the finger and touches again at screen x _x, as a player closes a tutorial pause.</summary>
-		static void Tap(float _x = 360f)
-		{
-			Input.ReleaseTouch();
-			for (int i = 0; i < 2; i++) Engine.Step(Example.Host.Step);
-			Input.SetTouch(new Vector2(_x, 300f));
-			for (int i = 0; i < 2; i++) Engine.Step(Example.Host.Step);
+			Fly(_x);
 		}
 
 		/// <summary>Flies on (the finger at screen x _x) until _done, tapping through the tutorial pauses.</summary>
@@ -46,7 +31,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void TheAmbushBoxShowsAndActivatesItsStateMachinesAfterItsDelay()
 		{
-			Fly();
+			FlyTriggerLevel();
 			var ambush = Object.FindObjectOfType<ActivatableTrigger>().Config[0].obj;
 			Assert.False(ambush.activeInHierarchy);
 			FlyUntil(() => ambush.activeInHierarchy, "the ambush");
@@ -58,7 +43,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void TheFormationFliesItsPathsAlongWithTheShipAtTheLevelsEnemyLevelAndLeavesAtTheirEnd()
 		{
-			Fly(650f);
+			FlyTriggerLevel(650f);
 			FlyUntil(() => Active("Raider(Clone)").Length > 0, "the formation's leader", 650f);
 			var leader = Active("Raider(Clone)")[0];
 			Assert.InRange((leader.transform.position - Ship.ShipPosition).z, 55f, 56f);
@@ -73,7 +58,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void TheTutorialBoxesMarkTheirEnemyAndPauseUntilTheNextTouch()
 		{
-			Fly();
+			FlyTriggerLevel();
 			var popup = Object.FindObjectOfType<TutorialPopup>();
 			Until(() => Paused, "the ambush's tutorial pause");
 			Assert.Equal("Fighter(Clone)", popup.Selector.Target.name);
@@ -88,12 +73,10 @@ namespace Aldetor.Tests
 			Until(() => !popup.Popup.activeInHierarchy && TimeManager.TimeScale > 0.99f, "the popup to close and the game to go on");
 		}
 
-		static Destructible Part(string _name) => Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
-
 		[Fact]
 		public void TheBossBoxBringsInTheBossAheadWhichFightsAndIsReleasedOnceDestroyed()
 		{
-			Fly(650f);
+			FlyTriggerLevel(650f);
 			FlyUntil(() => Part("Core") != null, "the boss", 650f);
 			var boss = Part("Core").transform.parent.gameObject;
 			Assert.Equal(new Vector3(0f, 0f, 245f), boss.transform.position);
@@ -109,7 +92,7 @@ namespace Aldetor.Tests
 		[InlineData("HangarButton", "Hangar")]
 		public void TheLevelBoxWarpsTheShipOutAndTheFinishedScreenLoadsTheNextSectorOrTheHangar(string _button, string _scene)
 		{
-			Fly();
+			FlyTriggerLevel();
 			FlyUntil(() => Shows("LevelFinishedTitle: Sector passed"), "the level finished screen");
 			Assert.True(Ship.GetComponentInChildren<LensFlare>() != null, "warped out");
 			Assert.True(Paused);

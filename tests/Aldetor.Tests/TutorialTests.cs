@@ -10,13 +10,6 @@ namespace Aldetor.Tests
 	/// the state that sends the next start's Play straight to the hangar.</summary>
 	public class TutorialTests : ServerTest
 	{
-		static void Tap()
-		{
-			Input.ReleaseTouch();
-			Engine.Step(Example.Host.Step);
-			Input.SetTouch(new Vector2(360f, 300f));
-		}
-
 		[Fact]
 		public void NewPilotFliesTheTutorialIntoTheHangarAndTheNextStartSkipsIt()
 		{
@@ -34,7 +27,7 @@ namespace Aldetor.Tests
 				&& System.Math.Abs(TimeManager.TimeScale - TimeManager.TacticSpeed) < 0.001f, "slow motion");
 			Tap();
 			Until(() => Shows("Marker: selected") && Shows("TutorialTextRight: A dreadnought! Our weapons are jammed!"), "the ambush");
-			var ship = LevelManager.Instance.Player.transform;
+			var ship = Ship.transform;
 			float x = ship.position.x;
 			Input.SetTouch(new Vector2(100f, 300f));
 			Until(() => Shows("RescueStory1Text: The Falcon was shot down, but a rescue team pulled you out of the wreck."), "the rescue story");
