@@ -7,28 +7,10 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The end of a mission (GAMEPLAY_JOBS J18–J20, UI_JOBS J67): the ship lost or every group done, the quests, the report to the
-	/// server, the level end screen and the hangar after it.</summary>
+	/// <summary>The end of a mission (GAMEPLAY_JOBS J8, J18–J20, UI_JOBS J67): the ship lost or the boss destroyed part by part and every group done,
+	/// the quests, the report to the server, the level end screen and the hangar after it.</summary>
 	public class MissionEndTests : ServerTest
 	{
-		static Destructible Part(string _name) => Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
-
-		/// <summary>From the hangar: Missions, Start, Continue, the first touch.</summary>
-		static void Fly()
-		{
-			Press("MissionButton");
-			Press("StartMissionButton");
-			Press("ContinueButton");
-			Input.SetTouch(new Vector2(360f, 300f));
-		}
-
-		/// <summary>Puts the finger where the camera sees the world point, near the bottom of the screen unless _y.</summary>
-		static void Steer(Vector3 _world, float? _y = 300f)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(_world);
-			Input.SetTouch(new Vector2(p.x, _y ?? p.y));
-		}
-
 		GameServer.CategoryRecord Record => server.GetUser(LocalDataManager.Instance.GetUserId()).Missions.TryGetValue("mission1", out var m) && m.TryGetValue(0, out var r) ? r : null;
 
 		[Fact]
@@ -39,7 +21,7 @@ namespace Aldetor.Tests
 			Until(() =>
 			{
 				var foe = Object.FindObjectsOfType<Enemy>().Where(e => !e.GetComponent<Destructible>().IsDestructed)
-					.OrderBy(e => (e.transform.position - LevelManager.Instance.Player.transform.position).sqrMagnitude).FirstOrDefault();
+					.OrderBy(e => (e.transform.position - Ship.transform.position).sqrMagnitude).FirstOrDefault();
 				if (foe != null) Steer(foe.transform.position, null);
 				return Shows("TutorialTextLeft: Mayday! The Falcon is going down.");
 			}, "the ship to be lost");
@@ -62,13 +44,14 @@ namespace Aldetor.Tests
 		{
 			EnterHangar(port);
 			Fly();
-			Until(() => LevelManager.Instance.Player.FlownPathDistance > 50f, "the flight");
-			LevelManager.Instance.Player.GetComponent<Destructible>().AddDamage(1000f, DamageType.Projectile, false, null);
+			Until(() => Ship.FlownPathDistance > 50f, "the flight");
+			Ship.GetComponent<Destructible>().AddDamage(1000f, DamageType.Projectile, false, null);
 			Until(() => Shows("FailedText: Sector failed") && Record?.FailCount == 1, "the end screen and the report");
 			Assert.True(string.IsNullOrEmpty((string)Record.Deaths.Single()["commandGroup"]));
 		}
 
-		/// <summary>A pilot with the credit doubler who has lost the mission once with the 60 % quest done flies it again and destroys the boss.</summary>
+		/// <summary>A pilot with the credit doubler who has lost the mission once with the 60 % quest done flies it again and destroys the boss:
+		/// its wings first, then the core they open.</summary>
 		[Fact]
 		public void WinningRunsThePlayerWonGroupWarpsOutAndTheEndScreenAndHangarShowWhatTheServerGave()
 		{
@@ -80,16 +63,23 @@ namespace Aldetor.Tests
 			Until(() => Shows("Credits: 525"), "the hangar with the doubler");
 
 			Fly();
-			Until(() => Part("LeftWing") != null, "the boss", 60);
-			foreach (var name in new[] { "LeftWing", "RightWing", "Core" })
+			void Destroy(string _part)
 			{
-				var part = Part(name);
-				Until(() => part.enabled, name + " to open");
-				Until(() => { Steer(part.transform.position); return part.IsDestructed; }, name + " to explode");
+				var part = Part(_part);
+				Until(() => { Steer(part.transform.position); return part.IsDestructed; }, _part + " to explode");
 			}
+			Until(() => Part("Core") != null && Part("LeftWing").enabled, "the boss to attack", 60);
+			Assert.True(Part("RightWing").enabled && !Part("Core").enabled, "only the wings fight");
+			var boss = Part("Core").transform.parent.gameObject;
+			Destroy("LeftWing");
+			Assert.False(Part("Core").enabled);
+			Destroy("RightWing");
+			Until(() => Part("Core").enabled, "the core to open");
+			Destroy("Core");
+			Until(() => !boss.activeInHierarchy, "the boss to be gone");
+			Assert.True(Object.FindObjectsOfType<CollectableItem>().Length > 0, "it drops stars");
 			Until(() => Shows("TutorialTextLeft: Sector cleared. Warp drive charging."), "the PlayerWon group", 60);
-			var ship = LevelManager.Instance.Player;
-			Until(() => ship.GetComponent<Animation>().isPlaying, "the warp out");
+			Until(() => Ship.GetComponent<Animation>().isPlaying, "the warp out");
 			Until(() => Shows("ClearedText: Sector cleared") && Shows("[LevelEndContinueButton]"), "the end screen");
 
 			var points = PointsManager.Instance;

@@ -8,37 +8,12 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>A mission from the hangar (GAMEPLAY_JOBS J1–J17, J22; UI_JOBS J59–J66): start, flight, waves, boss, weapons, kills, abilities, HUD and pause.</summary>
+	/// <summary>A mission from the hangar (GAMEPLAY_JOBS J1–J7, J9–J17, J22; UI_JOBS J59–J66): start, flight, waves, weapons, kills, abilities, HUD and pause.</summary>
 	public class MissionTests : ServerTest
 	{
-		static PlayerShip Ship => LevelManager.Instance.Player;
-
-		static void Step(int _frames)
-		{
-			for (int i = 0; i < _frames; i++) Engine.Step(Example.Host.Step);
-		}
-
 		static int Count<T>(System.Func<T, bool> _which) where T : Object => Object.FindObjectsOfType<T>().Count(_which);
 
 		static int Bullets(int _layer) => Count<Projectile>(p => p.gameObject.layer == _layer);
-
-		/// <summary>Puts the finger (or moves it) where the camera sees the world point, near the bottom of the screen if only x is given.</summary>
-		static void Steer(Vector3 _world, float _screenY = 300f)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(_world);
-			Input.SetTouch(new Vector2(p.x, _screenY));
-		}
-
-		/// <summary>From the hangar to a flying ship: Missions, Start, Continue on the loading screen, the first touch.</summary>
-		void Fly(System.Action<string> _before = null)
-		{
-			EnterHangar(port, _before);
-			Press("MissionButton");
-			Press("StartMissionButton");
-			Press("ContinueButton");
-			Input.SetTouch(new Vector2(360f, 300f));
-			Step(2);
-		}
 
 		[Fact]
 		public void ContinueThenTheFirstTouchStartsTheIdlingShipAndSpendsFuel()
@@ -62,6 +37,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void TheShipFollowsThePathAndTheTurretsStartWhereItReachesThem()
 		{
+			EnterHangar(port);
 			Fly();
 			Until(() => Count<Enemy>(e => e.name == "Turret(Clone)") == 2, "the turrets");
 			Assert.InRange(Ship.FlownPathDistance, 200f, 202f);
@@ -71,6 +47,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void TouchesSteerInFreeAndFollowModeAndLiftingTheFingerSlowsTimeForTactics()
 		{
+			EnterHangar(port);
 			Fly();
 			Step(45);
 			Input.SetTouch(new Vector2(100f, 300f));
@@ -114,6 +91,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void WavesSpawnFlyFireAndCompleteThenTheNextWaveFollows()
 		{
+			EnterHangar(port);
 			Fly();
 			Until(() => Count<Enemy>(e => e.name == "Fighter(Clone)") == 3, "the scouts");
 			var scout = Object.FindObjectOfType<Enemy>().transform;
@@ -126,34 +104,10 @@ namespace Aldetor.Tests
 			Until(() => WaveResult(4), "the fighters' wave result");
 		}
 
-		static Destructible Part(string _name) => Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
-
-		/// <summary>Steers under the part until it explodes.</summary>
-		static void Destroy(string _part)
-		{
-			var part = Part(_part);
-			Until(() => { Steer(part.transform.position); return part.IsDestructed; }, _part + " to explode");
-		}
-
-		[Fact]
-		public void TheBossOpensItsCoreOnceBothWingsAreDestroyedAndDiesPartByPart()
-		{
-			Fly();
-			Until(() => Part("Core") != null && Part("LeftWing").enabled, "the boss to attack");
-			Assert.True(Part("RightWing").enabled && !Part("Core").enabled, "only the wings fight");
-			Destroy("LeftWing");
-			Assert.False(Part("Core").enabled);
-			Destroy("RightWing");
-			Until(() => Part("Core").enabled, "the core to open");
-			var boss = Part("Core").transform.parent.gameObject;
-			Destroy("Core");
-			Until(() => !boss.activeInHierarchy, "the boss to be gone");
-			Assert.True(Count<CollectableItem>(c => true) > 0, "it drops stars");
-		}
-
 		[Fact]
 		public void WeaponsHitThroughTriggersShieldAndHealthFallAndEnemiesExplode()
 		{
+			EnterHangar(port);
 			Fly();
 			var hull = Ship.GetComponent<Destructible>();
 			Until(() => hull.CurrentShield < hull.MaxShield, "an enemy hit on the ship's shield");
@@ -173,6 +127,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void KillsScorePointsDropStarsAndTheWaveComboAndThePowerupIsPickedUp()
 		{
+			EnterHangar(port);
 			Fly();
 			Until(() => WaveResult(3), "the scouts' wave result");
 			Assert.Equal(300, PointsManager.Instance.Points);
@@ -180,13 +135,13 @@ namespace Aldetor.Tests
 			Until(() => Shows("PowerupMark: power-up"), "the power-up carrier");
 			Until(() => Count<DecReloadTime>(d => true) > 0, "the power-up");
 			var powerup = Object.FindObjectOfType<DecReloadTime>().transform;
-			Until(() => { Steer(powerup.position, Camera.main.WorldToScreenPoint(powerup.position).y); return PointsManager.Instance.WeaponState == 1; }, "the power-up to be picked up");
+			Until(() => { Steer(powerup.position, null); return PointsManager.Instance.WeaponState == 1; }, "the power-up to be picked up");
 		}
 
 		[Fact]
 		public void ConsumablesFromTheHudHealBombAndShiftTimeAndTheirCountsFall()
 		{
-			Fly(user =>
+			EnterHangar(port, user =>
 			{
 				Send(new CheatCurrencyCommand(user, 3000));
 				var ship = Example.Configs.Ship;
@@ -203,6 +158,7 @@ namespace Aldetor.Tests
 					Send(buy);
 				}
 			});
+			Fly();
 			Until(() => Count<Enemy>(e => e.name == "Fighter(Clone)") == 3, "the scouts");
 			Input.ReleaseTouch();
 			Ship.GetComponent<Destructible>().AddDamage(60f, DamageType.Projectile, false, null);
@@ -227,6 +183,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void HudShowsShieldAndPointsBackPausesContinueResumesAndAbortReturnsToTheHangar()
 		{
+			EnterHangar(port);
 			Fly();
 			Step(30);
 			Assert.True(Shows("Shield: Shield 100%") && Shows("Points: 0") && Shows("Stars: 0"));
@@ -249,6 +206,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void EnergyAbilitiesInTheThreeSlotsLaunchMissilesDronesAndAShieldForEnergy()
 		{
+			EnterHangar(port);
 			Fly();
 			Until(() => Count<Enemy>(e => e.name == "Fighter(Clone)") == 3, "the scouts");
 			Assert.True(Shows("[DronesButton(Clone)]") && Shows("DronesEnergy: 30") && Shows("[MissilesButton(Clone)]") && Shows("[ShieldButton(Clone)]"));
