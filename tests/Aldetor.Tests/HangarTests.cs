@@ -79,7 +79,7 @@ namespace Aldetor.Tests
 		}
 
 		[Fact]
-		public void FuelGateShortOfCreditsOffersTheShopOrCloses()
+		public void FuelGateShortOfCreditsOffersTheShop()
 		{
 			EnterHangar(port, user => Spend(user, 5, 10));
 			Press("MissionButton");
@@ -89,13 +89,8 @@ namespace Aldetor.Tests
 			Press("MissionButton");
 			Press("BuyFuelButton");
 			Until(() => Shows("Text: You need 50 more credits."), "the not-enough-credits overlay");
-			Press("CloseButton");
-			Until(() => !Shows("[GoToShopButton]"), "the overlay to close");
-
-			Press("MissionButton");
-			Press("BuyFuelButton");
 			Press("GoToShopButton");
-			Until(() => Shows("[Buy_credits_small]"), "the shop");
+			Until(() => Shows("[Buy_credits_small]") && !Shows("[GoToShopButton]"), "the shop");
 		}
 
 		[Fact]

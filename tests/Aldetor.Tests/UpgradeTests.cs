@@ -74,7 +74,7 @@ namespace Aldetor.Tests
 		}
 
 		[Fact]
-		public void ShortOfCreditsTheOverlayClosesOrLeadsToTheShop()
+		public void ShortOfCreditsUpgradesAndItemsShowTheOverlayWhichCloses()
 		{
 			EnterHangar(port, user => Spend(user, 0, 10));
 			Press("LevelButton");
@@ -88,8 +88,6 @@ namespace Aldetor.Tests
 			Press("AbilityScreenButton");
 			Press("Heal/BuyItemButton");
 			Until(() => Shows("Text: You need 50 more credits."), "the overlay");
-			Press("GoToShopButton");
-			Until(() => Shows("[Buy_credits_small]") && !Shows("[GoToShopButton]"), "the shop");
 		}
 	}
 }
