@@ -34,7 +34,10 @@ namespace Aldetor.Tests
 			GameContext.Instance.SetState("GPGS_INIT", false);
 			Press("GoogleButton");
 			Press("RepairButton");
-			Assert.True(GoogleHelper.IsGPGSAvailable());
+			Press("GoogleCloseButton");
+			Until(() => !Shows("[RepairButton]"), "the panel to close");
+			Press("GoogleButton");
+			Until(() => Shows("[GoogleSignInButton]"), "the repaired panel");
 		}
 
 		/// <summary>A run keeps user A (tech level 5) in the cloud; the next run deletes the local data, registers B and signs in to

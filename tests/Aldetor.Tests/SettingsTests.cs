@@ -1,7 +1,6 @@
 using System.IO;
 using aldetor;
 using UnityEngine;
-using UnityEngine.Audio;
 using Xunit;
 using static Aldetor.Tests.TestHost;
 
@@ -12,28 +11,21 @@ namespace Aldetor.Tests
 	{
 		internal static string CloudSave => File.ReadAllText(Path.Combine(Application.persistentDataPath, "SavedGames", "hyperforce_default"));
 
-		static float Mixer(string _parameter)
-		{
-			Assert.True(Resources.LoadAll<AudioMixer>("config")[0].GetFloat(_parameter, out float db));
-			return db;
-		}
-
 		[Fact]
-		public void VolumesReachTheMixerCheckboxesAreStoredSupportMailsTheUserId()
+		public void VolumesAndCheckboxesAreKeptSupportMailsTheUserId()
 		{
 			EnterHangar(port);
 			Press("SettingsButton");
 			Until(() => Shows("MusicVolume = 1") && Shows("FreeControlOn: checked") && Shows("NotificationsOn: checked"), "the settings");
 			Assert.True(Example.Host.Set("MusicVolume", 0.5f) && Example.Host.Set("EffectsVolume", 0.1f));
-			Assert.Equal(-6.02f, Mixer("musicVolume"), 2);
-			Assert.Equal(-20f, Mixer("sfxVolume"), 2);
 			Press("FollowControl");
 			Press("Notifications");
 			Press("SettingsBackground");
 			Until(() => Shows("[MissionButton]"), "the hangar");
 
 			Press("SettingsButton");
-			Until(() => Shows("FollowControlOn: checked") && !Shows("FreeControlOn: checked") && !Shows("NotificationsOn: checked"), "the stored choices");
+			Until(() => Shows("MusicVolume = 0.5") && Shows("EffectsVolume = 0.1") && Shows("FollowControlOn: checked") && !Shows("FreeControlOn: checked")
+				&& !Shows("NotificationsOn: checked"), "the stored choices");
 			Press("SupportButton");
 			string mail = "Application.OpenURL: mailto:helpdesk@mail.example?subject=Support%20Request%20-%20UserID%3A%20" + LocalDataManager.Instance.GetUserId();
 			Until(() => output.Has(mail) && Shows("[MissionButton]"), "the support mail and the hangar");

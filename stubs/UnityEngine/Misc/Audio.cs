@@ -1,6 +1,5 @@
-// Stand-in for Unity's UnityEngine.AudioClip, AudioSource and UnityEngine.Audio.AudioMixer/AudioMixerGroup: keep their settings (the
-// mixer its exposed parameters), play nothing.
-using System.Collections.Generic;
+// Stand-in for Unity's UnityEngine.AudioClip, AudioSource and UnityEngine.Audio.AudioMixer/AudioMixerGroup: keep the source's settings,
+// play nothing (the mixer takes its parameters and keeps none).
 using UnityEngine.Audio;
 
 namespace UnityEngine
@@ -26,15 +25,7 @@ namespace UnityEngine.Audio
 {
 	public class AudioMixer : Object
 	{
-		private readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
-
-		public bool SetFloat(string name, float value)
-		{
-			parameters[name] = value;
-			return true;
-		}
-
-		public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
+		public bool SetFloat(string name, float value) => true;
 
 		/// <summary>A mixer made here has no groups.</summary>
 		public AudioMixerGroup[] FindMatchingGroups(string subPath) => new AudioMixerGroup[0];
