@@ -1,6 +1,5 @@
 using aldetor;
 using aldetor.server.command;
-using aldetor.ui;
 using UnityEngine;
 using Xunit;
 using static Aldetor.Tests.TestHost;
