@@ -12,7 +12,7 @@ namespace Aldetor.Tests
 		/// <summary>Sector 1 won on EASY with every quest and a score: sector 2 and MEDIUM open, sector 3 waits for sector 2.</summary>
 		internal static void WinFirstSector(string _user)
 		{
-			FlySector1(_user, true, _won =>
+			FlySector(_user, 1, true, _won =>
 			{
 				_won.SetScore(1234, 0, 10);
 				foreach (MissionQuestType q in System.Enum.GetValues(typeof(MissionQuestType))) _won.SetQuest(q);

@@ -1,6 +1,5 @@
 using aldetor;
 using aldetor.server.command;
-using aldetor.ui;
 using UnityEngine;
 using Xunit;
 using static Aldetor.Tests.TestHost;
@@ -10,14 +9,6 @@ namespace Aldetor.Tests
 	/// <summary>The Play Games panel (UI_JOBS J17, J52-J55) and the cloud-save conflict (J56).</summary>
 	public class PlayGamesTests : ServerTest
 	{
-		readonly Output output = new Output();
-
-		public override void Dispose()
-		{
-			output.Dispose();
-			base.Dispose();
-		}
-
 		[Fact]
 		public void PanelSignsInShowsAchievementsAndLeaderboardsSignsOutAndRepairs()
 		{
@@ -26,7 +17,7 @@ namespace Aldetor.Tests
 			Press("GoogleSignInButton");
 			Until(() => Shows("[AchievementsButton]") && Shows("[LeaderboardsButton]"), "signed in");
 			string user = LocalDataManager.Instance.GetUserId();
-			FlySector1(user, true, _won => _won.SetScore(300, 150, 12));
+			FlySector(user, 1, true, _won => _won.SetScore(300, 150, 12));
 			Until(() => server.GetUser(user).Achievements.Contains("first_victory"), "the achievement on the server");
 			Press("AchievementsButton");
 			Press("LeaderboardsButton");
@@ -42,7 +33,10 @@ namespace Aldetor.Tests
 			GameContext.Instance.SetState("GPGS_INIT", false);
 			Press("GoogleButton");
 			Press("RepairButton");
-			Assert.True(GoogleHelper.IsGPGSAvailable());
+			Press("GoogleCloseButton");
+			Until(() => !Shows("[RepairButton]"), "the panel to close");
+			Press("GoogleButton");
+			Until(() => Shows("[GoogleSignInButton]"), "the repaired panel");
 		}
 
 		/// <summary>A run keeps user A (tech level 5) in the cloud; the next run deletes the local data, registers B and signs in to

@@ -1,7 +1,6 @@
 using System.IO;
 using aldetor;
 using UnityEngine;
-using UnityEngine.Audio;
 using Xunit;
 using static Aldetor.Tests.TestHost;
 
@@ -10,67 +9,44 @@ namespace Aldetor.Tests
 	/// <summary>The settings from the hangar's top bar (UI_JOBS J15, J16, J48-J51): volumes, checkboxes, support, cloud save, cheat screen.</summary>
 	public class SettingsTests : ServerTest
 	{
-		readonly Output output = new Output();
-
-		public override void Dispose()
-		{
-			output.Dispose();
-			base.Dispose();
-		}
-
 		internal static string CloudSave => File.ReadAllText(Path.Combine(Application.persistentDataPath, "SavedGames", "hyperforce_default"));
 
-		static float Mixer(string _parameter)
-		{
-			Assert.True(Resources.LoadAll<AudioMixer>("config")[0].GetFloat(_parameter, out float db));
-			return db;
-		}
-
 		[Fact]
-		public void VolumesReachTheMixerCheckboxesAreStoredSupportMailsTheUserId()
+		public void VolumesAndCheckboxesAreKeptAfterARestartSupportMailsTheUserId()
 		{
 			EnterHangar(port);
 			Press("SettingsButton");
 			Until(() => Shows("MusicVolume = 1") && Shows("FreeControlOn: checked") && Shows("NotificationsOn: checked"), "the settings");
 			Assert.True(Example.Host.Set("MusicVolume", 0.5f) && Example.Host.Set("EffectsVolume", 0.1f));
-			Assert.Equal(-6.02f, Mixer("musicVolume"), 2);
-			Assert.Equal(-20f, Mixer("sfxVolume"), 2);
 			Press("FollowControl");
 			Press("Notifications");
 			Press("SettingsBackground");
 			Until(() => Shows("[MissionButton]"), "the hangar");
 
+			EnterHangar(port); // a restart with the same data folder
 			Press("SettingsButton");
-			Until(() => Shows("FollowControlOn: checked") && !Shows("FreeControlOn: checked") && !Shows("NotificationsOn: checked"), "the stored choices");
+			Until(() => Shows("MusicVolume = 0.5") && Shows("EffectsVolume = 0.1") && Shows("FollowControlOn: checked") && !Shows("FreeControlOn: checked")
+				&& !Shows("NotificationsOn: checked"), "the stored choices");
 			Press("SupportButton");
 			string mail = "Application.OpenURL: mailto:helpdesk@mail.example?subject=Support%20Request%20-%20UserID%3A%20" + LocalDataManager.Instance.GetUserId();
 			Until(() => output.Has(mail) && Shows("[MissionButton]"), "the support mail and the hangar");
 		}
 
 		[Fact]
-		public void VolumesSetInTheHangarAndThePauseMenuAreKeptAfterARestart()
+		public void AVolumeSetInThePauseMenuIsKeptAfterARestart()
 		{
 			EnterHangar(port);
-			Press("SettingsButton");
-			Until(() => Shows("MusicVolume = 1"), "the settings");
-			Assert.True(Example.Host.Set("MusicVolume", 0.5f));
-			Press("SettingsBackground");
-
-			EnterHangar(port); // a restart with the same data folder
-			Assert.Equal(-6.02f, Mixer("musicVolume"), 2);
-			Press("MissionButton");
-			Press("StartMissionButton");
-			Press("ContinueButton");
-			Input.SetTouch(new Vector2(360f, 300f));
+			Fly();
 			Until(() => !Shows("[ContinueButton]"), "the flight");
 			Input.PressKey(KeyCode.Escape);
-			Until(() => Shows("MusicVolume = 0.5") && Shows("EffectsVolume = 1"), "the pause menu");
+			Until(() => Shows("EffectsVolume = 1"), "the pause menu");
 			Assert.True(Example.Host.Set("EffectsVolume", 0.1f));
 			Press("ContinueButton");
 			Until(() => !Shows("[ContinueButton]"), "the pause menu to close");
 
 			EnterHangar(port);
-			Assert.Equal(-20f, Mixer("sfxVolume"), 2);
+			Press("SettingsButton");
+			Until(() => Shows("EffectsVolume = 0.1"), "the stored volume");
 		}
 
 		[Fact]

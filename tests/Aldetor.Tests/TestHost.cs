@@ -2,10 +2,12 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using aldetor;
 using UnityEngine;
 using Xunit;
 
@@ -71,10 +73,7 @@ namespace Aldetor.Tests
 			Until(() => Shows("[MissionButton]"), "the hangar");
 		}
 
-		/// <summary>What a flight of sector 1 sends: StartMissionCommand, then CompleteMissionCommand on EASY, won or lost, as _report fills it.</summary>
-		public static void FlySector1(string _user, bool _won, Action<aldetor.server.command.CompleteMissionCommand> _report = null) => FlySector(_user, 1, _won, _report);
-
-		/// <summary>What a flight of sector _sector (1..3) sends, as FlySector1.</summary>
+		/// <summary>What a flight of sector _sector (1..3) sends: StartMissionCommand, then CompleteMissionCommand on EASY, won or lost, as _report fills it.</summary>
 		public static void FlySector(string _user, int _sector, bool _won, Action<aldetor.server.command.CompleteMissionCommand> _report = null)
 		{
 			var mission = Example.Configs.Missions[_sector - 1];
@@ -101,6 +100,40 @@ namespace Aldetor.Tests
 				buy.SetAbility(Example.Configs.Ship, Example.Configs.Ship.Abilities[0]);
 				Send(buy);
 			}
+		}
+
+		public static PlayerShip Ship => LevelManager.Instance.Player;
+
+		public static Destructible Part(string _name) => UnityEngine.Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
+
+		public static void Step(int _frames)
+		{
+			for (int i = 0; i < _frames; i++) Engine.Step(Example.Host.Step);
+		}
+
+		/// <summary>From the hangar to a flying ship: Missions, Start, Continue on the loading screen, the first touch at screen x _x.</summary>
+		public static void Fly(float _x = 360f)
+		{
+			Press("MissionButton");
+			Press("StartMissionButton");
+			Press("ContinueButton");
+			Input.SetTouch(new Vector2(_x, 300f));
+		}
+
+		/// <summary>Puts the finger where the camera sees the world point, near the bottom of the screen unless _y (null: at the point).</summary>
+		public static void Steer(Vector3 _world, float? _y = 300f)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(_world);
+			Input.SetTouch(new Vector2(p.x, _y ?? p.y));
+		}
+
+		/// <summary>Lifts the finger and touches again at screen x _x, as a player closes a tutorial pause.</summary>
+		public static void Tap(float _x = 360f)
+		{
+			Input.ReleaseTouch();
+			Step(2);
+			Input.SetTouch(new Vector2(_x, 300f));
+			Step(2);
 		}
 
 		public static int FreePort()
@@ -133,12 +166,13 @@ namespace Aldetor.Tests
 		}
 	}
 
-	/// <summary>A test class with a fresh data folder and the game server stand-in on a port of its own; after each test the server stops,
-	/// purchases go back to unpaid and the engine is reset.</summary>
+	/// <summary>A test class with a fresh data folder, the game server stand-in on a port of its own and the printed lines captured; after
+	/// each test the server stops, purchases go back to unpaid and the engine is reset.</summary>
 	public abstract class ServerTest : IDisposable
 	{
 		protected readonly int port = TestHost.FreePort();
 		protected readonly GameServer.Server server;
+		protected readonly Output output = new Output();
 
 		protected ServerTest()
 		{
@@ -146,8 +180,9 @@ namespace Aldetor.Tests
 			server = TestHost.StartServer(port);
 		}
 
-		public virtual void Dispose()
+		public void Dispose()
 		{
+			output.Dispose();
 			UnityEngine.Purchasing.UnityPurchasing.TestPaysPurchases = false;
 			server.Stop();
 			Engine.Reset();

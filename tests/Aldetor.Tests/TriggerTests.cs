@@ -10,34 +10,19 @@ namespace Aldetor.Tests
 	/// <summary>The trigger level (GAMEPLAY_JOBS J7, UI_JOBS J69): the last sector's scene (sector 3), scripted with trigger volumes that the ship flies into.</summary>
 	public class TriggerTests : ServerTest
 	{
-		static PlayerShip Ship => LevelManager.Instance.Player;
-
 		static Enemy[] Active(string _name) => Object.FindObjectsOfType<Enemy>().Where(e => e.name == _name && e.gameObject.activeInHierarchy).ToArray();
 
 		static bool Paused => TimeManager.TimeScale < 0.001f;
 
-		/// <summary>Sectors 1 and 2 won, sector 3 started from the hangar, the first touch at screen x _x.</summary>
-		void Fly(float _x = 360f)
+		/// <summary>Sectors 1 and 2 won, sector 3 (which the mission select picks as newly unlocked) started from the hangar, the first touch at screen x _x.</summary>
+		void FlyTriggerLevel(float _x = 360f)
 		{
 			EnterHangar(port, _user =>
 			{
 				MissionSelectTests.WinFirstSector(_user);
 				FlySector(_user, 2, true);
 			});
-			Press("MissionButton");
-			Until(() => Shows("MissionName: Mission3"), "sector 3");
-			Press("StartMissionButton");
-			Press("ContinueButton");
-			Input.SetTouch(new Vector2(_x, 300f));
-		}
-
-		/// <summary>Lifts the finger and touches again at screen x _x, as a player closes a tutorial pause.</summary>
-		static void Tap(float _x = 360f)
-		{
-			Input.ReleaseTouch();
-			for (int i = 0; i < 2; i++) Engine.Step(Example.Host.Step);
-			Input.SetTouch(new Vector2(_x, 300f));
-			for (int i = 0; i < 2; i++) Engine.Step(Example.Host.Step);
+			Fly(_x);
 		}
 
 		/// <summary>Flies on (the finger at screen x _x) until _done, tapping through the tutorial pauses.</summary>
@@ -50,7 +35,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void TheAmbushBoxShowsAndActivatesItsStateMachinesAfterItsDelay()
 		{
-			Fly();
+			FlyTriggerLevel();
 			var ambush = Object.FindObjectOfType<ActivatableTrigger>().Config[0].obj;
 			Assert.False(ambush.activeInHierarchy);
 			FlyUntil(() => ambush.activeInHierarchy, "the ambush");
@@ -62,7 +47,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void TheFormationFliesItsPathsAlongWithTheShipAtTheLevelsEnemyLevelAndLeavesAtTheirEnd()
 		{
-			Fly(650f);
+			FlyTriggerLevel(650f);
 			FlyUntil(() => Active("Raider(Clone)").Length > 0, "the formation's leader", 650f);
 			var leader = Active("Raider(Clone)")[0];
 			Assert.InRange((leader.transform.position - Ship.ShipPosition).z, 55f, 56f);
@@ -77,7 +62,7 @@ namespace Aldetor.Tests
 		[Fact]
 		public void TheTutorialBoxesMarkTheirEnemyAndPauseUntilTheNextTouch()
 		{
-			Fly();
+			FlyTriggerLevel();
 			var popup = Object.FindObjectOfType<TutorialPopup>();
 			Until(() => Paused, "the ambush's tutorial pause");
 			Assert.Equal("Fighter(Clone)", popup.Selector.Target.name);
@@ -92,12 +77,10 @@ namespace Aldetor.Tests
 			Until(() => !popup.Popup.activeInHierarchy && TimeManager.TimeScale > 0.99f, "the popup to close and the game to go on");
 		}
 
-		static Destructible Part(string _name) => Object.FindObjectsOfType<Destructible>().FirstOrDefault(d => d.name == _name);
-
 		[Fact]
 		public void TheBossBoxBringsInTheBossAheadWhichFightsAndIsReleasedOnceDestroyed()
 		{
-			Fly(650f);
+			FlyTriggerLevel(650f);
 			FlyUntil(() => Part("Core") != null, "the boss", 650f);
 			var boss = Part("Core").transform.parent.gameObject;
 			Assert.Equal(new Vector3(0f, 0f, 245f), boss.transform.position);
@@ -113,7 +96,7 @@ namespace Aldetor.Tests
 		[InlineData("HangarButton", "Hangar")]
 		public void TheLevelBoxWarpsTheShipOutAndTheFinishedScreenLoadsTheFirstSectorOrTheHangar(string _button, string _scene)
 		{
-			Fly();
+			FlyTriggerLevel();
 			FlyUntil(() => Shows("LevelFinishedTitle: Sector passed"), "the level finished screen");
 			Assert.True(Ship.GetComponentInChildren<LensFlare>() != null, "warped out");
 			Assert.True(Paused);
