@@ -43,6 +43,7 @@ namespace aldetor.balancing
         {
             SerializableBalancingData data = new SerializableBalancingData();
             data.SetType(GetBalancingDataType());
+            data.SetCategory(Category);
 
             data.WriteBalancing(costs);
 
@@ -52,6 +53,7 @@ namespace aldetor.balancing
         public override void Deserialize(SerializableBalancingData _data)
         {
             GenericBalancingData<int> cost = _data.ReadIntBalancing();
+            SetCategory(_data.Category);
 
             if (cost != null)
             {

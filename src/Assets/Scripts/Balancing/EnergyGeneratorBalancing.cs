@@ -38,6 +38,7 @@ namespace aldetor.balancing
         {
             SerializableBalancingData data = new SerializableBalancingData();
             data.SetType(BalancingDataType.Energy);
+            data.SetCategory(Category);
 
             data.WriteBalancing(maxEnergy);
             data.WriteBalancing(regeneration);
@@ -48,6 +49,7 @@ namespace aldetor.balancing
         public override void Deserialize(SerializableBalancingData _data)
         {
             GenericBalancingData<float> energy = _data.ReadFloatBalancing();
+            SetCategory(_data.Category);
 
             if (energy != null)
             {

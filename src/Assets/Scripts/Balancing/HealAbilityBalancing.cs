@@ -22,7 +22,7 @@ namespace aldetor.balancing
 
         public override void Deserialize(SerializableBalancingData _data)
         {
-            Heal = _data.ReadFloatBalancing();
+            Heal = _data.ReadFloatBalancing() ?? Heal;
         }
 
         public float GetHeal()

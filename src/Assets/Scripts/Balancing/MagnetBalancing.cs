@@ -26,6 +26,7 @@ namespace aldetor.balancing
         {
             SerializableBalancingData data = new SerializableBalancingData();
             data.SetType(BalancingDataType.Magnet);
+            data.SetCategory(Category);
 
             data.WriteBalancing(magnet);
 
@@ -35,6 +36,7 @@ namespace aldetor.balancing
         public override void Deserialize(SerializableBalancingData _data)
         {
             GenericBalancingData<float> mag = _data.ReadFloatBalancing();
+            SetCategory(_data.Category);
 
             if (mag != null)
             {

@@ -109,7 +109,11 @@ namespace aldetor.balancing
 
         public Balancing GetBalancing(ShipLevelType _type)
         {
-            if (_type == ShipLevelType.Shield)
+            if (_type == ShipLevelType.Health)
+            {
+                return GetBalancing<HealthBalancing>();
+            }
+            else if (_type == ShipLevelType.Shield)
             {
                 return GetBalancing<ShieldBalancing>();
             }

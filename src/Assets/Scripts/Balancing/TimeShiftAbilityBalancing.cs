@@ -44,8 +44,8 @@ namespace aldetor.balancing
 
         public override void Deserialize(SerializableBalancingData _data)
         {
-            Duration = _data.ReadFloatBalancing();
-            TimeFactor = _data.ReadFloatBalancing();
+            Duration = _data.ReadFloatBalancing() ?? Duration;
+            TimeFactor = _data.ReadFloatBalancing() ?? TimeFactor;
         }
 
         public override float GetDefaultValue(int _level)

@@ -39,8 +39,8 @@ namespace aldetor.balancing
 
         public override void Deserialize(SerializableBalancingData _data)
         {
-            Distance = _data.ReadFloatBalancing();
-            Damage = _data.ReadFloatBalancing();
+            Distance = _data.ReadFloatBalancing() ?? Distance;
+            Damage = _data.ReadFloatBalancing() ?? Damage;
         }
 
         public override float GetDefaultValue(int _level)
