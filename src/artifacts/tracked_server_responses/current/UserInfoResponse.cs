@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace aldetor.server.response
 {
-    [UnityEngine.SerializeField]
+    [System.Serializable]
     public class UserInfoResponse: IServerResponse
     {
         public string userId;
