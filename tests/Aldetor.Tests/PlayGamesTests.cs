@@ -76,11 +76,19 @@ namespace Aldetor.Tests
 		}
 
 		[Fact]
-		public void ConflictLocalWritesTheLocalUserToTheCloud()
+		public void ConflictLocalWritesTheLocalUserToTheCloudAndIsSettled()
 		{
 			var (_, local) = Conflict();
 			Press("LocalButton");
 			Until(() => !Shows("[LocalButton]") && SettingsTests.CloudSave.Contains(local), "the local user in the cloud");
+			Fly();
+			Step(30);
+			Input.PressKey(KeyCode.Escape);
+			Press("AbortButton");
+			Press("ConfirmAbortButton");
+			Until(() => Shows("[MissionButton]"), "the hangar");
+			Step(90);
+			Assert.False(Shows("[LocalButton]"), "the settled conflict asked again");
 		}
 
 		[Fact]

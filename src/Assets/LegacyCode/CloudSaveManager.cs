@@ -180,6 +180,8 @@ namespace aldetor
 
 		public void CopyLocalToCloud()
 		{
+			preConflictingState = false;
+			conflictingState = false;
 			var userData = new CloudSaveDataJson();
 			userData.userId = LocalDataManager.Instance.GetUserId();
 			userData.password = LocalDataManager.Instance.GetPassword();

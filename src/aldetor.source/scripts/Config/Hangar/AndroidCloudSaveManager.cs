@@ -54,6 +54,12 @@ namespace aldetor
                 {
 					GameLoaded(data);
                 }
+                if (queuesSaveGameData != null)
+                {
+                    var queued = queuesSaveGameData;
+                    queuesSaveGameData = null;
+                    SaveGame(queued);
+                }
 			}else if(_savedGameRequestStatus == SavedGameRequestStatus.TimeoutError){
                 LoadGame();
             }
@@ -77,6 +83,7 @@ namespace aldetor
             }
             else
             {
+                queuesSaveGameData = _data;
                 LoadGame();
             }
 		}
