@@ -94,6 +94,7 @@ namespace aldetor
             } else if (instance != this) {
                 Debug.Log("Destroy duplicate GameContext!");
                 Destroy(gameObject);
+                return;
             }
 
             FacebookHelper.Instance.OnAppStart();

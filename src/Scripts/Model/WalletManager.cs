@@ -61,7 +61,7 @@ namespace aldetor
 
 				this.batteryData.count += loadedBatteries;
 				if(this.batteryData.count >= this.batteryData.maxCount)
-					this.batteryData.usageTs = GameUtil.UnixTime();
+					this.batteryData.usageTs = ServerTimeManager.Instance.LocalToServerTime(GameUtil.UnixTime());
 				else
 					this.batteryData.usageTs += loadedBatteries * this.batteryData.reloadTime;
 			}

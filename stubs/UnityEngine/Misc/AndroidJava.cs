@@ -1,7 +1,7 @@
-// Stand-in for Unity's UnityEngine.AndroidJavaClass: logs each call and returns defaults (no Java here).
+// Stand-in for Unity's UnityEngine.AndroidJavaClass: logs each call and returns defaults (no Java here), so Dispose has no handle to release.
 namespace UnityEngine
 {
-	public class AndroidJavaClass
+	public class AndroidJavaClass : System.IDisposable
 	{
 		private readonly string className;
 
@@ -14,5 +14,7 @@ namespace UnityEngine
 			CallStatic(methodName, args);
 			return default;
 		}
+
+		public void Dispose() { }
 	}
 }

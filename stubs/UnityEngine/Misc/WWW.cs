@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		private static readonly HttpClient client = new HttpClient();
 		private readonly Task task;
@@ -32,6 +32,9 @@ namespace UnityEngine
 		public Dictionary<string, string> responseHeaders => isDone ? headers : new Dictionary<string, string>();
 
 		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
+
+		/// <summary>Nothing to release: the reply is read and its response disposed as it arrives.</summary>
+		public void Dispose() { }
 
 		private async Task Send(string url, byte[] postData, Dictionary<string, string> requestHeaders)
 		{

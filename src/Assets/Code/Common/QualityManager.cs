@@ -203,8 +203,9 @@ namespace aldetor {
 	
 	public int GetDeviceYear() {
 		if(Application.platform == RuntimePlatform.Android) {
-			AndroidJavaClass c = new AndroidJavaClass("com.altavo.hyperforce.notifications.YearHelper");
-			return c.CallStatic<int>("GetDeviceYear");		
+			using (AndroidJavaClass c = new AndroidJavaClass("com.altavo.hyperforce.notifications.YearHelper")) {
+				return c.CallStatic<int>("GetDeviceYear");
+			}
 		}
 		return -1;
 	}

@@ -293,6 +293,7 @@ namespace aldetor.server
                             }
                         }
 
+                        request.Dispose();
                         ignoreCurrentRequest = false;
                     }
                     else

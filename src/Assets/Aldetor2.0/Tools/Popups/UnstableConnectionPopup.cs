@@ -69,6 +69,7 @@ namespace aldetor.ui
 					this.state = State.GameDown;
 				}
 
+				googleRequest.Dispose();
 				googleRequest = null;
 			}
 		}

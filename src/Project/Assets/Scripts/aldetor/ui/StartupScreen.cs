@@ -298,6 +298,7 @@ namespace aldetor.ui
 
         private void createNewUser()
         {
+            ServerQueue.Instance.LoggedIn -= onLoggedIn;
             RegisterCommand cmd = new RegisterCommand();
             ServerQueue sq = ServerQueue.Instance;
             sq.AddHandler<RegisterResponse>(onRegisterResponse);
