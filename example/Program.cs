@@ -18,7 +18,7 @@ namespace Example
 			bool live = false, mainMenu = false;
 			for (int i = 0; i < _args.Length; i++)
 			{
-				if (_args[i] == "--port" && i + 1 < _args.Length) port = int.Parse(_args[++i]);
+				if (_args[i] == "--port" && i + 1 < _args.Length && int.TryParse(_args[i + 1], out port)) i++;
 				else if (_args[i] == "--live") live = true;
 				else if (_args[i] == "--main-menu") mainMenu = true;
 				else { Console.WriteLine("usage: Example [--port N] [--live] [--main-menu]\n" + Usage); return 1; }
