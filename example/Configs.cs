@@ -121,7 +121,7 @@ namespace Example
 
 			string[] levels = { "Shield", "Energy", "Magnet", "Focus Weapon", "Area Weapon", "Secondary Weapon" };
 			string[] texts = { "The shield takes the hits before the hull. Each level adds 25 shield and faster regeneration.",
-				"Energy powers the weapons and abilities. Each level adds 20 energy and faster recharge.",
+				"Energy powers the <b>weapons and <i>abilities</i></b>. Each level adds 20 energy and faster recharge.",
 				"The magnet pulls in credits and pick-ups. Each level widens its reach.",
 				"The main gun, firing ahead. Each level adds 20% damage.",
 				"A wide spread of lighter shots. Each level adds 20% damage.",

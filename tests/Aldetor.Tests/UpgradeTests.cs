@@ -1,6 +1,7 @@
 using System.Linq;
 using aldetor;
 using aldetor.server.command;
+using aldetor.ui.shiplevel;
 using UnityEngine;
 using Xunit;
 using static Aldetor.Tests.TestHost;
@@ -30,6 +31,8 @@ namespace Aldetor.Tests
 
 			Press("Magnet/ShipLevelEntry(Clone)");
 			Until(() => Shows("Info: The magnet pulls in credits and pick-ups. Each level widens its reach."), "the magnet's description");
+			Press("Energy/ShipLevelEntry(Clone)");
+			Until(() => Shows("Info: Energy powers the <b>weapons and <i>abilities</i></b>. Each level adds 20 energy and faster recharge."), "the energy's rich text");
 		}
 
 		[Fact]
@@ -78,8 +81,13 @@ namespace Aldetor.Tests
 		{
 			EnterHangar(port, user => Spend(user, 0, 10));
 			Press("LevelButton");
+			ShipLevelScreen screen = null;
+			Until(() => (screen = Object.FindObjectOfType<ShipLevelScreen>()) != null, "the level screen");
+			((NotEnoughCreditsOverlay)screen.NotEnoughCreditsOverlay).FadeTime = 0f; // the overlay then shows at once
 			Press("SecondaryWeapon/UpgradeButton");
 			Until(() => Shows("Text: You need 1000 more credits."), "the overlay");
+			Step(1);
+			Assert.Equal(1f, Object.FindObjectOfType<NotEnoughCreditsOverlay>().PopupTransform.localScale.x);
 			Press("CloseButton");
 			Until(() => !Shows("[GoToShopButton]"), "the overlay to close");
 

@@ -44,24 +44,24 @@ namespace aldetor {
 				if (c.Equals("<")) {
 					if (text.Substring(idx+1, 1).Equals("/")) {
 						int end = text.IndexOf(">", idx);
-						c = text.Substring(idx, Mathf.Min(text.Length, end+2)-idx);
+						c = text.Substring(idx, Mathf.Min(text.Length, end+1)-idx);
 						// add the command to the current output
 						current.Append(c);
 						// set the idx after the command
-						idx = end + 2;
+						idx = end + 1;
 						// remove the command from the stack
 						commandStack.RemoveAt(commandStack.Count-1);
 					}
 					else {
-						string cmdType = text.Substring(idx+1, text.IndexOf("=", idx)-idx-1);
+						string cmdType = text.Substring(idx+1, text.IndexOfAny(new char[] {'=', '>'}, idx)-idx-1);
 						commandStack.Add(cmdType);
 
 						int end = text.IndexOf(">", idx);
-						c = text.Substring(idx, end-idx+2);
+						c = text.Substring(idx, end-idx+1);
 						// add the command to the current output
 						current.Append(c);
 						// set the idx after the command
-						idx = end + 2;
+						idx = end + 1;
 					}
 				}
 				else {

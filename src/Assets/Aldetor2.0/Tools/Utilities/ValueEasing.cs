@@ -116,13 +116,17 @@ namespace aldetor.util
 
 				this.current = this.easingEquation(elapsed, from, change, duration);
 			}
+			else
+			{
+				this.current = this.from + this.change;
+			}
 		}
 
 		public void SetTime(float _elapsed)
 		{
 			this.elapsed = Mathf.Min(_elapsed, this.duration);
 
-			this.current = this.easingEquation(elapsed, from, change, duration);
+			this.current = this.duration > 0.0f ? this.easingEquation(elapsed, from, change, duration) : this.from + this.change;
 		}
 	}
 }
