@@ -47,6 +47,18 @@ namespace Aldetor.Tests
 		}
 
 		[Fact]
+		public void ASectorBeyondTheScreensSlotsIsSelected()
+		{
+			EnterHangar(port, WinFirstSector);
+			Press("MissionButton");
+			aldetor.ui.MissionSelectScreen screen = null;
+			Until(() => (screen = Object.FindObjectOfType<aldetor.ui.MissionSelectScreen>()) != null, "the screen, before its Start");
+			screen.MissionTransforms = new[] { screen.MissionTransforms[0] }; // one slot for the chain's three sectors
+			Until(() => Shows("SectorName: Sector 2") && Shows("MissionName: Mission2"), "the newly unlocked sector");
+			Assert.False(Shows("SectorNumber: 2"));
+		}
+
+		[Fact]
 		public void StartShowsAHintAndLoadsTheSectorsScene()
 		{
 			string loaded = null;
@@ -55,6 +67,7 @@ namespace Aldetor.Tests
 			Press("MissionButton");
 			Press("StartMissionButton");
 			Until(() => LoadingCanvas.Instance.InfoPanels[0].activeInHierarchy, "the hint panel");
+			Input.PressKey(KeyCode.Escape); // back while the hint fades in, before any continue button
 			Until(() => loaded != null, "the mission scene");
 			Assert.Equal("mission1", GameContext.Instance.ReadStateString("SELECTED_MISSION_ID"));
 		}

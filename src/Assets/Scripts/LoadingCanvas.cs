@@ -188,7 +188,7 @@ public class LoadingCanvas : MonoBehaviour
 
     void Update()
     {
-        if(Input.GetKeyDown(KeyCode.Escape) && IsFadeToBlack == true)
+        if(Input.GetKeyDown(KeyCode.Escape) && IsFadeToBlack == true && ContinueButton.gameObject.activeInHierarchy)
         {
             this.onButtonClicked();
         }

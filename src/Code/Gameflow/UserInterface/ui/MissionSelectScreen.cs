@@ -105,7 +105,7 @@ namespace aldetor.ui
 		void setMissionScroll(String _missionId)
 		{
 			float missionPosX = 0.0f;
-			for (int i = 0; i < this.missions.Count; ++ i) 
+			for (int i = 0; i < this.missionButtons.Length; ++ i) 
 			{
 				if (this.missions[i].id == _missionId)
 				{
