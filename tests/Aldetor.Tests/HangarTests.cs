@@ -1,3 +1,4 @@
+using System.Linq;
 using aldetor;
 using aldetor.server.command;
 using UnityEngine;
@@ -19,6 +20,26 @@ namespace Aldetor.Tests
 			Send(new UpgradeTechCommand(LocalDataManager.Instance.GetUserId(), "falcon", ShipLevelType.Shield));
 			Until(() => Shows("HealthValue: 125") && Shows("TechLevel: Tech level 5"), "the shield's next level");
 			Until(() => Object.FindObjectOfType<MusicManager>().GetComponent<AudioSource>().clip?.name == "HangarMusic", "the hangar music");
+		}
+
+		[Fact]
+		public void AnAbilityTheServerDoesNotListLeavesTheBadgesWorking()
+		{
+			ConsumableAbilityConfig[] abilities = null;
+			try
+			{
+				EnterHangar(port, user =>
+				{
+					Spend(user, 0, 7);
+					abilities = Example.Configs.Ship.Abilities; // the example's scenes are built from these three
+					var unknown = ScriptableObject.CreateInstance<ConsumableAbilityConfig>();
+					unknown.id = "ability_unknown";
+					Example.Configs.Ship.Abilities = abilities.Append(unknown).ToArray();
+				});
+				Until(() => Shows("Credits: 150") && !LoadingCanvas.Instance.IsFadeToBlack, "the hangar shown");
+				Assert.True(Shows("LevelBadge: upgrade possible") && !Shows("AbilityBadge: upgrade possible"));
+			}
+			finally { if (abilities != null) Example.Configs.Ship.Abilities = abilities; }
 		}
 
 		/// <summary>Degrees between two angles.</summary>

@@ -387,7 +387,7 @@ namespace aldetor
         private bool checkPossibleAbilityUpgrade(string _shipId, string _type, int _currency)
         {
             ShipResponseData.ShipResponseAbilityLevelData data = getAbilityUpgradeData(_shipId, _type);
-            if (!data.upgradeable)
+            if (data == null || !data.upgradeable)
             {
                 return false;
             }
@@ -412,6 +412,10 @@ namespace aldetor
                         return true;
                     }
                     if (checkPossibleTechUpgrade(id, ShipLevelType.Shield, currency))
+                    {
+                        return true;
+                    }
+                    if (checkPossibleTechUpgrade(id, ShipLevelType.Energy, currency))
                     {
                         return true;
                     }
