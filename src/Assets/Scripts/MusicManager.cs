@@ -135,7 +135,8 @@ namespace aldetor
         public void PlayLooping(AudioClip _clip)
         {
             queuedClips.Add(_clip);
-            processQueue();
+            if (fading == null)
+                processQueue();
         }
 
     }

@@ -160,7 +160,7 @@ namespace aldetor {
 					ApplyTutorialConfig(currentTutorial.NextTutorialOnClick);
 				}
 			}
-			if(currentTutorial.startHighlightAtIdx <= nextTutorialDialogIdx) {
+			if(currentTutorial.highlightButton && currentTutorial.startHighlightAtIdx <= nextTutorialDialogIdx) {
 				Debug.Log("Activate here!");
 				ActivateButtonHighlight(currentTutorial.highlightButtonId);
 			}

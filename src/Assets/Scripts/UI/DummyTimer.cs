@@ -20,7 +20,7 @@ namespace aldetor
         // Update is called once per frame
         void Update()
         {
-            waitTime -= Time.deltaTime;
+            waitTime = Mathf.Max(0f, waitTime - Time.deltaTime);
             int hours = Mathf.FloorToInt(waitTime / 3600);
             float tmp = waitTime - (hours * 60 * 60);
             int minutes = Mathf.FloorToInt(tmp / 60);
@@ -28,7 +28,7 @@ namespace aldetor
 
             string hourText = hours.ToString("00");
             string minText = minutes.ToString("00");
-            string secText = tmp.ToString("00");
+            string secText = Mathf.FloorToInt(tmp).ToString("00");
             Text.text = hourText + ":" + minText + ":" + secText;
         }
     }

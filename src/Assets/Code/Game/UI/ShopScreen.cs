@@ -52,6 +52,7 @@ namespace aldetor.ui {
 
 		private void onWatchButton() {
 
+			ServerQueue.Instance.RemoveHandler<RewardResponse>(onRewardReceived);
 			ServerQueue.Instance.AddHandler<RewardResponse>(onRewardReceived);
 
 
@@ -108,6 +109,7 @@ namespace aldetor.ui {
 			storeInstance.PurchaseSucceeded -= onPurchaseSucceeded;
 
 			AdvertismentsManager.Instance.AdvertismentsUpdated -= onAdvertismentsUpdated;
+			ServerQueue.Instance.RemoveHandler<RewardResponse>(onRewardReceived);
 		}
 
 		private void onPurchaseSucceeded(ShopEntryConfig _config) {

@@ -152,6 +152,7 @@ namespace aldetor.ui.hangar
         {
             if(waitForAdvertisments)
             {
+                waitForAdvertisments = false;
                 ScreenController.Instance.HideLoadingScreen();
             }
 

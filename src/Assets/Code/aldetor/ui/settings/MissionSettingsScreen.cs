@@ -97,23 +97,23 @@ namespace aldetor.ui.settings
 
 		private void onFreeChecked(bool _b)
 		{
-			controllModeFollowCB.Enabled = false;
-			LocalDataManager.Instance.SetFreeControlMode(true);
+			controllModeFollowCB.Enabled = !_b;
+			LocalDataManager.Instance.SetFreeControlMode(_b);
 
 			if(touchController != null)
 			{
-				touchController.SetTouchControlMode(TouchControllMode.Free);
+				touchController.SetTouchControlMode(_b ? TouchControllMode.Free : TouchControllMode.Follow);
 			}
 		}
 
 		private void onFollowChecked(bool _b)
 		{
-			controllModeFreeCB.Enabled = false;
-			LocalDataManager.Instance.SetFreeControlMode(false);
+			controllModeFreeCB.Enabled = !_b;
+			LocalDataManager.Instance.SetFreeControlMode(!_b);
 
 			if(touchController != null)
 			{
-				touchController.SetTouchControlMode(TouchControllMode.Follow);
+				touchController.SetTouchControlMode(_b ? TouchControllMode.Follow : TouchControllMode.Free);
 			}
 		}
 

@@ -155,14 +155,14 @@ namespace aldetor.ui.settings
 
         void onFreeChecked(bool _b)
         {
-            this.controllModeFollowCB.Enabled = false;
-            LocalDataManager.Instance.SetFreeControlMode(true);
+            this.controllModeFollowCB.Enabled = !_b;
+            LocalDataManager.Instance.SetFreeControlMode(_b);
         }
 
         void onFollowChecked(bool _b)
         {
-            this.controllModeFreeCB.Enabled = false;
-            LocalDataManager.Instance.SetFreeControlMode(false);
+            this.controllModeFreeCB.Enabled = !_b;
+            LocalDataManager.Instance.SetFreeControlMode(!_b);
         }
 
         public override void Show()
