@@ -181,6 +181,21 @@ namespace Aldetor.Tests
 		}
 
 		[Fact]
+		public void AnUnlockedConsumableWithoutItemsHasItsButtonDisabledFromTheStart()
+		{
+			EnterHangar(port, user =>
+			{
+				var unlock = new UpgradeAbilityCommand(user);
+				unlock.SetAbility(Example.Configs.Ship, Example.Configs.Ship.Abilities[1]);
+				Send(unlock);
+			});
+			Fly();
+			Until(() => Shows("BombCount: -"), "the bomb's button");
+			Step(2);
+			Assert.False(Object.FindObjectsOfType<UnityEngine.UI.Button>().Single(b => b.name == "BombButton(Clone)").interactable);
+		}
+
+		[Fact]
 		public void HudShowsShieldAndPointsBackPausesContinueResumesAndAbortReturnsToTheHangar()
 		{
 			EnterHangar(port);

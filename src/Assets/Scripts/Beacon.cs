@@ -37,7 +37,7 @@ namespace aldetor
             }
         }
 
-        void OnUpdate()
+        void Update()
         {
 
 

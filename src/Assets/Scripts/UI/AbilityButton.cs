@@ -16,7 +16,7 @@ namespace aldetor.ui {
 
 		private Image buttonImage;
 
-		private bool active;
+		private bool active = true;
 
 		private void Awake() {
 			button = GetComponent<Button>();

@@ -18,7 +18,7 @@ namespace aldetor.ui
         private CanvasGroup canvasGroup;
         private Image buttonImage;
 
-        private bool active;
+        private bool active = true;
 
         private void Awake()
         {
