@@ -14,9 +14,9 @@ namespace aldetor
         if(_wpn.WeaponType == Filter)
         {
           _wpn.AddStaticReloadTimeDecrease(value);
-          PooledObjectManager.ReleaseManagedObject(gameObject);
         }
       });
+      PooledObjectManager.ReleaseManagedObject(gameObject);
 
       PointsManager.Instance.IncreaseWeaponState();
     }

@@ -125,7 +125,7 @@ namespace aldetor
             } else {
                 currentShield += Time.deltaTime * TimeManager.TimeScale * ShieldRegeneration;
                 currentShield = Mathf.Clamp(currentShield, 0f, Shield);
-                if (ShieldChanged != null) ShieldChanged(currentShield / Shield);
+                if (ShieldChanged != null && Shield > 0f) ShieldChanged(currentShield / Shield);
             }
         }
 
@@ -243,6 +243,10 @@ namespace aldetor
 
             float damage = _damage;
 
+            if (_wasFutureDamage) {
+                futureDamage -= _damage;
+            }
+
             if (attachedShield != null) {
                 damage = attachedShield.AbsorbDamage(_damage, _damageType);
                 if (damage <= 0f) {
@@ -263,10 +267,6 @@ namespace aldetor
 
             if (reductionRest > 0f && HealthChanged != null) {
                 HealthChanged(currentHealth / Health);
-            }
-
-            if (_wasFutureDamage) {
-                futureDamage -= _damage;
             }
 
             if (currentHealth <= 0f) {
