@@ -66,7 +66,7 @@ namespace aldetor
             if (nearestEnemy)
             {
                 Destructible destructible = nearestEnemy.GetComponent<Destructible>();
-                destructible.AddFutureDamage(Damage);
+                destructible.AddFutureDamage(Damage*damageFactor);
 
                 Enemy enemy = nearestEnemy.GetComponent<Enemy>();
                 proj.SetTarget(enemy);

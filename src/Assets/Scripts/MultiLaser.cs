@@ -60,6 +60,7 @@ namespace aldetor
 
         public void Deactivate(System.Action _callback)
         {
+            timedActions = null;
             System.Action collector = GameUtil.GenerateCollectorFunction(Drones.Length, _callback);
 
             for (int i = 0; i < Drones.Length; i++)

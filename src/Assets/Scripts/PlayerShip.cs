@@ -470,11 +470,11 @@ namespace aldetor
                 {
                     if (idleAnimationEasing.Current > 0f)
                     {
-                        idleAnimationEasing = new ValueEasing(1f, -1f, UnityEngine.Random.Range(3, 4), SplineEasing.QuadInOut);
+                        idleAnimationEasing = new ValueEasing(1f, -1f, UnityEngine.Random.Range(3f, 4f), SplineEasing.QuadInOut);
                     }
                     else
                     {
-                        idleAnimationEasing = new ValueEasing(-1f, 1f, UnityEngine.Random.Range(3, 4), SplineEasing.QuadInOut);
+                        idleAnimationEasing = new ValueEasing(-1f, 1f, UnityEngine.Random.Range(3f, 4f), SplineEasing.QuadInOut);
                     }
                 }
             }

@@ -144,6 +144,10 @@ namespace aldetor
             activated = false;
             var destr = GetComponent<Destructible>();
             destr.OnExplosion -= OnExplosion;
+            if (ActivateAfterPathMovement)
+            {
+                GetComponent<SplineMover>().MovementDone -= ActivateBehaviour;
+            }
         }
 
         void ActivateBehaviour(GameObject _obj)

@@ -34,6 +34,7 @@ public class RandomExplosions : MonoBehaviour
             int idx = UnityEngine.Random.Range(0, explosions.Count);
             var expl = explosions[idx];
             expl.gameObject.SetActive(true);
+            expl.ParticlesStopped -= OnParticlesStopped;
             expl.ParticlesStopped += OnParticlesStopped;           
         }
 

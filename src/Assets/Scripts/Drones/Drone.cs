@@ -142,6 +142,7 @@ namespace aldetor
 
 		public void WarpOut(Action _callback)
 		{
+			active = false;
 			this.widthEasing = new util.ValueEasing(widthEasing.Current, 0, 0.2f, util.EasingEquations.Linear);
 
 			this.isFadingOut = true;

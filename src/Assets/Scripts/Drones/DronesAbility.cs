@@ -27,7 +27,7 @@ namespace aldetor
 			float deltaTime = Time.deltaTime * TimeManager.TimeScale;
 			if (this.timedActions != null)
 			{
-				this.timedActions.Increase(Time.deltaTime);
+				this.timedActions.Increase(deltaTime);
 			}
 			if (active)
 			{

@@ -40,6 +40,7 @@ namespace aldetor
 
 		public void WarpIn(Action _callback)
 		{
+			isFadingOut = false;
 			GameUtil.ChangeBehavoiurState<LensFlare>(gameObject, true);
 			GameUtil.ChangeRendererState<MeshRenderer>(gameObject, true);
 			GameUtil.ChangeRendererState<LineRenderer>(gameObject, true);
