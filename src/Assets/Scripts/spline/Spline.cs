@@ -70,7 +70,7 @@ namespace aldetor {
 			if (idx < 0) {
 				PointWithTime p1 = points[points.Count - 2];
 				PointWithTime p2 = points[points.Count - 1];
-				_vec = CatmullRom.Calc(p1.point, p1.point, p2.point, p2.point, 1.1f, tau);
+				_vec = myTransform.position + myTransform.rotation * CatmullRom.Calc(p1.point, p1.point, p2.point, p2.point, 1.1f, tau);
 				return false;
 			}
 			else {

@@ -57,6 +57,7 @@ namespace aldetor {
 		public void FindNearestPosition(Vector3 _pos) {
 			lastIdx = 0;
 			currentDistance = 0;
+			outOfBounds = false;
 			float min = 99999f;
 			float minDist = 0;
 			while (!EndReached) {
@@ -103,10 +104,10 @@ namespace aldetor {
 			else {
 				if (_persist) {
 					currentDistance = absoluteDist;
+					pos = points[points.Count-1].Point;
+					outOfBounds = true;
 				}
-				pos = points[points.Count-1].Point;
-				outOfBounds = true;
-				return pos;
+				return points[points.Count-1].Point;
 			}
 		}
 	}

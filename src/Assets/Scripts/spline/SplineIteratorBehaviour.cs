@@ -86,6 +86,7 @@ namespace aldetor {
 		public void FindNearestPosition(Vector3 _pos) {
 			lastIdx = 0;
 			currentDistance = 0;
+			outOfBounds = false;
 			float min = 99999f;
 			float minDist = 0;
 			while (!EndReached) {
@@ -177,15 +178,16 @@ namespace aldetor {
 				Vector3 vec;
 				Vector3 derivat;
 				bool ret = spline.GetVec3AtTime(absoluteDist, out vec);
-				if (spline.GetVec3AtTime(absoluteDist+0.1f, out derivat)) {
-					allignment = Quaternion.LookRotation(derivat - vec, Vector3.up);
-				}
-				pos = vec;
-				outOfBounds = !ret;
 				if (_persist) {
+					if (spline.GetVec3AtTime(absoluteDist+0.1f, out derivat)) {
+						allignment = Quaternion.LookRotation(derivat - vec, Vector3.up);
+					}
+					deltaPosition = vec - pos;
+					pos = vec;
+					outOfBounds = !ret;
 					currentDistance = absoluteDist;
 				}
-				return pos;
+				return vec;
 			}
 		}
 	}
