@@ -49,16 +49,24 @@ namespace Aldetor.Tests
 		{
 			EnterHangar(port);
 			Fly();
+			int clicks = 0;
+			Object.FindObjectOfType<TouchController>().Clicked += _ => clicks++;
 			Step(45);
 			Input.SetTouch(new Vector2(100f, 300f));
 			Step(30);
-			float x = Ship.transform.position.x;
-			Assert.True(x < -10f, "the ship goes where the finger is");
+			Assert.True(Ship.transform.position.x < -10f, "the ship goes where the finger is");
 
 			Input.ReleaseTouch();
 			Step(15);
 			Assert.Equal(TimeManager.TacticSpeed, TimeManager.TimeScale, 2);
 			Assert.True(Object.FindObjectOfType<AbilityGroup>().ButtonGroup.interactable);
+			Assert.Equal(0, clicks); // a long press is no click, a short one is
+			Input.SetTouch(new Vector2(100f, 300f));
+			Step(2);
+			Input.ReleaseTouch();
+			Step(15);
+			Assert.Equal(1, clicks);
+			float x = Ship.transform.position.x;
 
 			Input.PressKey(KeyCode.Escape);
 			Press("FollowControl");

@@ -142,8 +142,10 @@ namespace aldetor
 					currentFinger = touch.fingerId;
 					state = TouchState.Down;
 					lastTouch = touch.position;
+					timeSindTouchDown = 0;
 				} else if (touch.fingerId == currentFinger && (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)) {
 					state = TouchState.Pressed;
+					timeSindTouchDown += Time.deltaTime;
 				} else if (touch.fingerId == currentFinger && (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)) {
 					state = TouchState.Up;
 					currentFinger = -1;
