@@ -39,6 +39,10 @@ namespace Aldetor.Tests
 		{
 			EnterHangar(port);
 			Fly();
+			var manager = LevelManager.Instance;
+			new GameObject("LevelManager").AddComponent<LevelManager>(); // a duplicate, which destroys itself
+			Step(2);
+			Assert.Same(manager, LevelManager.Instance);
 			Until(() => Count<Enemy>(e => e.name == "Turret(Clone)") == 2, "the turrets");
 			Assert.InRange(Ship.FlownPathDistance, 200f, 202f);
 			Assert.True(Object.FindObjectsOfType<Enemy>().Where(e => e.name == "Turret(Clone)").All(e => GameUtil.IsInVisiblilityRectangle(Camera.main, e.transform.position)));

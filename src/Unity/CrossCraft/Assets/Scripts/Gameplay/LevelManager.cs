@@ -867,7 +867,10 @@ namespace aldetor
 
         void OnDestroy()
         {
-            Instance = null;
+            if (Instance == this)
+            {
+                Instance = null;
+            }
         }
     }
 }
