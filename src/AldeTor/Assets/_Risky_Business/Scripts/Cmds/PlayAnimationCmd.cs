@@ -58,7 +58,7 @@ namespace aldetor
                 contextObj.transform.position = LevelManager.Instance.Player.ShipPosition + contextPosition;
             }
 
-            if (waitForEnd && animation && !animation.isPlaying)
+            if (waitForEnd && (!animation || !animation.isPlaying))
             {
                 if (Finish != null)
                     Finish();
