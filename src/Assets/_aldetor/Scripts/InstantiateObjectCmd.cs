@@ -105,6 +105,7 @@ namespace aldetor
             c.DestroyMode = this.DestroyMode;
             c.IgnoreRelativeMovement = this.IgnoreRelativeMovement;
             c.Prefab = this.Prefab;
+            c.IsBeacon = this.IsBeacon;
             return c;
         }
     }

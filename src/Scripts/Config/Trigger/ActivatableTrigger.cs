@@ -21,9 +21,11 @@ namespace aldetor
 
         void OnEnable()
         {
+            elapsedTime = 0;
             for (int i = 0; i < Config.Count; ++i)
             {
                 Config[i].obj.SetActive(false);
+                Config[i].activated = false;
             }
         }
 

@@ -25,6 +25,7 @@ namespace aldetor
 		}
         void OnOnBossDestruction(GameObject gameObject)
         {
+            gameObject.GetComponent<Boss>().OnDestruction -= OnOnBossDestruction;
             PooledObjectManager.ReleaseManagedObject(gameObject);
         }
 

@@ -81,7 +81,7 @@ namespace aldetor
 						}else{
 							mover.SetSpline(path.path, enemyObj.transform, Vector3.zero);
 						}
-						int baseLevel = Mathf.Max(LevelManager.EnemyBaseLevel + UnityEngine.Random.Range(-LevelVariance, LevelVariance), 0);
+						int baseLevel = Mathf.Max(LevelManager.EnemyBaseLevel + UnityEngine.Random.Range(-LevelVariance, LevelVariance + 1), 0);
 						Enemy enemy = enemyObj.GetComponent<Enemy>();
 						enemy.SetLevel(baseLevel, LevelManager.Instance.Category);
 

@@ -5,12 +5,17 @@ namespace aldetor{
 	public class LevelTrigger : BaseTrigger {
 
 		public string LevelName;
+		private bool triggered = false;
 		public LevelTrigger ()
 		{
 
 		}
 
 		void OnTriggerEnter(Collider collider){
+			if (triggered) {
+				return;
+			}
+			triggered = true;
 			//Stop the game, start the warpout animation
 			//Show the Warp Out animation and than switch to next level.
 			TouchController tc = Object.FindObjectOfType<TouchController>();
