@@ -1,4 +1,4 @@
-// The trigger level: the last sector's scene (Mission3), scripted with the trigger volumes of src/Scripts/Config/Trigger instead of
+// The trigger level: the last sector's scene (Mission3), scripted with the trigger volumes of src/Assets/Scripts/Trigger instead of
 // command groups. Boxes on the Trigger layer across the path, which the ship flies into: an ambush of state machines (ActivatableTrigger),
 // a formation flying its own paths (EnemyFormationTrigger), two tutorial selections that pause the game (TutorialEventTrigger, and
 // TutorialTrigger with its popup), the boss (BossTrigger) and the level end (LevelTrigger), after which LevelFinishedController offers
