@@ -1,7 +1,0 @@
-namespace aldetor
-{
-    public enum GameConditionNumericComparator
-    {
-        equals, greater, greaterOrEqual, less, lessOrEqual
-    }
-}
