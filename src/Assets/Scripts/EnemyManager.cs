@@ -209,7 +209,7 @@ namespace aldetor
             return result;
         }
 
-        public GameObject[] GetSelectableEnemy(Vector2 _min, Vector2 _max)
+        public GameObject[] GetSelectableEnemies(Vector2 _min, Vector2 _max)
         {
             List<GameObject> result = new List<GameObject>();
 

@@ -12,7 +12,7 @@ namespace aldetor
         // Use this for initialization
         void Start()
         {
-            FindObjectOfType<LevelManager>().SetEnemeyBaseLevel(EnemyBaseLevel);
+            FindObjectOfType<LevelManager>().SetEnemyBaseLevel(EnemyBaseLevel);
         }
 
         // Update is called once per frame

@@ -99,7 +99,7 @@ namespace aldetor
             }
         }
 
-        public void SetEnemeyBaseLevel(int _level)
+        public void SetEnemyBaseLevel(int _level)
         {
             if (enemyBaseLevelReadOnly)
                 return;
@@ -426,7 +426,7 @@ namespace aldetor
 
                     if (groups[i].StartBehaviour == CommandGroupStartBehaviour.Position)
                     {
-                        float distance = SplineUtil.getNearestPoint(path.GetComponent<Spline>(), groups[i].transform.position);
+                        float distance = SplineUtil.getNearestDistance(path.GetComponent<Spline>(), groups[i].transform.position);
                         CommandGroup cg = groups[i];
                         Player.AddPositionAction(distance, () => cg.Activate());
                     }
@@ -628,7 +628,7 @@ namespace aldetor
                 if (_groups[i].Category <= this.Category)
                 {
                     groupStarDistributionCount += _groups[i].CollectableStarDistribution;
-                    missionMeta.EnemyCount += _groups[i].EnemeyCount;
+                    missionMeta.EnemyCount += _groups[i].EnemyCount;
                     missionMeta.BeaconCount += _groups[i].BeaconCount;
                     groups.Add(new SortableObject<CommandGroup>() { Object = _groups[i], order = _groups[i].CollectableStarDistribution });
                 }
@@ -774,13 +774,13 @@ namespace aldetor
             data.missionMeta = missionMeta;
             data.pointsManager = PointsManager.Instance;
 
-            MissionConfig m = MissionManager.Instance.GetMissionConfig(SceneManagement.GetActiveScene());
-            data.missionConfig = m;
+            MissionConfig missionConfig = MissionManager.Instance.GetMissionConfig(SceneManagement.GetActiveScene());
+            data.missionConfig = missionConfig;
             data.category = this.Category;
 
             data.Succeeded = _succeeded;
 
-            CompleteMissionCommand mission = new CompleteMissionCommand(LocalDataManager.Instance.GetUserId(), m.id, Category, _succeeded);
+            CompleteMissionCommand completeCommand = new CompleteMissionCommand(LocalDataManager.Instance.GetUserId(), missionConfig.id, Category, _succeeded);
 
             int earnedCoinsOverAll = PointsManager.Instance.Stars;
             if (ModifierManager.Instance.HasCreditDoubler)
@@ -793,28 +793,28 @@ namespace aldetor
             int stars = PointsManager.Instance.Stars;
             int totalKilled = PointsManager.Instance.DestroyedEnemies;
 
-            AchievementsManager.Instance.submitLeaderboardScore(m.id, points);
+            AchievementsManager.Instance.submitLeaderboardScore(missionConfig.id, points);
             
             Array values = Enum.GetValues(typeof(MissionQuestType));
             foreach (MissionQuestType questType in values)
             {
                 bool success = MissionQuestManager.Instance.CheckQuest(PointsManager.Instance, missionMeta, questType);
-                bool hasSucceededQuestAlready = MissionManager.Instance.HasSucceededQuest(m.id, Category, questType);
+                bool hasSucceededQuestAlready = MissionManager.Instance.HasSucceededQuest(missionConfig.id, Category, questType);
 
                 RewardEntry reward = null;
                 if (hasSucceededQuestAlready)
                 {
-                    reward = m.GetAlternativeReward(this.Category);
+                    reward = missionConfig.GetAlternativeReward(this.Category);
                 }
                 else
                 {
-                    reward = m.GetQuestReward(this.Category, questType);
+                    reward = missionConfig.GetQuestReward(this.Category, questType);
                 }
                 data.SetQuest(questType, reward, success);
                 if (success)
                 {
-                    mission.SetQuest(questType);
-                    mission.AddItemReward(reward);
+                    completeCommand.SetQuest(questType);
+                    completeCommand.AddItemReward(reward);
                     if (reward.Type == RewardType.Points)
                     {
                         points += reward.Amount;
@@ -826,17 +826,17 @@ namespace aldetor
                 }
             }
 
-            mission.SetCurrency(earnedCoinsOverAll);
-            mission.SetScore(points, stars, totalKilled);
+            completeCommand.SetCurrency(earnedCoinsOverAll);
+            completeCommand.SetScore(points, stars, totalKilled);
 
-            if (!m.TutorialMission)
+            if (!missionConfig.TutorialMission)
             {
-                ServerQueue.Instance.QueueCommand(mission, null);
+                ServerQueue.Instance.QueueCommand(completeCommand, null);
             }
 
             if (!_succeeded)
             {
-                mission.SetMissionFailedData(playerShip.FlownPathDistance, playerShip.DeathReason.ToString(), playerShip.DeathContext ?? new DeathContext());
+                completeCommand.SetMissionFailedData(playerShip.FlownPathDistance, playerShip.DeathReason.ToString(), playerShip.DeathContext ?? new DeathContext());
             }
 
             TouchController tc = FindObjectOfType<TouchController>() as TouchController;
@@ -850,11 +850,11 @@ namespace aldetor
 
         public void AbortMission()
         {
-            MissionConfig m = MissionManager.Instance.GetMissionConfig(SceneManagement.GetActiveScene());
-            if (m)
+            MissionConfig missionConfig = MissionManager.Instance.GetMissionConfig(SceneManagement.GetActiveScene());
+            if (missionConfig)
             {
                 AbortMissionCommand abort = new AbortMissionCommand(LocalDataManager.Instance.GetUserId());
-                abort.SetMission(m, Category, Player.FlownPathDistance);
+                abort.SetMission(missionConfig, Category, Player.FlownPathDistance);
                 ServerQueue.Instance.QueueCommand(abort, null);
             }
 

@@ -243,7 +243,7 @@ namespace aldetor
         {
             get
             {
-                return path.DeltePosition;
+                return path.DeltaPosition;
             }
         }
 
@@ -357,7 +357,7 @@ namespace aldetor
             positionAction.AddAction(_position, _action);
         }
 
-        public void moveShip2(Vector3 movement)
+        public void MoveShipBy(Vector3 movement)
         {
             shipOffset += movement;
             clampShipOffset();
@@ -382,7 +382,7 @@ namespace aldetor
             }
         }
 
-        public void moveShip3(Vector3 movement)
+        public void SetShipOffset(Vector3 movement)
         {
             shipOffset = movement;
             clampShipOffset();

@@ -18,7 +18,7 @@ namespace aldetor
         private bool objectWasVisible = false;
         private bool dropWeaponPowerup = false;
         private EnemyBalancing enemyBalancing;
-        private DeathContext deatchContext;
+        private DeathContext deathContext;
         Camera mainCamera;
 
         public CommandContext(Transform _transform, int _stars, EnemyBalancing _enemyBalancing, Camera _mainCamera)
@@ -39,12 +39,12 @@ namespace aldetor
 
         public DeathContext DeathContext
         {
-            get { return deatchContext; }
+            get { return deathContext; }
         }
 
-        public void SetCommandId(DeathContext _context)
+        public void SetDeathContext(DeathContext _context)
         {
-            this.deatchContext = _context;
+            this.deathContext = _context;
         }
 
         public bool IsRelative { get { return isRelative; } }
@@ -62,7 +62,7 @@ namespace aldetor
             }
         }
 
-        public bool IgnoresesRelativeMovement { get { return ignoresRelativeMovement; } }
+        public bool IgnoresRelativeMovement { get { return ignoresRelativeMovement; } }
 
         public bool IsObjectActive { get { return objectActive; } }
 

@@ -13,7 +13,7 @@ namespace aldetor
         public MissionCategory Category;
 
         private int activeCommands;
-        private int sucessfullCommands;
+        private int killedEnemies;
 
         private int commandCount;
         private int playerDestroyedObjects;
@@ -55,7 +55,7 @@ namespace aldetor
             }
         }
 
-        public int EnemeyCount
+        public int EnemyCount
         {
             get
             {
@@ -79,17 +79,17 @@ namespace aldetor
                 collectableStarFactor = _stars / CollectableStarDistribution;
             }
             var cmds = GetComponentsInChildren<CommandStateMachine>();
-            float v = 0;
-            float a = 0;
+            float accumulatedStars = 0;
+            float assignedStars = 0;
             for (int i = 0; i < cmds.Length; i++)
             {
-                v += (cmds[i].CollectableStarDistribution * collectableStarFactor);
-                int s = Mathf.FloorToInt(v - a);
+                accumulatedStars += (cmds[i].CollectableStarDistribution * collectableStarFactor);
+                int stars = Mathf.FloorToInt(accumulatedStars - assignedStars);
 
-                if (s >= 1 || i == cmds.Length - 1)
+                if (stars >= 1 || i == cmds.Length - 1)
                 {
-                    cmds[i].AssignCollectableStars(s);
-                    a += s;
+                    cmds[i].AssignCollectableStars(stars);
+                    assignedStars += stars;
                 }
                 else
                 {
@@ -118,7 +118,7 @@ namespace aldetor
         public void Activate()
         {
             activeCommands = 0;
-            sucessfullCommands = 0;
+            killedEnemies = 0;
             commandCount = 0;
             playerDestroyedObjects = 0;
             nonPlayerDestroyedObjects = 0;
@@ -164,12 +164,12 @@ namespace aldetor
                 }
             }
             activeCommands -= _cmd.RepeatCount;
-            sucessfullCommands += _cmd.DestroyedByPlayerCount;
+            killedEnemies += _cmd.DestroyedByPlayerCount;
             if (activeCommands == 0)
             {
                 if (CommandGroupCompleted != null)
                 {
-                    CommandGroupCompleted(this, destroyableObjectCount, sucessfullCommands);
+                    CommandGroupCompleted(this, destroyableObjectCount, killedEnemies);
                 }
                 PointsManager points = PointsManager.Instance;
                 Invoke("ActivateNExtCommandGroup", 0.01f);

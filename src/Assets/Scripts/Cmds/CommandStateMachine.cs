@@ -10,7 +10,7 @@ namespace aldetor
         CommandContext context;
         int stateIdx = -1;
         bool activated;
-        bool destryoedByPlayer;
+        bool destroyedByPlayer;
         int stars;
         EnemyBalancing enemyBalancing;
 
@@ -26,7 +26,7 @@ namespace aldetor
 
         public bool DestroyedByPlayer
         {
-            get { return destryoedByPlayer; }
+            get { return destroyedByPlayer; }
         }
 
         public void SetWeaponPowerup(bool _dropsPowerup)
@@ -40,11 +40,11 @@ namespace aldetor
         public void Activate(Transform _transform, DeathContext _deathContext, Camera _mainCamera)
         {
             context = new CommandContext(_transform, stars, enemyBalancing, _mainCamera);
-            context.SetCommandId(_deathContext);
+            context.SetDeathContext(_deathContext);
             context.ObjectExploded += OnObjectExploded;
             context.ObjectDestrcuted += OnObjectDestrcuted;
             activated = true;
-            destryoedByPlayer = false;
+            destroyedByPlayer = false;
             triggerNextState();
         }
 
@@ -55,7 +55,7 @@ namespace aldetor
 
         private void OnObjectExploded()
         {
-            destryoedByPlayer = true;
+            destroyedByPlayer = true;
             if (ObjectExploded != null) ObjectExploded(this);
             StopStateMachine();
         }
@@ -290,20 +290,20 @@ namespace aldetor
             completedCommandsCounter = 0;
             explodedObjectsCounter = 0;
 
-            float v = 0;
-            float a = 0;
+            float accumulatedStars = 0;
+            float assignedStars = 0;
             float starPerEnemy = (float)assignableStars / (float)RepeatCount;
             for (int i = 0; i < RepeatCount; i++)
             {
-                v += starPerEnemy;
-                int s = Mathf.FloorToInt(v - a);
-                if (s >= 1 || i == RepeatCount - 1)
+                accumulatedStars += starPerEnemy;
+                int stars = Mathf.FloorToInt(accumulatedStars - assignedStars);
+                if (stars >= 1 || i == RepeatCount - 1)
                 {
-                    a += s;
+                    assignedStars += stars;
                 }
                 else
                 {
-                    s = 0;
+                    stars = 0;
                 }
                 List<ICommand> cmds = new List<ICommand>();
                 if (i > 0)
@@ -316,7 +316,7 @@ namespace aldetor
                 {
                     cmds.Add(commands[j].Clone());
                 }
-                stateMachines[i] = new MiniStateMachine(cmds, s, enemyBalancing);
+                stateMachines[i] = new MiniStateMachine(cmds, stars, enemyBalancing);
                 DeathContext context = new DeathContext();
                 if (group != null)
                 {

@@ -53,7 +53,7 @@ namespace aldetor
 
         public void OnUpdate()
         {
-            if (contextObj && !context.IgnoresesRelativeMovement)
+            if (contextObj && !context.IgnoresRelativeMovement)
             {
                 contextObj.transform.position = LevelManager.Instance.Player.ShipPosition + contextPosition;
             }

@@ -41,7 +41,7 @@ namespace aldetor
         {
             if (activated == true)
             {
-                if (contextObject && !context.IgnoresesRelativeMovement)
+                if (contextObject && !context.IgnoresRelativeMovement)
                 {
                     contextObject.transform.position = LevelManager.Instance.Player.ShipPosition + contextPosition;
                 }

@@ -19,14 +19,14 @@ namespace aldetor
 			if(!activated){
                 activated = true;
                 Boss boss = PooledObjectManager.GetManagedObjectById(enemyId, transform.position + offset, transform.rotation).GetComponent<Boss>();
-                boss.OnDestruction += OnOnBossDestruction;
+                boss.OnDestruction += OnBossDestruction;
                 boss.ActivateBoss();
 			}
 		}
-        void OnOnBossDestruction(GameObject gameObject)
+        void OnBossDestruction(GameObject _bossObject)
         {
-            gameObject.GetComponent<Boss>().OnDestruction -= OnOnBossDestruction;
-            PooledObjectManager.ReleaseManagedObject(gameObject);
+            _bossObject.GetComponent<Boss>().OnDestruction -= OnBossDestruction;
+            PooledObjectManager.ReleaseManagedObject(_bossObject);
         }
 
 		void OnDrawGizmos(){

@@ -33,11 +33,11 @@ namespace aldetor
         {
             if (triggered)
             {
-                GameObject[] ene = EnemyManager.Instance.GetSelectableEnemy(ViewPortMin, ViewPortMax);
+                GameObject[] selectableEnemies = EnemyManager.Instance.GetSelectableEnemies(ViewPortMin, ViewPortMax);
 
-                for(int i = 0; i < ene.Length; ++i)
+                for(int i = 0; i < selectableEnemies.Length; ++i)
                 {
-                    UniqueId enemy = ene[i].GetComponent<UniqueId>();
+                    UniqueId enemy = selectableEnemies[i].GetComponent<UniqueId>();
 
                     if (enemy.ID.Equals(TriggerObject.ID))
                     {

@@ -32,10 +32,10 @@ namespace aldetor
         {
             if (waitForObject)
             {
-                GameObject[] selectableEnemy = EnemyManager.Instance.GetSelectableEnemy(SearchViewportMin, SearchViewportMax);
-                for (int i = 0; i < selectableEnemy.Length; ++i)
+                GameObject[] selectableEnemies = EnemyManager.Instance.GetSelectableEnemies(SearchViewportMin, SearchViewportMax);
+                for (int i = 0; i < selectableEnemies.Length; ++i)
                 {
-                    UniqueId enemy = selectableEnemy[i].GetComponent<UniqueId>();
+                    UniqueId enemy = selectableEnemies[i].GetComponent<UniqueId>();
                     if (enemy.ID.Equals(TriggerObject.ID))
                     {
                         if (ShowMarker)

@@ -217,7 +217,7 @@ namespace aldetor
 					if (LevelManager.Instance.Player && !ignoreCurrentTouch && isGameActive && mode != TouchMode.PlayerDead) {
 						if (touchControlMode == TouchControllMode.Free) {
 							if (state != TouchState.None) {
-								Vector3 worldSpace = mainCamera.WorldToScreenPoint (LevelManager.Instance.Player.transform.position);
+								Vector3 playerScreenPos = mainCamera.WorldToScreenPoint (LevelManager.Instance.Player.transform.position);
 								Vector2 touch = lastTouch;
 
 								Ray r = mainCamera.ScreenPointToRay (touch);
@@ -228,12 +228,12 @@ namespace aldetor
 
 								Vector3 pos = r.origin + r.direction * distance;
 
-								LevelManager.Instance.Player.moveShip3 (pos - LevelManager.Instance.Player.ShipPosition);
+								LevelManager.Instance.Player.SetShipOffset (pos - LevelManager.Instance.Player.ShipPosition);
 							}
 						} else {
 							if (state != TouchState.None) {
-								Vector3 worldSpace = mainCamera.WorldToScreenPoint (LevelManager.Instance.Player.transform.position);
-								Vector2 touch = new Vector2 (worldSpace.x, worldSpace.y);
+								Vector3 playerScreenPos = mainCamera.WorldToScreenPoint (LevelManager.Instance.Player.transform.position);
+								Vector2 touch = new Vector2 (playerScreenPos.x, playerScreenPos.y);
 
 								touch += delta * 1.5f;
 
@@ -245,7 +245,7 @@ namespace aldetor
 
 								Vector3 pos = r.origin + r.direction * distance;
 
-								LevelManager.Instance.Player.moveShip2 (pos - LevelManager.Instance.Player.transform.position);
+								LevelManager.Instance.Player.MoveShipBy (pos - LevelManager.Instance.Player.transform.position);
 							}
 						}
 					}

@@ -30,7 +30,7 @@ namespace aldetor {
 			}
 		}
 
-		public Vector3 DeltePosition {
+		public Vector3 DeltaPosition {
 			get {
 				return deltaPosition;
 			}

@@ -8,7 +8,7 @@ namespace aldetor {
 		/**
 		 * returns the nearest spline point length to the object
 		 */
-		public static float getNearestPoint(Spline _spline, Vector3 _pos) {
+		public static float getNearestDistance(Spline _spline, Vector3 _pos) {
 			List<SplinePoint> list = _spline.EquidistantPoint;
 			int minIdx = -1;
 			float minValue = 0;
@@ -27,10 +27,10 @@ namespace aldetor {
 			Vector3 nearestPos = sNearest.Point;
 			// test all points of beginning of segment:
 			if (minIdx > 0) {
-				Vector3 differenceVec = list[minIdx-1].Point;
-				Vector3 diff = (list[minIdx].Point - differenceVec).normalized;
-				float dot = Vector3.Dot(_pos - differenceVec, diff);
-				Vector3 projectedPoint = differenceVec + diff * dot;
+				Vector3 segmentStart = list[minIdx-1].Point;
+				Vector3 segmentDirection = (list[minIdx].Point - segmentStart).normalized;
+				float dot = Vector3.Dot(_pos - segmentStart, segmentDirection);
+				Vector3 projectedPoint = segmentStart + segmentDirection * dot;
 				if ((nearestPos-_pos).sqrMagnitude > (projectedPoint - _pos).sqrMagnitude) {
 					nearestDist = list[minIdx-1].LengthOnSpline + dot;
 					nearestPos = projectedPoint;
@@ -38,10 +38,10 @@ namespace aldetor {
 			}
 			// test all points of end of segment:
 			if (minIdx < list.Count - 1) {
-				Vector3 differenceVec = list[minIdx].Point;
-				Vector3 diff = (list[minIdx + 1].Point - differenceVec).normalized;
-				float dot = Vector3.Dot(_pos - differenceVec, diff);
-				Vector3 projectedPoint = differenceVec + diff * dot;
+				Vector3 segmentStart = list[minIdx].Point;
+				Vector3 segmentDirection = (list[minIdx + 1].Point - segmentStart).normalized;
+				float dot = Vector3.Dot(_pos - segmentStart, segmentDirection);
+				Vector3 projectedPoint = segmentStart + segmentDirection * dot;
 				if ((nearestPos - _pos).sqrMagnitude > (projectedPoint - _pos).sqrMagnitude) {
 					nearestDist = list[minIdx].LengthOnSpline + dot;
 					nearestPos = projectedPoint;
