@@ -10,9 +10,7 @@ namespace aldetor
 
         public bool DoSanityCheck()
         {
-            bool ok = true;
-
-            return ok;
+            return true;
         }
 
     }

@@ -198,10 +198,10 @@ namespace aldetor
             PointsManager.Instance.Reset();
             WeaponManager.Instance.Reset();
 
-            touchController = FindObjectOfType<TouchController>() as TouchController;
-            timeManager = FindObjectOfType<TimeManager>() as TimeManager;
-            hudController = FindObjectOfType<HudController>() as HudController;
-            canvas = FindObjectOfType<Canvas>() as Canvas;
+            touchController = FindObjectOfType<TouchController>();
+            timeManager = FindObjectOfType<TimeManager>();
+            hudController = FindObjectOfType<HudController>();
+            canvas = FindObjectOfType<Canvas>();
 
             EnvironmentManagerBehaviour envManager = FindObjectOfType<EnvironmentManagerBehaviour>();
             if (!envManager)
@@ -473,7 +473,7 @@ namespace aldetor
         private void onTouch()
         {
             touchController.Touched -= onTouch;
-            ScrollingBackground[] bgs = FindObjectsOfType<ScrollingBackground>() as ScrollingBackground[];
+            ScrollingBackground[] bgs = FindObjectsOfType<ScrollingBackground>();
             for (int i = 0; i < bgs.Length; i++)
             {
                 bgs[i].FadeOut();
@@ -500,7 +500,7 @@ namespace aldetor
 
         private void initAbilities()
         {
-            AbilityGroup group = FindObjectOfType<AbilityGroup>() as AbilityGroup;
+            AbilityGroup group = FindObjectOfType<AbilityGroup>();
 
             ShipConfig conf = PlayerShipManager.Instance.SelectedShip;
 
@@ -509,15 +509,15 @@ namespace aldetor
                 ConsumableAbilityConfig config = conf.Abilities[i];
                 if (HangarManager.Instance.IsAbilityUnlocked(conf.id, config.id))
                 {
-                    GameObject abilityInstance = Instantiate(config.Ability.gameObject) as GameObject;
+                    GameObject abilityInstance = Instantiate(config.Ability.gameObject);
                     abilityInstance.transform.SetParent(Player.transform, false);
 
-                    ConsumableAbility ab = abilityInstance.GetComponent<ConsumableAbility>() as ConsumableAbility;
+                    ConsumableAbility ab = abilityInstance.GetComponent<ConsumableAbility>();
                     ab.Configure(conf, config);
 
                     PooledObjectManager.PoolObjects(abilityInstance);
 
-                    GameObject buttonInstance = Instantiate(config.Button.gameObject) as GameObject;
+                    GameObject buttonInstance = Instantiate(config.Button.gameObject);
                     aldetor.ui.CountableAbilityButton abBtn = buttonInstance.GetComponent<aldetor.ui.CountableAbilityButton>();
                     abBtn.SetCount(InventoryManager.Instance.GetAbilityCount(config.id));
                     ab.SetButton(abBtn);
@@ -532,13 +532,13 @@ namespace aldetor
             for (int i = 0; i < equipped.Count && i < 3; i++)
             {
                 AbilityConfig abilityConfig = AbilityManager.Instance.GetById(equipped[i]);
-                GameObject abilityInstance = Instantiate(abilityConfig.Ability.gameObject) as GameObject;
+                GameObject abilityInstance = Instantiate(abilityConfig.Ability.gameObject);
                 abilityInstance.transform.SetParent(Player.transform, false);
                 Ability ability = abilityInstance.GetComponent<Ability>();
                 ability.Configure(abilityConfig, Player.EnergyGenerator);
                 PooledObjectManager.PoolObjects(abilityInstance);
 
-                AbilityButton abilityButton = (Instantiate(abilityConfig.Button.gameObject) as GameObject).GetComponent<AbilityButton>();
+                AbilityButton abilityButton = Instantiate(abilityConfig.Button.gameObject).GetComponent<AbilityButton>();
                 abilityButton.SetEnergy(abilityConfig.EnergyCost);
                 ability.SetButton(abilityButton);
                 if (i == 0) group.SetAbility1(abilityButton); else if (i == 1) group.SetAbility2(abilityButton); else group.SetAbility3(abilityButton);
@@ -548,7 +548,7 @@ namespace aldetor
 
         private void onAllGroupsCompleted()
         {
-            CommandGroup[] groups = FindObjectsOfType<CommandGroup>() as CommandGroup[];
+            CommandGroup[] groups = FindObjectsOfType<CommandGroup>();
 
             CommandGroup winGroup = null;
 
@@ -581,7 +581,7 @@ namespace aldetor
 
         private void WarpOut()
         {
-            TouchController tc = FindObjectOfType<TouchController>() as TouchController;
+            TouchController tc = FindObjectOfType<TouchController>();
             tc.IgnoreTouches();
 
             Instance.Player.WarpOut();
@@ -672,7 +672,7 @@ namespace aldetor
 
         public void OnPlayerExplosion()
         {
-            TouchController tc = FindObjectOfType<TouchController>() as TouchController;
+            TouchController tc = FindObjectOfType<TouchController>();
             if (!missionMeta.missionConfig.TutorialMission)
             {
                 tc.IgnoreTouches();
@@ -707,7 +707,7 @@ namespace aldetor
 
                 CommandGroup.CoomandGroupCompletedDelegate del = (_group, _enemies, _killedEnemies) =>
                 {
-                    TouchController tc = FindObjectOfType<TouchController>() as TouchController;
+                    TouchController tc = FindObjectOfType<TouchController>();
                     tc.IgnoreTouches();
 
                     TutorialStateManager.Instance.SetBool("Tutorial_Mission_Completed", true);
@@ -788,7 +788,6 @@ namespace aldetor
                 earnedCoinsOverAll += PointsManager.Instance.Stars;
             }
 
-            int currency = earnedCoinsOverAll;
             int points = PointsManager.Instance.Points;
             int stars = PointsManager.Instance.Stars;
             int totalKilled = PointsManager.Instance.DestroyedEnemies;
@@ -839,7 +838,7 @@ namespace aldetor
                 completeCommand.SetMissionFailedData(playerShip.FlownPathDistance, playerShip.DeathReason.ToString(), playerShip.DeathContext ?? new DeathContext());
             }
 
-            TouchController tc = FindObjectOfType<TouchController>() as TouchController;
+            TouchController tc = FindObjectOfType<TouchController>();
             tc.IgnoreTouches();
 
             TimeManager timeManager = FindObjectOfType<TimeManager>();

@@ -292,7 +292,7 @@ namespace aldetor
 
             float accumulatedStars = 0;
             float assignedStars = 0;
-            float starPerEnemy = (float)assignableStars / (float)RepeatCount;
+            float starPerEnemy = (float)assignableStars / RepeatCount;
             for (int i = 0; i < RepeatCount; i++)
             {
                 accumulatedStars += starPerEnemy;

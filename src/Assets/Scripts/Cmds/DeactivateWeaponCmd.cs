@@ -46,8 +46,7 @@ namespace aldetor
 
 		public ICommand Clone()
 		{
-			var c = new DeactivateWeaponCmd();
-			return c;
+			return new DeactivateWeaponCmd();
 		}
 	}
 }

@@ -67,7 +67,7 @@ namespace aldetor
         }
         public List<PrefetchInfo> GetPrefetchObjects()
         {
-            List<PrefetchInfo> info = new List<PrefetchInfo>
+            return new List<PrefetchInfo>
             {
                 new PrefetchInfo()
                 {
@@ -75,7 +75,6 @@ namespace aldetor
                     Count = 1
                 }
             };
-            return info;
         }
 
         public SerializableCommand Serialize()

@@ -230,8 +230,7 @@ namespace aldetor
 
         public bool ReadBool()
         {
-            int val = ReadInt();
-            return (val > 0);
+            return ReadInt() > 0;
         }
 
         public void PushPoint(PointWithTime _point)
@@ -270,8 +269,7 @@ namespace aldetor
 
         public Vector3 ReadVector()
         {
-            PointWithTime p = ReadPoint();
-            return p.point;
+            return ReadPoint().point;
         }
 
         public List<PointWithTime> ReadRemainingPoints()

@@ -51,8 +51,7 @@ namespace aldetor
 
         public ICommand Clone()
         {
-            ShootCmd clone = new ShootCmd();
-            return clone;
+            return new ShootCmd();
         }
     }
 }

@@ -75,7 +75,6 @@ namespace aldetor {
 				// fix incorrect length parameter
 				SplinePoint last = splinePoints[splinePoints.Count-1];
 				Vector3 transformedEndPoint = last.Point;
-				float baseLength = currentSplineLength;
 				currentSplineLength += (transformedEndPoint - _points[_points.Count - 1].point).magnitude;
 
 				// add the endpoint
@@ -109,8 +108,8 @@ namespace aldetor {
 			float currentIdxLength = (p2.point - p1.point).magnitude;
 			float numSegments = Mathf.Ceil(currentIdxLength / _segmentLength);
 			for (int i = 0; i < numSegments; i++) {
-				Vector3 p = CatmullRom.Calc(p0.point, p1.point, p2.point, p3.point, i * ((float)1 / numSegments), _tau);
-				Vector3 deri = CatmullRom.CalcDerivative(p0.point, p1.point, p2.point, p3.point, i * ((float)1 / numSegments), _tau);
+				Vector3 p = CatmullRom.Calc(p0.point, p1.point, p2.point, p3.point, i * (1 / numSegments), _tau);
+				Vector3 deri = CatmullRom.CalcDerivative(p0.point, p1.point, p2.point, p3.point, i * (1 / numSegments), _tau);
 
 				if (_pointList.Count == 0) {
 					_pointList.Add(new SplinePoint {
