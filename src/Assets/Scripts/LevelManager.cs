@@ -462,7 +462,7 @@ namespace aldetor
             touchController.Touched += onTouch;
             touchController.SwitchMode(TouchMode.Intro);
 
-            timeManager.SetTimeScale(1);
+            timeManager.SetTimeScale(TimeManager.GameSpeed);
 
             if (mission.TutorialMission)
             {
@@ -485,7 +485,7 @@ namespace aldetor
             });
 
             hudController.FadeOutAbilities();
-            timeManager.SetTimeScale(1);
+            timeManager.SetTimeScale(TimeManager.GameSpeed);
             Player.StopIdleAnimation();
 
             if (!missionMeta.missionConfig.TutorialMission)
@@ -684,7 +684,7 @@ namespace aldetor
             }
 
             TimeManager timeManager = FindObjectOfType<TimeManager>();
-            timeManager.SetTimeScale(1, 0.3f);
+            timeManager.SetTimeScale(TimeManager.GameSpeed, 0.3f);
 
             WeaponManager.DisableAllWeapons(playerShip);
         }
@@ -842,7 +842,7 @@ namespace aldetor
             tc.IgnoreTouches();
 
             TimeManager timeManager = FindObjectOfType<TimeManager>();
-            timeManager.SetTimeScale(0, 0.3f);
+            timeManager.SetTimeScale(TimeManager.PauseSpeed, 0.3f);
 
             ScreenController.Instance.PushScreen(MissionSuccededOverlay, data);
         }

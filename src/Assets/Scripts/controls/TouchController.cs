@@ -88,7 +88,7 @@ namespace aldetor
 
 		public void PauseGameTutorial ()
 		{
-			timeManager.SetTimeScale (0f, 0.3f);
+			timeManager.SetTimeScale (TimeManager.PauseSpeed, 0.3f);
 
 			ignoreCurrentTouch = true;
 
@@ -99,14 +99,14 @@ namespace aldetor
 
 		public void ResumeGameTutorial ()
 		{
-			timeManager.SetTimeScale (1f, 0.3f);
+			timeManager.SetTimeScale (TimeManager.GameSpeed, 0.3f);
 
 			ignoreCurrentTouch = false;
 		}
 
 		public void ResumeGame ()
 		{
-			timeManager.SetTimeScale (1f, 0.3f);
+			timeManager.SetTimeScale (TimeManager.GameSpeed, 0.3f);
 
 			ignoreNextTouchUp = true;
 
@@ -181,7 +181,7 @@ namespace aldetor
 					if (state == TouchState.Down) {
 						ignoreCurrentTouch = false;
 
-						timeManager.SetTimeScale (1f, 0.3f);
+						timeManager.SetTimeScale (TimeManager.GameSpeed, 0.3f);
 
 						hudController.FadeOutAbilities ();
 
@@ -194,7 +194,7 @@ namespace aldetor
 
 					if (state == TouchState.Up && !ignoreCurrentTouch && !ignoreNextTouchUp) {
 						if (!dontModifyTime) {
-							timeManager.SetTimeScale (0.05f, 0.3f);
+							timeManager.SetTimeScale (TimeManager.TacticSpeed, 0.3f);
 							hudController.FadeInAbilities ();
 						}
 
