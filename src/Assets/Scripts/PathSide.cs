@@ -1,6 +1,6 @@
 namespace aldetor
 {
-    /// <summary>Side of a PathEnvironment; no value is named by the code.</summary>
+    /// <summary>Side of a PathEnvironment.</summary>
     public enum PathSide
     {
     }
