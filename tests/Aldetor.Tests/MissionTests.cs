@@ -250,7 +250,7 @@ namespace Aldetor.Tests
 			Until(() => Count<Drone>(d => true) == 2, "the drones");
 			Lift();
 			Press("ShieldButton(Clone)");
-			Assert.NotNull(Ship.PlayerShieldAbility);
+			Assert.NotNull(Ship.AttachedShield);
 			Assert.True(energy.Energy < 40f, "each ability costs its energy");
 		}
 	}

@@ -103,7 +103,7 @@ namespace aldetor
 
     private void activateComponents()
     {
-      EnemyManager.Instance.AddEnemey(destructibleComp);
+      EnemyManager.Instance.AddEnemy(destructibleComp);
       this.destructibleComp.OnExplosion += onExplosion;
       this.destructibleComp.OnDestruction += onDestruction;
 

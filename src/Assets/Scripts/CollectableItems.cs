@@ -44,7 +44,7 @@ namespace aldetor
     public float floatingSpeed;
     private ValueEasing speedEasing;
 
-    private float MagnetDistance;
+    private float magnetDistanceSqr;
     public float MagnetSpeed = 3.0f;
     private float speed;
 
@@ -87,8 +87,8 @@ namespace aldetor
         speedEasing = new ValueEasing(1, 0, 2f, SplineEasing.QuadOut);
       }
 
-      MagnetDistance = LevelManager.Instance.Player.Magnetism;
-      MagnetDistance *= MagnetDistance;
+      magnetDistanceSqr = LevelManager.Instance.Player.Magnetism;
+      magnetDistanceSqr *= magnetDistanceSqr;
 
       speed = UnityEngine.Random.Range(minIntitalSpeed, maxIntitalSpeed);
 
@@ -105,21 +105,21 @@ namespace aldetor
       Vector3 pos = transform.position;
       float tscale = _dt * TimeManager.UnconstrainedTimeScale;
 
-      Vector3 xDir = Vector3.back;
+      Vector3 driftDirection = Vector3.back;
 
 
       if(isInGameSpawned)
       {
-        pos += xDir * floatingSpeed * tscale;
+        pos += driftDirection * floatingSpeed * tscale;
 
         if(player.IsAlive)
         {
           Vector3 ppos = player.transform.position;
-          Vector3 plmissile = ppos - pos;
-          float dist = plmissile.sqrMagnitude;
-          if(dist < MagnetDistance)
+          Vector3 toPlayer = ppos - pos;
+          float dist = toPlayer.sqrMagnitude;
+          if(dist < magnetDistanceSqr)
           {
-            pos += plmissile.normalized * MagnetSpeed * 0.2f * (1.0f - (dist / MagnetDistance)) * tscale;
+            pos += toPlayer.normalized * MagnetSpeed * 0.2f * (1.0f - (dist / magnetDistanceSqr)) * tscale;
           }
         }
 
@@ -128,7 +128,7 @@ namespace aldetor
       }
       else
       {
-        offset += xDir * floatingSpeed * tscale;
+        offset += driftDirection * floatingSpeed * tscale;
 
         if(speedEasing != null)
         {
@@ -146,11 +146,11 @@ namespace aldetor
         if(player.IsAlive)
         {
           Vector3 ppos = player.transform.position;
-          Vector3 plmissile = ppos - transform.position;
-          float dist = plmissile.sqrMagnitude;
-          if(dist < MagnetDistance)
+          Vector3 toPlayer = ppos - transform.position;
+          float dist = toPlayer.sqrMagnitude;
+          if(dist < magnetDistanceSqr)
           {
-            offset += plmissile.normalized * MagnetSpeed * 0.2f * (1.0f - (dist / MagnetDistance)) * tscale;
+            offset += toPlayer.normalized * MagnetSpeed * 0.2f * (1.0f - (dist / magnetDistanceSqr)) * tscale;
           }
         }
 

@@ -16,8 +16,8 @@ namespace aldetor
 		// Use this for initialization
 		void Start()
 		{
-			float deg = (360 * Random.value) * Mathf.Deg2Rad;
-			direction = new Vector2(Mathf.Sin(deg), Mathf.Cos(deg)) * 120.0f;
+			float angle = (360 * Random.value) * Mathf.Deg2Rad;
+			direction = new Vector2(Mathf.Sin(angle), Mathf.Cos(angle)) * 120.0f;
 			fadeEasing = new ValueEasing(0, 1, 1, SplineEasing.QuadOut);
 
 		}

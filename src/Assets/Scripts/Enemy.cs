@@ -103,12 +103,12 @@ namespace aldetor
             Vector3 currentPosition = transform.position - LevelManager.Instance.Player.ShipPosition;
 			
 			if(lastPositionValid && TimeManager.TimeScale > 0.0f && !exploded) { 
-				Vector3 speedDelta = (currentPosition - lastPosition);
-				Vector3 speedAsObject = speedDelta / deltaTime;
+				Vector3 positionDelta = (currentPosition - lastPosition);
+				Vector3 velocity = positionDelta / deltaTime;
 
 				// smooth a little bit, so the speed is not changed totally immediatly (usually the speed is calculated
 				// over multiple frames)
-				speed = Vector3.Lerp(speed, speedAsObject, 0.5f * TimeManager.TimeScale);
+				speed = Vector3.Lerp(speed, velocity, 0.5f * TimeManager.TimeScale);
 			}
 			lastPosition = currentPosition;
 			lastPositionValid = true;

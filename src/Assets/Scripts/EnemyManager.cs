@@ -43,7 +43,7 @@ namespace aldetor
             }
         }
 
-        public void AddEnemey(Destructible _enemy)
+        public void AddEnemy(Destructible _enemy)
         {
             enemies.Add(_enemy.GetInstanceID(), _enemy);
 

@@ -121,9 +121,9 @@ namespace aldetor {
 
             startPath = pointTimes;
 
-            GameObject trail = PooledObjectManager.GetManagedObjectById(MissileTrail.ID, 
+            GameObject trailObject = PooledObjectManager.GetManagedObjectById(MissileTrail.ID, 
                 transform.position, transform.rotation);
-            this.trail = trail.GetComponent<Trail>();
+            this.trail = trailObject.GetComponent<Trail>();
         }
 
         void OnEnable()

@@ -12,12 +12,12 @@ namespace aldetor
 
         private Camera mainCamera;
 
-        private Plane p;
+        private Plane levelPlane;
 
         void Awake()
         {
             mainCamera = Camera.main;
-            p = new Plane(Vector3.up, Vector3.zero);
+            levelPlane = new Plane(Vector3.up, Vector3.zero);
         }
 
         void Update()
@@ -27,12 +27,12 @@ namespace aldetor
             var leftRay = new Ray(cameraPosition, Target.position - cameraPosition);
             var rightRay = new Ray(cameraPosition, Target.position + Vector3.right - cameraPosition);
 
-            float d;
-            p.Raycast(leftRay, out d);
-            var left = leftRay.GetPoint(d);
+            float distance;
+            levelPlane.Raycast(leftRay, out distance);
+            var left = leftRay.GetPoint(distance);
 
-            p.Raycast(rightRay, out d);
-            var right = rightRay.GetPoint(d);
+            levelPlane.Raycast(rightRay, out distance);
+            var right = rightRay.GetPoint(distance);
 
             float scale = (right - left).magnitude;
 

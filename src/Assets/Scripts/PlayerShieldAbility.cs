@@ -20,12 +20,12 @@ namespace aldetor
 
         public override bool IsActive()
         {
-            return (LevelManager.Instance.Player.PlayerShieldAbility != null);
+            return (LevelManager.Instance.Player.AttachedShield != null);
         }
         
         public override float GetTimeLeft()
         {
-            PlayerShield shield = LevelManager.Instance.Player.PlayerShieldAbility;
+            PlayerShield shield = LevelManager.Instance.Player.AttachedShield;
             if (shield != null)
             {
                 return (shield.Progress * Duration);

@@ -137,7 +137,7 @@ namespace aldetor
 
         private EnergyGenerator energyGenerator = new EnergyGenerator();
 
-        public PlayerShield PlayerShieldAbility
+        public PlayerShield AttachedShield
         {
             get { return attachedShield; }
         }
@@ -373,8 +373,8 @@ namespace aldetor
                 Ray ray = Camera.main.ViewportPointToRay(viewportClamped);
 
                 float distance = 0f;
-                Plane p = new Plane(Vector3.up, Vector3.zero);
-                p.Raycast(ray, out distance);
+                Plane levelPlane = new Plane(Vector3.up, Vector3.zero);
+                levelPlane.Raycast(ray, out distance);
 
                 Vector3 point = ray.origin + ray.direction * distance;
 
@@ -574,10 +574,10 @@ namespace aldetor
                 }
             }
 
-            var collidingCollider = GameUtil.GetNextParentComponent<Destructible> (collider.gameObject);
+            var collidingDestructible = GameUtil.GetNextParentComponent<Destructible> (collider.gameObject);
 
-            if (collidingCollider != null && !doNotCollide) {
-                collidingCollider.AddDamage (collidingCollider.MaxHealth + 1, DamageType.Collision, false, DeathContext.PlayerContext);
+            if (collidingDestructible != null && !doNotCollide) {
+                collidingDestructible.AddDamage (collidingDestructible.MaxHealth + 1, DamageType.Collision, false, DeathContext.PlayerContext);
             }
         }
 
@@ -594,8 +594,8 @@ namespace aldetor
                 Debug.LogError("Player Ship needs a Destructible Component.", gameObject);
             }
 
-            destructibleComp.OnDestruction += new OnDestructionDelegate(OnShipDestruction);
-            destructibleComp.OnExplosion += new OnDestructionDelegate(OnShipExplosion);
+            destructibleComp.OnDestruction += OnShipDestruction;
+            destructibleComp.OnExplosion += OnShipExplosion;
 
             destructibleComp.OnDamage += onShipDamage;
             destructibleComp.DamageReceived += onDamageReceived;
@@ -630,8 +630,8 @@ namespace aldetor
         /// </summary>
         private void OnDisable()
         {
-            destructibleComp.OnDestruction -= new OnDestructionDelegate(OnShipDestruction);
-            destructibleComp.OnExplosion -= new OnDestructionDelegate(OnShipExplosion);
+            destructibleComp.OnDestruction -= OnShipDestruction;
+            destructibleComp.OnExplosion -= OnShipExplosion;
             destructibleComp.OnDamage -= onShipDamage;
             destructibleComp.DamageReceived -= onDamageReceived;
         }
@@ -649,7 +649,7 @@ namespace aldetor
         /// <summary>
         /// Activates the shield.
         /// </summary>
-        public void ActivateShield(PlayerShieldType _type, float _amount)
+        public void ActivateShield(PlayerShieldType _type, float _duration)
         {
             if (ShieldPrefab)
             {
@@ -658,7 +658,7 @@ namespace aldetor
                 shieldObj.transform.SetParent(transform, false);
 
                 attachedShield = shieldObj.GetComponent<PlayerShield>();
-                attachedShield.Configure(_type, _amount);
+                attachedShield.Configure(_type, _duration);
                 attachedShield.AttachToShip(this);
 
                 // register for deactivation

@@ -40,10 +40,10 @@ namespace aldetor
 			}
 		}
 
-	    private void OnWeaponStateChanged(int _idx)
+	    private void OnWeaponStateChanged(int _weaponState)
 		{
 
-		    int evolutionStage = _idx;
+		    int evolutionStage = _weaponState;
 			 
 
                 for (int i = 0; i < WeaponSegments.Length; ++i)

@@ -58,7 +58,7 @@ namespace aldetor
         public UniqueId OnHitParticleSystem;
 
         private float lifeTime = 2.0f;
-        private float enabledTimestamp = 2.0f;
+        private float remainingLifeTime = 2.0f;
         private float damage = 1.0f;
         private bool onHitParticlesEnabled = true;
         private DeathContext deathContext;
@@ -108,7 +108,7 @@ namespace aldetor
         void Start()
         {
             myTransform = transform;
-            enabledTimestamp = lifeTime;
+            remainingLifeTime = lifeTime;
         }
 
         public void SetTimeScaleUnconstrained(bool _val)
@@ -185,8 +185,8 @@ namespace aldetor
                 rigidbody.position += rigidbody.rotation * Vector3.forward * speed * dt;
             }
             
-            enabledTimestamp -= dt;
-            if (enabledTimestamp < 0.0f || GameUtil.IsOutOfScreenDestroyable(mainCamera, transform.position))
+            remainingLifeTime -= dt;
+            if (remainingLifeTime < 0.0f || GameUtil.IsOutOfScreenDestroyable(mainCamera, transform.position))
             {
                 if (childAnimations != null)
                 {
@@ -204,7 +204,7 @@ namespace aldetor
         {
             isActive = true;
 
-            enabledTimestamp = lifeTime;
+            remainingLifeTime = lifeTime;
             seekPlayer = false;
             elapsedTime = 0.0f;
 

@@ -9,7 +9,7 @@ public class RandomExplosions : MonoBehaviour
     public float MinFrequency = 0.5f;
     public float MaxFrequency = 1.0f;
     public List<GameSpeedParticles> explosions;
-    private float timeElapsed;
+    private float timeToNextExplosion;
 
 	// Use this for initialization
 	void Start ()
@@ -26,11 +26,11 @@ public class RandomExplosions : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-        timeElapsed -= Time.deltaTime*TimeManager.TimeScale;
+        timeToNextExplosion -= Time.deltaTime*TimeManager.TimeScale;
 
-        if (timeElapsed < 0.0f)
+        if (timeToNextExplosion < 0.0f)
         {
-            timeElapsed += UnityEngine.Random.Range(MinFrequency, MaxFrequency);
+            timeToNextExplosion += UnityEngine.Random.Range(MinFrequency, MaxFrequency);
             int idx = UnityEngine.Random.Range(0, explosions.Count);
             var expl = explosions[idx];
             expl.gameObject.SetActive(true);

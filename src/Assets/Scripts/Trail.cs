@@ -66,9 +66,9 @@ namespace aldetor
 
         public void AddPosition(Vector3 _position)
         {
-            float sqrDist = (lastSavedPosition - _position).magnitude;
+            float distance = (lastSavedPosition - _position).magnitude;
 
-            if ( (trail.Count==0) || (sqrDist >= 0.3f) )
+            if ( (trail.Count==0) || (distance >= 0.3f) )
             {
                 trail.Enqueue( new PointWithTime() { point = _position, time = elapsedTime });
                 lastSavedPosition = _position;

@@ -120,7 +120,7 @@ namespace aldetor
             destructibleObj = contextObject.GetComponent<Destructible>();
             if (destructibleObj)
             {
-                EnemyManager.Instance.AddEnemey(destructibleObj);
+                EnemyManager.Instance.AddEnemy(destructibleObj);
             }
             if (dropWeaponPowerup)
             {

@@ -55,13 +55,13 @@ namespace aldetor
         #endregion
         #region MonoBehaviours
 
-        private void fetchParalaxMaterials()
+        private void fetchParallaxMaterials()
         {
             var matManager = aldetor.MaterialManager.Instance;
-            var paralaxPlanes = GameObject.FindGameObjectsWithTag("ParallaxPlane");
-            for(int i = 0;i < paralaxPlanes.Length;++i)
+            var parallaxPlanes = GameObject.FindGameObjectsWithTag("ParallaxPlane");
+            for(int i = 0;i < parallaxPlanes.Length;++i)
             {
-                var renderers = paralaxPlanes[i].GetComponents<MeshRenderer>();
+                var renderers = parallaxPlanes[i].GetComponents<MeshRenderer>();
                 for (int j = 0; j < renderers.Length; ++j)
                 {
                     int idx = matManager.RegisterParallaxMaterial(renderers[j].sharedMaterial);
@@ -78,7 +78,7 @@ namespace aldetor
 
         void Start()
         {
-            fetchParalaxMaterials();
+            fetchParallaxMaterials();
 			environmentObjects = FindObjectsOfType<aldetor.Environment>();
             var mainCanvas = FindObjectOfType<Canvas>();
 			pauseButton.Clicked += OnPauseButtonClicked;

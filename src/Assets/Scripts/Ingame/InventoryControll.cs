@@ -87,8 +87,8 @@ namespace aldetor
             for(int i = 0;i < abilities.Count;++i)
             {
                 var ability = abilities[i];
-                int index = 0;
-                inventorySlots[i].Init(abilities[i], index);
+                int amount = 0;
+                inventorySlots[i].Init(abilities[i], amount);
                 inventorySlots[i].SetPayload(ability.id);
                 inventorySlots[i].SetClickCallback(()=>
                 {

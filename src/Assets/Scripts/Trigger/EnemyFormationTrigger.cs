@@ -85,7 +85,7 @@ namespace aldetor
 						Enemy enemy = enemyObj.GetComponent<Enemy>();
 						enemy.SetLevel(baseLevel, LevelManager.Instance.Category);
 
-						EnemyManager.Instance.AddEnemey(dest);
+						EnemyManager.Instance.AddEnemy(dest);
 						dest.OnDestruction += CleanupEnemy;
 
 						LevelHelperList helpers = path.path.GetComponent<LevelHelperList>();

@@ -239,8 +239,8 @@ namespace aldetor
 			{
 				PlayerShip ps = LevelManager.Instance.Player;
 				Vector3 dir = ps.transform.position - pos;
-				Quaternion rot2 = Quaternion.FromToRotation(Vector3.forward, dir);
-				projectile.transform.rotation = Quaternion.RotateTowards(projectile.transform.rotation, rot2, this.MaxTargetAngle);
+				Quaternion toPlayerRotation = Quaternion.FromToRotation(Vector3.forward, dir);
+				projectile.transform.rotation = Quaternion.RotateTowards(projectile.transform.rotation, toPlayerRotation, this.MaxTargetAngle);
 			}
 
 			Quaternion rotation = Quaternion.Euler(0, _rotY, 0);
@@ -287,14 +287,14 @@ namespace aldetor
 			}
 			else
 			{   // else we just fire it forward
-				List<Vector3> path2 = new List<Vector3>();
+				List<Vector3> path = new List<Vector3>();
 				Vector3 startPoint = gameObject.transform.position;
 
-				path2.Add(startPoint);
+				path.Add(startPoint);
 				Vector3 forwardPoint = this.transform.position + (this.transform.rotation * Vector3.forward);
 
-				path2.Add(forwardPoint);
-				projectileComp.SetStartPath(path2);
+				path.Add(forwardPoint);
+				projectileComp.SetStartPath(path);
 			}
 
 			// if bullet should get curved in air we make it seek player here

@@ -76,25 +76,25 @@ namespace aldetor
         private IGameCondition deserialize_internal(SerializableData _data)
         {
             _data.ResetReader();
-            GameConditionType intType = (GameConditionType)_data.ReadInt();
+            GameConditionType conditionType = (GameConditionType)_data.ReadInt();
             IGameCondition gameCondition = null;
-            if (intType == GameConditionType.TechLevel)
+            if (conditionType == GameConditionType.TechLevel)
             {
                 gameCondition = new TechLevelCondition();
             }
-            if (intType == GameConditionType.PlayedMissions)
+            if (conditionType == GameConditionType.PlayedMissions)
             {
                 gameCondition = new PlayedMissionsCondition();
             }
-            if (intType == GameConditionType.KilledEnemies)
+            if (conditionType == GameConditionType.KilledEnemies)
             {
                 gameCondition = new KilledEnemiesCondition();
             }
-            if (intType == GameConditionType.CollectedCredits)
+            if (conditionType == GameConditionType.CollectedCredits)
             {
                 gameCondition = new CollectedCreditsCondition();
             }
-            if (intType == GameConditionType.MissionCompleted)
+            if (conditionType == GameConditionType.MissionCompleted)
             {
                 gameCondition = new MissionCompletedCondition();
             }
@@ -112,25 +112,25 @@ namespace aldetor
             {
                 SerializableData sd = this.serializedConditions[i];
                 sd.ResetReader();
-                GameConditionType intType = (GameConditionType)sd.ReadInt();
+                GameConditionType conditionType = (GameConditionType)sd.ReadInt();
                 IGameCondition gameCondition = null;
-                if (intType == GameConditionType.TechLevel)
+                if (conditionType == GameConditionType.TechLevel)
                 {
                     gameCondition = new TechLevelCondition();
                 }
-                if (intType == GameConditionType.PlayedMissions)
+                if (conditionType == GameConditionType.PlayedMissions)
                 {
                     gameCondition = new PlayedMissionsCondition();
                 }
-                if (intType == GameConditionType.KilledEnemies)
+                if (conditionType == GameConditionType.KilledEnemies)
                 {
                     gameCondition = new KilledEnemiesCondition();
                 }
-                if (intType == GameConditionType.CollectedCredits)
+                if (conditionType == GameConditionType.CollectedCredits)
                 {
                     gameCondition = new CollectedCreditsCondition();
                 }
-                if (intType == GameConditionType.MissionCompleted)
+                if (conditionType == GameConditionType.MissionCompleted)
                 {
                     gameCondition = new MissionCompletedCondition();
                 }

@@ -31,12 +31,12 @@ namespace aldetor
 
         public static GameObject GetManagedObjectById(string _id, Vector3 _position, Quaternion _rotation)
         {
-            return Instance.GetObject2(_id, _position, _rotation);
+            return Instance.GetObject(_id, _position, _rotation);
         }
 
         public static void ReleaseManagedObject(GameObject _object)
         {
-            Instance.ReleaseObject2(_object);
+            Instance.ReleaseObject(_object);
         }
 
         public static void PoolObjects(GameObject _object)
@@ -112,7 +112,7 @@ namespace aldetor
             }
         }
 
-        public GameObject GetObject2(string _objectId, Vector3 _position, Quaternion _rotation)
+        public GameObject GetObject(string _objectId, Vector3 _position, Quaternion _rotation)
         {
             if (!pools.ContainsKey(_objectId))
             {
@@ -124,18 +124,18 @@ namespace aldetor
             return obj;
         }
 
-        public void ReleaseObject2(GameObject _obj)
+        public void ReleaseObject(GameObject _obj)
         {
-            UniqueId obj = _obj.GetComponent<UniqueId>();
-            if (obj)
+            UniqueId uniqueId = _obj.GetComponent<UniqueId>();
+            if (uniqueId)
             {
-                string _objectId = obj.ID;
-                if (!pools.ContainsKey(_objectId))
+                string objectId = uniqueId.ID;
+                if (!pools.ContainsKey(objectId))
                 {
-                    Debug.LogError("Unknown ObjectId: " + _objectId + "! Please check your ObjectPool Configuration.");
+                    Debug.LogError("Unknown ObjectId: " + objectId + "! Please check your ObjectPool Configuration.");
                     return;
                 }
-                pools[_objectId].ReleaseObject(_obj);
+                pools[objectId].ReleaseObject(_obj);
             }
             else
             {
