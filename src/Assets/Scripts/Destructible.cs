@@ -401,14 +401,12 @@ namespace aldetor
 
         public List<PrefetchInfo> GetPrefetchObjects()
         {
-            List<PrefetchInfo> infos = new List<PrefetchInfo>(1){
+            return new List<PrefetchInfo>(1){
                 new PrefetchInfo() { 
                     Prefab = ExplosionPrefab.GetExplosion(QualityManager.Instance.ExplosionQuality), 
                     Count = 1
                 }
             };
-               
-            return infos;
         }
     }
 }

@@ -51,15 +51,14 @@ namespace aldetor
                 }
             }
 
-            Mesh newExtrudedMesh = extrudeMesh(meshFilter.sharedMesh);
-            return newExtrudedMesh;
+            return extrudeMesh(meshFilter.sharedMesh);
         }
 
         private Mesh extrudeMesh(Mesh _mesh)
         {
             Dictionary<Vector3, List<Vector3>> vertexMap = new Dictionary<Vector3, List<Vector3>>();
 
-            Mesh mesh = Object.Instantiate(_mesh) as Mesh;
+            Mesh mesh = Object.Instantiate(_mesh);
             Vector3[] verts = mesh.vertices;
             Vector3[] normals = mesh.normals;
             for (int i = 0; i < verts.Length; i++)

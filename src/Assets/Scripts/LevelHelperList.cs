@@ -14,10 +14,7 @@ namespace aldetor
             for (int i = 0; i < HelperList.Count; i++)
             {
                 LevelHelper helper = HelperList[i];
-                LevelHelper newHelper = new LevelHelper { Name = helper.Name, Position = transform.position + helper.Position - _referenced, Rotation = helper.Rotation };
-
-
-                returnList.Add(newHelper);
+                returnList.Add(new LevelHelper { Name = helper.Name, Position = transform.position + helper.Position - _referenced, Rotation = helper.Rotation });
             }
 
             return returnList;

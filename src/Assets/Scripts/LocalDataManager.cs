@@ -119,8 +119,7 @@ namespace aldetor
 		public int GetHelpInfoShownCount(int _idx)
 		{
 			if (PlayerPrefs.HasKey ("INFO_SCREEN_IDX" + _idx)) {
-				int val = PlayerPrefs.GetInt ("INFO_SCREEN_IDX" + _idx);
-				return val;
+				return PlayerPrefs.GetInt ("INFO_SCREEN_IDX" + _idx);
 			}
 			return 0;
 		}

@@ -115,11 +115,9 @@ namespace aldetor
         
         public List<PrefetchInfo> GetPrefetchObjects()
         {
-            List<PrefetchInfo> result = new List<PrefetchInfo>() {
+            return new List<PrefetchInfo>() {
                 new PrefetchInfo() { Prefab = this.Projectile, Count = 2 }
             };
-
-            return result;
         }
 
         public void ActivateWeapon(bool _withoutAnimation = false)

@@ -333,11 +333,9 @@ namespace aldetor {
 
         public List<PrefetchInfo> GetPrefetchObjects()
         {
-            List<PrefetchInfo> result = new List<PrefetchInfo>() {
+            return new List<PrefetchInfo>() {
                 new PrefetchInfo() { Prefab = this.MissileTrail, Count = 1 }
             };
-
-            return result;
         }
     }
 }

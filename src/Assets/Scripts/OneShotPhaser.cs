@@ -22,11 +22,9 @@ namespace aldetor
         
         public List<PrefetchInfo> GetPrefetchObjects()
         {
-            List<PrefetchInfo> result = new List<PrefetchInfo>() {
+            return new List<PrefetchInfo>() {
                 new PrefetchInfo() { Prefab = this.ProjectilePrefab, Count = 1 }
             };
-
-            return result;
         }
     }
 }

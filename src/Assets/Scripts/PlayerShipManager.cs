@@ -132,8 +132,7 @@ namespace aldetor
 		{
 			for (int i = 0; i < playerShips.Length; i++) {
 				if (playerShips[i].id.Equals(_id))  {
-					GameObject newObject = (GameObject) GameObject.Instantiate (playerShips [i].GameShip.gameObject, Vector3.zero, Quaternion.identity);
-					return newObject;
+					return (GameObject) GameObject.Instantiate (playerShips [i].GameShip.gameObject, Vector3.zero, Quaternion.identity);
 				}
 			}
 			return null;

@@ -49,8 +49,7 @@ namespace aldetor
 
     public SerializableCommand Serialize()
     {
-      SerializableCommand result = new SerializableCommand{ type = CommandType.ActivateBossCmd};
-      return result;
+      return new SerializableCommand{ type = CommandType.ActivateBossCmd};
     }
 
     public void Deserialize(SerializableCommand _data)
@@ -60,8 +59,7 @@ namespace aldetor
 
     public ICommand Clone()
     {
-      ActivateBossCmd cmd = new ActivateBossCmd();
-      return cmd;
+      return new ActivateBossCmd();
     }
 
   }

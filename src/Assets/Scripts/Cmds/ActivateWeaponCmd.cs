@@ -44,8 +44,7 @@ namespace aldetor
 
     public SerializableCommand Serialize()
     {
-      SerializableCommand result = new SerializableCommand{ type = CommandType.ActivateWeaponCmd};
-      return result;
+      return new SerializableCommand{ type = CommandType.ActivateWeaponCmd};
     }
 
     public void Deserialize(SerializableCommand _data)

@@ -117,8 +117,7 @@ namespace aldetor
 
 		public List<PrefetchInfo> GetPrefetchObjects()
 		{
-			List<PrefetchInfo> infos = new List<PrefetchInfo>() { new PrefetchInfo() { Prefab = this.Projectile, Count = 2 *ProjectileCount }};
-			return infos;
+			return new List<PrefetchInfo>() { new PrefetchInfo() { Prefab = this.Projectile, Count = 2 *ProjectileCount }};
 		}
 
 		public void SetLevel(int _level)

@@ -184,8 +184,7 @@ namespace aldetor
 
             if (blackPanelEasing != null)
             {
-                float td = Time.deltaTime ;
-                blackPanelEasing.Increase(td);
+                blackPanelEasing.Increase(Time.deltaTime);
 
                 BlackPanel.alpha = blackPanelEasing.Current;
                 if (blackPanelEasing.EndReached)

@@ -61,9 +61,7 @@ namespace aldetor
 
         public void FadeTo(float _val, float _time, aldetor.util.SplineEasing _easing)
         {
-            float val = powerupCanvasGroup.alpha;
-
-            fadeEasing = new aldetor.util.ValueEasing(val, _val, _time, _easing);
+            fadeEasing = new aldetor.util.ValueEasing(powerupCanvasGroup.alpha, _val, _time, _easing);
         }
 
         public void SpawnDamageTxt(GameObject _obj, float _damage)

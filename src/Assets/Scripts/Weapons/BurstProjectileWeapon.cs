@@ -431,8 +431,7 @@ namespace aldetor
 
 		public List<PrefetchInfo> GetPrefetchObjects()
 		{
-			List<PrefetchInfo> infos = new List<PrefetchInfo>() { new PrefetchInfo() { Prefab = this.Projectile, Count = 128 } };
-			return infos;
+			return new List<PrefetchInfo>() { new PrefetchInfo() { Prefab = this.Projectile, Count = 128 } };
 		}
 
 		public void ActivateWeapon(bool _withoutAnimation = false)

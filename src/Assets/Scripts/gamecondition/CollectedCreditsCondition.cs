@@ -10,8 +10,7 @@ namespace aldetor
 
         public bool Evaluate()
         {
-            long val = StatisticsManager.Instance.CollectedCredits;
-            return comparator.eval(val, Value);
+            return comparator.eval(StatisticsManager.Instance.CollectedCredits, Value);
         }
 
         public SerializableData Serialize()

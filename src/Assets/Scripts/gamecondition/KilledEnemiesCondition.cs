@@ -10,8 +10,7 @@ namespace aldetor
 
         public bool Evaluate()
         {
-            long val = StatisticsManager.Instance.KilledEnemies;
-            return comparator.eval(val, Value);
+            return comparator.eval(StatisticsManager.Instance.KilledEnemies, Value);
         }
 
         public SerializableData Serialize()

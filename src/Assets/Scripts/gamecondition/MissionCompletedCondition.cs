@@ -11,9 +11,7 @@ namespace aldetor
 
         public bool Evaluate()
         {
-            bool val = MissionManager.Instance.HasCompletedMission(Mission.id, Category);
-
-            return comparator.eval(val);
+            return comparator.eval(MissionManager.Instance.HasCompletedMission(Mission.id, Category));
         }
 
         public SerializableData Serialize()

@@ -11,9 +11,7 @@ namespace aldetor
 
         public bool Evaluate()
         {
-            int val = MissionManager.Instance.GetPlayCount();
-
-            return comparator.eval(val, Value);
+            return comparator.eval(MissionManager.Instance.GetPlayCount(), Value);
         }
 
         public SerializableData Serialize()

@@ -120,8 +120,7 @@ namespace aldetor
                 return null;
             }
 
-            GameObject obj = pools[_objectId].GetObject(_position, _rotation);
-            return obj;
+            return pools[_objectId].GetObject(_position, _rotation);
         }
 
         public void ReleaseObject(GameObject _obj)
