@@ -132,7 +132,7 @@ namespace aldetor
                     ResumeFromPause();
                     ScreenController.Instance.PopOverlay();
                 };
-                timeManager.SetTimeScale(0f);
+                timeManager.SetTimeScale(TimeManager.PauseSpeed);
                 touchController.IgnoreTouches();
                 ScreenController.Instance.PushOverlay(PauseMenu,config);
             }
