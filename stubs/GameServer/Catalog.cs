@@ -9,7 +9,7 @@ namespace GameServer
 	public static class Catalog
 	{
 		// the numbers of RewardType.Currency and .Ability, and the counts of MissionCategory and MissionQuestType values, as the client sends them
-		public const int Currency = 0, AbilityReward = 1;
+		public const int CurrencyReward = 0, AbilityReward = 1;
 		public const int Categories = 4, Quests = 4;
 
 		public const string Ship = "falcon";
@@ -44,9 +44,9 @@ namespace GameServer
 			int amount = _category < 2 ? 1 : 2;
 			switch (_quest)
 			{
-				case 0: return new Reward(Currency, 25 * (_category + 1), "");
+				case 0: return new Reward(CurrencyReward, 25 * (_category + 1), "");
 				case 1: return new Reward(AbilityReward, amount, Heal);
-				case 2: return new Reward(Currency, 50 * (_category + 1), "");
+				case 2: return new Reward(CurrencyReward, 50 * (_category + 1), "");
 				default: return new Reward(AbilityReward, amount, "ability_bomb");
 			}
 		}

@@ -46,17 +46,17 @@ namespace GameServer
 			void Add(string _method, string _pattern, bool _session, Func<Request, List<JObject>> _handler) =>
 				routes.Add((_method, _pattern.Split('/'), _session, _handler));
 
-			Add("GET", "version", false, r => L(User.Msg("serverVersion", new { version = ServerVersion })));
+			Add("GET", "version", false, r => Reply(User.Msg("serverVersion", new { version = ServerVersion })));
 			Add("POST", "register", false, Register);
 			Add("POST", "user/*/login", false, Login);
 			Add("GET", "user/*/info", false, r =>
 			{
 				var user = KnownUser(r.Args[0]);
 				user.Settle(r.Now);
-				return L(user.UserInfo());
+				return Reply(user.UserInfo());
 			});
-			Add("GET", "balancing", true, r => L(ShipBalancing(), MissionBalancing(), GenericBalancing()));
-			Add("GET", "user/*", true, r => L(r.User.AchievementsMsg(), r.User.Wallet(), r.User.Hangar(), r.User.InventoryMsg(), r.User.MissionsMsg(),
+			Add("GET", "balancing", true, r => Reply(ShipBalancing(), MissionBalancing(), GenericBalancing()));
+			Add("GET", "user/*", true, r => Reply(r.User.AchievementsMsg(), r.User.Wallet(), r.User.Hangar(), r.User.InventoryMsg(), r.User.MissionsMsg(),
 				r.User.TutorialState(), r.User.Advertisments(), r.User.UserData(), r.User.Modifier(), r.User.Statistics()));
 			Add("POST", "user/*/hangar/*/tech/*/upgrade", true, r => Step(r, Catalog.Techs, false));
 			Add("POST", "user/*/hangar/*/tech/*/fastForward", true, r => Step(r, Catalog.Techs, true));
@@ -72,11 +72,11 @@ namespace GameServer
 			Add("POST", "user/*/mission/*/start", true, StartMission);
 			Add("POST", "user/*/mission/*/complete", true, CompleteMission);
 			Add("POST", "user/*/mission/*/abort", true, AbortMission);
-			Add("POST", "user/*/tutorial/state/*/set", true, r => { r.User.Tutorial[r.Args[1]] = r.Str("value"); return L(r.User.TutorialState()); });
+			Add("POST", "user/*/tutorial/state/*/set", true, r => { r.User.Tutorial[r.Args[1]] = r.Str("value"); return Reply(r.User.TutorialState()); });
 			Add("POST", "user/*/markRating", true, MarkRating);
-			Add("POST", "tracking/clientEvent", true, r => { r.User.ClientEvents.Add(r.Body); return L(); });
+			Add("POST", "tracking/clientEvent", true, r => { r.User.ClientEvents.Add(r.Body); return Reply(); });
 			Add("POST", "user/*/achievements/*/unlock", true, UnlockAchievement);
-			Add("POST", "telemetry/fps", true, r => L());
+			Add("POST", "telemetry/fps", true, r => Reply());
 			Add("POST", "shop/googleplay/validate", true, Validate);
 		}
 
@@ -129,7 +129,7 @@ namespace GameServer
 			if (route.handler == null)
 			{
 				_status = 404;
-				return L(Error(4));
+				return Reply(Error(4));
 			}
 			int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			try
@@ -139,7 +139,7 @@ namespace GameServer
 				if (route.session)
 				{
 					if (_sid == null || !sessions.TryGetValue(_sid, out var userId) || (_path[0] == "user" && _path[1] != userId))
-						return L(Error(1, true));
+						return Reply(Error(1, true));
 					r.User = users[userId];
 					r.User.Settle(now);
 				}
@@ -151,16 +151,16 @@ namespace GameServer
 			{
 				var e = Error(f.Code);
 				if (f.Code == 7) e["extra"] = UpdateUrl;
-				return L(e);
+				return Reply(e);
 			}
 			catch (Exception e) when (e is JsonException || e is FormatException || e is InvalidCastException || e is OverflowException)
 			{
-				return L(Error(4));
+				return Reply(Error(4));
 			}
 		}
 
 		static JObject ServerTime(int _now) => User.Msg("serverTime", new { time = _now });
-		static List<JObject> L(params JObject[] _messages) => _messages.ToList();
+		static List<JObject> Reply(params JObject[] _messages) => _messages.ToList();
 		static JObject Error(int _code, bool _recoverable = false) => User.Msg("error", new { code = _code, recoverable = _recoverable });
 
 		User KnownUser(string _id) => users.TryGetValue(_id, out var u) ? u : throw new Fail(2);
@@ -171,7 +171,7 @@ namespace GameServer
 		{
 			var user = new User(NewToken().Substring(0, 16), NewToken(), _r.Now);
 			users[user.Id] = user;
-			return L(User.Msg("register", new { userId = user.Id, password = user.Password }));
+			return Reply(User.Msg("register", new { userId = user.Id, password = user.Password }));
 		}
 
 		List<JObject> Login(Request _r)
@@ -181,7 +181,7 @@ namespace GameServer
 			if (user.Password != _r.Str("password")) throw new Fail(2);
 			string sid = NewToken();
 			sessions[sid] = user.Id;
-			return L(User.Msg("session", new { sessionId = sid }), ServerTime(_r.Now));
+			return Reply(User.Msg("session", new { sessionId = sid }), ServerTime(_r.Now));
 		}
 
 		static JObject ShipBalancing()
@@ -258,7 +258,7 @@ namespace GameServer
 				}
 				else u.Complete();
 			}
-			return L(_r.User.Wallet(), _r.User.Ship());
+			return Reply(_r.User.Wallet(), _r.User.Ship());
 		}
 
 		static List<JObject> BuyAbility(Request _r)
@@ -267,7 +267,7 @@ namespace GameServer
 			if (!_r.User.Upgrades[a.Id].Unlocked) throw new Fail(5);
 			Pay(_r.User, a.ItemCost);
 			_r.User.Inventory[a.Id]++;
-			return L(_r.User.Wallet(), _r.User.InventoryMsg());
+			return Reply(_r.User.Wallet(), _r.User.InventoryMsg());
 		}
 
 		static List<JObject> UseAbility(Request _r)
@@ -275,7 +275,7 @@ namespace GameServer
 			var a = Known(_r, Catalog.Abilities);
 			// the tutorial uses items the client granted itself, so an empty stock is not an error
 			if (_r.User.Inventory[a.Id] > 0) _r.User.Inventory[a.Id]--;
-			return L();
+			return Reply();
 		}
 
 		static void AddBatteries(Request _r, int _count)
@@ -289,29 +289,29 @@ namespace GameServer
 			if (_r.User.Batteries >= Catalog.MaxBatteries) throw new Fail(5);
 			Pay(_r.User, Catalog.BatteryCost);
 			AddBatteries(_r, Catalog.MaxBatteries);
-			return L(_r.User.Wallet());
+			return Reply(_r.User.Wallet());
 		}
 
 		static List<JObject> Cheat(Request _r)
 		{
 			if (_r.Int("amount") <= 0) throw new Fail(4);
 			_r.User.Currency += _r.Int("amount");
-			return L(_r.User.Wallet());
+			return Reply(_r.User.Wallet());
 		}
 
 		static List<JObject> FuelAd(Request _r)
 		{
 			if (_r.Bool("viewed")) AddBatteries(_r, Catalog.FuelAdBatteries);
-			return L(_r.User.Wallet());
+			return Reply(_r.User.Wallet());
 		}
 
 		static List<JObject> HangarAd(Request _r)
 		{
 			var user = _r.User;
-			if (!_r.Bool("viewed") || _r.Now < user.NextAd) return L(user.Wallet(), user.Advertisments());
+			if (!_r.Bool("viewed") || _r.Now < user.NextAd) return Reply(user.Wallet(), user.Advertisments());
 			user.Currency += Catalog.AdReward;
 			user.NextAd = _r.Now + Catalog.AdCooldown;
-			return L(User.Msg("reward", new { amount = Catalog.AdReward }), user.Wallet(), user.Advertisments());
+			return Reply(User.Msg("reward", new { amount = Catalog.AdReward }), user.Wallet(), user.Advertisments());
 		}
 
 		static string KnownMission(string _id) => Known(Catalog.Missions.FirstOrDefault(m => m == _id));
@@ -323,7 +323,7 @@ namespace GameServer
 			string id = KnownMission(_r.Str("missionId"));
 			_r.User.SelectedCategory = KnownCategory(_r.Int("categoryId"));
 			_r.User.SelectedMission = id;
-			return L();
+			return Reply();
 		}
 
 		static List<JObject> StartMission(Request _r)
@@ -334,7 +334,7 @@ namespace GameServer
 			if (user.Batteries >= Catalog.MaxBatteries) user.UsageTs = _r.Now;
 			user.Batteries--;
 			user.ActiveMission = id;
-			return L(user.Wallet());
+			return Reply(user.Wallet());
 		}
 
 		static List<JObject> CompleteMission(Request _r)
@@ -356,7 +356,7 @@ namespace GameServer
 			{
 				record.Quests.Add(q);
 				var reward = Catalog.QuestReward(category, q);
-				if (reward.Type == Catalog.Currency) user.Currency += reward.Amount;
+				if (reward.Type == Catalog.CurrencyReward) user.Currency += reward.Amount;
 				if (reward.Type == Catalog.AbilityReward) user.Inventory[reward.ObjectId] += reward.Amount;
 			}
 			record.Score = Math.Max(record.Score, score);
@@ -370,17 +370,17 @@ namespace GameServer
 			user.KilledEnemies += killed;
 			user.CollectedCredits += stars;
 			user.OverallPoints += score;
-			return L(user.Mission(id), user.Wallet(), user.InventoryMsg(), user.Statistics());
+			return Reply(user.Mission(id), user.Wallet(), user.InventoryMsg(), user.Statistics());
 		}
 
 		static List<JObject> AbortMission(Request _r)
 		{
 			string id = KnownMission(_r.Args[1]);
 			int category = KnownCategory(_r.Int("category"));
-			if (_r.User.ActiveMission != id) return L();
+			if (_r.User.ActiveMission != id) return Reply();
 			_r.User.ActiveMission = null;
 			_r.User.Record(id, category).FailCount++;
-			return L(_r.User.Mission(id));
+			return Reply(_r.User.Mission(id));
 		}
 
 		static List<JObject> MarkRating(Request _r)
@@ -388,14 +388,14 @@ namespace GameServer
 			_r.User.RatingAnswered = _r.Bool("answered");
 			_r.User.RatingCount++;
 			_r.User.RatingTs = _r.Now;
-			return L(_r.User.UserData());
+			return Reply(_r.User.UserData());
 		}
 
 		static List<JObject> UnlockAchievement(Request _r)
 		{
 			string id = Known(Catalog.Achievements.FirstOrDefault(a => a == _r.Args[1]));
 			if (!_r.User.Achievements.Contains(id)) _r.User.Achievements.Add(id);
-			return L(_r.User.AchievementsMsg());
+			return Reply(_r.User.AchievementsMsg());
 		}
 
 		/// <summary>
@@ -420,7 +420,7 @@ namespace GameServer
 			}
 			catch (Exception) { }
 			bool ok = product != null && transaction != "" && (!transactions.TryGetValue(transaction, out var owner) || owner == user.Id);
-			var reply = L(User.Msg("shopReply", new { state = ok ? "success" : "invalid", transactionId = transaction }));
+			var reply = Reply(User.Msg("shopReply", new { state = ok ? "success" : "invalid", transactionId = transaction }));
 			if (!ok) return reply;
 			if (!transactions.ContainsKey(transaction))
 			{

@@ -41,11 +41,11 @@ namespace UnityEngine
 			SceneManager.LoadPending();
 		}
 
-		/// <summary>The app goes to the background for _seconds of real time, then comes back: OnApplicationPause(true), then (false), to the active behaviours.</summary>
+		/// <summary>The app goes to the background for seconds of real time, then comes back: OnApplicationPause(true), then (false), to the active behaviours.</summary>
 		public static void Pause(float seconds)
 		{
 			foreach (var b in behaviours.ToArray()) if (b.enabledCalled) b.Send("OnApplicationPause", true);
-			Time.paused += seconds;
+			Time.pausedSeconds += seconds;
 			foreach (var b in behaviours.ToArray()) if (b.enabledCalled) b.Send("OnApplicationPause", false);
 		}
 

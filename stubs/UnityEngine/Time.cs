@@ -6,8 +6,8 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float smoothDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup => time + paused;
-		internal static float paused;
+		public static float realtimeSinceStartup => time + pausedSeconds;
+		internal static float pausedSeconds;
 
 		internal static void Advance(float delta)
 		{
@@ -16,6 +16,6 @@ namespace UnityEngine
 			time += delta;
 		}
 
-		internal static void Reset() => deltaTime = smoothDeltaTime = time = paused = 0f;
+		internal static void Reset() => deltaTime = smoothDeltaTime = time = pausedSeconds = 0f;
 	}
 }

@@ -162,9 +162,9 @@ namespace Aldetor.Tests
 					var unlock = new UpgradeAbilityCommand(user);
 					unlock.SetAbility(ship, ability);
 					Send(unlock);
-					var now = new FastForwardAbilityCommand(user);
-					now.SetAbility(ship, ability);
-					Send(now);
+					var fastForward = new FastForwardAbilityCommand(user);
+					fastForward.SetAbility(ship, ability);
+					Send(fastForward);
 					var buy = new BuyAbilityCommand(user);
 					buy.SetAbility(ship, ability);
 					Send(buy);

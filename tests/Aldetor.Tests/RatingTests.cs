@@ -74,8 +74,8 @@ namespace Aldetor.Tests
 			EnterAfterWin();
 			Input.PressKey(KeyCode.Escape);
 			Until(() => !Shows("[YesButton]") && Events().SequenceEqual(new[] { "question/dismiss" }), "the dismissal");
-			var rating = server.GetUser(user);
-			Assert.True(!rating.RatingAnswered && rating.RatingCount == 1);
+			var serverUser = server.GetUser(user);
+			Assert.True(!serverUser.RatingAnswered && serverUser.RatingCount == 1);
 
 			GameContext.Instance.SetState("LAST_MISSION_WON", true);
 			Assert.False(AsksAgain());

@@ -384,18 +384,18 @@ namespace aldetor
             return (GetUnlockCost(_shipId, _type) <= _currency);
         }
 
-        private bool checkPossibleAbilityUpgrade(string _shipId, string _type, int _currency)
+        private bool checkPossibleAbilityUpgrade(string _shipId, string _abilityId, int _currency)
         {
-            ShipResponseData.ShipResponseAbilityLevelData data = getAbilityUpgradeData(_shipId, _type);
+            ShipResponseData.ShipResponseAbilityLevelData data = getAbilityUpgradeData(_shipId, _abilityId);
             if (data == null || !data.upgradeable)
             {
                 return false;
             }
             if (data.unlocked)
             {
-                return (GetAbilityUpgradeCost(_shipId, _type) <= _currency);
+                return (GetAbilityUpgradeCost(_shipId, _abilityId) <= _currency);
             }
-            return (GetAbilityUnlockCost(_shipId, _type) <= _currency);
+            return (GetAbilityUnlockCost(_shipId, _abilityId) <= _currency);
         }
 
         public bool IsTechUpgradePossible
@@ -528,13 +528,13 @@ namespace aldetor
         public int GetTimeForPendingUpgrades()
         {
             int timeForPendingUpgrades = 0;
-            int serverTime = GameUtil.UnixTime();
+            int now = GameUtil.UnixTime();
             foreach (var kvp in ships)
             {
                 string id = kvp.Value.id;
                 foreach (var shipLevelType in Enum.GetValues(typeof(ShipLevelType)))
                 {
-                    int upgradeWaitTime = GetUpgradeCompletionTime(id, (ShipLevelType)shipLevelType) - serverTime;
+                    int upgradeWaitTime = GetUpgradeCompletionTime(id, (ShipLevelType)shipLevelType) - now;
                     if (upgradeWaitTime > timeForPendingUpgrades)
                     {
                         timeForPendingUpgrades = upgradeWaitTime;

@@ -24,7 +24,7 @@ namespace aldetor
 		public bool ScreenshotMode{
 			get{return screenshotMode;}
 		}
-		public void SetScreenshotmode(bool _val){
+		public void SetScreenshotMode(bool _val){
 			screenshotMode = _val;
 		}
 

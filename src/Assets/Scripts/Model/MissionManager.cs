@@ -246,12 +246,12 @@ namespace aldetor
 			if(_category == MissionCategory.EASY)
 				return true;
 
-			var category = _category - 1;
+			var previousCategory = _category - 1;
 
 			bool succeededEveryQuest = true;
 
 			foreach(MissionQuestType quest in System.Enum.GetValues(typeof(MissionQuestType)))
-				succeededEveryQuest &= HasSucceededQuest(_id, category, quest);
+				succeededEveryQuest &= HasSucceededQuest(_id, previousCategory, quest);
 
 			return succeededEveryQuest;
 		}

@@ -74,9 +74,9 @@ namespace aldetor
 			else 
 				this.state[_key] = _val;
 
-			var setBool = new SetTutorialStateCommand(LocalDataManager.Instance.GetUserId());
-			setBool.SetData(_key, _val);
-			ServerQueue.Instance.QueueCommand(setBool, null);
+			var command = new SetTutorialStateCommand(LocalDataManager.Instance.GetUserId());
+			command.SetData(_key, _val);
+			ServerQueue.Instance.QueueCommand(command, null);
 		}
 
 		public string GetString(string _key)

@@ -192,7 +192,7 @@ namespace aldetor {
 		}
 
 		private void OnScreenshotModeChanged(bool _val) {
-			CheatSettingsManager.Instance.SetScreenshotmode(_val);
+			CheatSettingsManager.Instance.SetScreenshotMode(_val);
 		}
 
 		void updateStatusText() {

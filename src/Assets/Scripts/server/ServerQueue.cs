@@ -270,9 +270,9 @@ namespace aldetor.server
                                 this.waitTime = 0.1f;
                                 this.errorCount = 0;
                                 resend = false;
-                                yield return _workerCtx.StartCoroutine(this.processServerMessage(request.text, queueEntry.callback, (_bool) =>
+                                yield return _workerCtx.StartCoroutine(this.processServerMessage(request.text, queueEntry.callback, (_resend) =>
                                 {
-                                    resend = _bool;
+                                    resend = _resend;
                                 }));
 
                                 //resubmit request bc it failed to be processed server side. 
@@ -314,20 +314,20 @@ namespace aldetor.server
             this.queue.Add(entry);
         }
 
-        private WWW prepareRequest(IServerCommand _entry)
+        private WWW prepareRequest(IServerCommand _command)
         {
-            string url = this.hostUrl + _entry.GetUrl();
+            string url = this.hostUrl + _command.GetUrl();
 
-            if (_entry.requiresSessionId())
+            if (_command.requiresSessionId())
             {
                 url += "?sid=" + sessionId;
             }
 
-            if (_entry.isPost())
+            if (_command.isPost())
             {
                 WWWForm form = new WWWForm();
 
-                string payload = _entry.GetPayload();
+                string payload = _command.GetPayload();
                 if (payload == null)
                 {
                     form.AddField("cold", "fire");

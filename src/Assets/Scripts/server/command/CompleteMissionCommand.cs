@@ -68,9 +68,9 @@ namespace aldetor.server.command{
 	}
 	
 	public void SetQuest(MissionQuestType _type) {
-		int _finalName = (int)_type;
-		if(!payload.quests.Contains(_finalName)) {
-			payload.quests.Add(_finalName);
+		int questId = (int)_type;
+		if(!payload.quests.Contains(questId)) {
+			payload.quests.Add(questId);
 		} 
 	}
 	
