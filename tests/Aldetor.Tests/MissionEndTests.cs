@@ -87,7 +87,7 @@ namespace Aldetor.Tests
 			string damage = points.ReceivedDamage > 0f ? "DamageTaken: Damage taken" : "NoDamageTaken: No damage taken";
 			Until(() => Shows("EarnedCredits: Credits " + credits) && Shows(damage) && Example.Host.Show().Count(l => l.EndsWith("amage taken")) == 1, "the end screen to count up");
 			Assert.True(Shows("Score: Score " + (points.Points + 100)) && Shows("DestroyedBeacons: 0 of 0 beacons")
-				&& Shows("DestroyedEnemies: " + Mathf.FloorToInt((float)points.DestroyedEnemies / 10f * 100) + " destroyed"));
+				&& Shows("DestroyedEnemies: " + Mathf.FloorToInt(points.DestroyedEnemies / 10f * 100) + " destroyed"));
 			Assert.True(Shows("PointsRewardCount: Points +100") && Shows("CreditsRewardCount: Credits +50"), "the quests done: 60 % again for points, beacons for credits");
 			Until(() => Record.WinCount == 1, "the report");
 			Assert.Superset(new System.Collections.Generic.HashSet<int> { 0, 2 }, Record.Quests.ToHashSet());

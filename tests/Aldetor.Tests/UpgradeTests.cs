@@ -83,7 +83,7 @@ namespace Aldetor.Tests
 			Press("LevelButton");
 			ShipLevelScreen screen = null;
 			Until(() => (screen = Object.FindObjectOfType<ShipLevelScreen>()) != null, "the level screen");
-			((NotEnoughCreditsOverlay)screen.NotEnoughCreditsOverlay).FadeTime = 0f; // the overlay then shows at once
+			screen.NotEnoughCreditsOverlay.FadeTime = 0f; // the overlay then shows at once
 			Press("SecondaryWeapon/UpgradeButton");
 			Until(() => Shows("Text: You need 1000 more credits."), "the overlay");
 			Step(1);

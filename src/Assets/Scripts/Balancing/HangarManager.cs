@@ -71,8 +71,7 @@ namespace aldetor
                                 entry.Amount = questReward.amount;
                                 if (questReward.rewardId == RewardType.ABILITY)
                                 {
-                                    ConsumableAbilityConfig ability = AbilityManager.Instance.GetConsumableById(questReward.objectId);
-                                    entry.Ability = ability;
+                                    entry.Ability = AbilityManager.Instance.GetConsumableById(questReward.objectId);
                                 }
                                 config.OverwriteQuestReward(rewards.category, questReward.questId, entry);
                             }

@@ -34,10 +34,8 @@ namespace aldetor
 		{
 			var response = _serverResponse as ModifierResponse;
 			if(response != null) {
-				var localChange = false;
 				
 				if(response.permanent.creditDoubler != this.creditDoubler) {
-					localChange = true;
 					this.creditDoubler = response.permanent.creditDoubler;
 				}
 			}

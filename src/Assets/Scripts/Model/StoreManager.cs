@@ -185,7 +185,7 @@ namespace aldetor
 					var config = GetById(product.definition.id);
 					if(config != null) {
 						var obj = UnityEngine.Object.Instantiate(config.ShopUI.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
-						var entry = (IShopEntry)obj.GetComponent<IShopEntry>();
+						var entry = obj.GetComponent<IShopEntry>();
 						entry.SetProductId (product.definition.id);
 						entry.SetLocalizedPrice (product.metadata.localizedPriceString);
 

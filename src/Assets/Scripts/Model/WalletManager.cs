@@ -55,7 +55,7 @@ namespace aldetor
 		{
 			if(this.batteryData != null && this.batteryData.count < this.batteryData.maxCount) {
 				var usageTS = ServerTimeManager.Instance.ServerToLocalTime(this.batteryData.usageTs);
-				var loadinStep = (float)(GameUtil.UnixTime() - usageTS) / (float)this.batteryData.reloadTime;
+				var loadinStep = (float)(GameUtil.UnixTime() - usageTS) / this.batteryData.reloadTime;
 				var loadedBatteries = Mathf.FloorToInt(Mathf.Max (0f, loadinStep));
 				loadedBatteries = Mathf.Min (loadedBatteries, this.batteryData.maxCount - this.batteryData.count);
 

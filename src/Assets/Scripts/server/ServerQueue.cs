@@ -467,8 +467,7 @@ namespace aldetor.server
 
         public void Login()
         {
-            IServerCommand login = getLoginCmd();
-            Instance.QueueCommand(login);
+            Instance.QueueCommand(getLoginCmd());
         }
 
 

@@ -46,7 +46,7 @@ namespace aldetor.telemetry
 
         private void OnDestroy()
         {
-            this.cmd.SetFPS((float)this.frames / this.time, this.time);
+            this.cmd.SetFPS(this.frames / this.time, this.time);
             ServerQueue.Instance.QueueCommand(this.cmd);
         }
     }

@@ -11,7 +11,7 @@ namespace aldetor.server.response
 
             public long GetLong()
             {
-                long result = (long)this.high;
+                long result = this.high;
                 result <<= 32;
                 result |= (uint)this.low;
 
