@@ -26,7 +26,7 @@ namespace Aldetor.Tests
 			float x = Ship.transform.position.x;
 			Step(30);
 			Assert.True(Ship.FlownPathDistance == 0f && Ship.transform.position.x != x && Bullets(10) == 0, "idles");
-			Assert.Equal(5, WalletManager.Instance.BatteryCount);
+			Assert.Equal(GameServer.Catalog.MaxBatteries, WalletManager.Instance.BatteryCount);
 
 			Input.SetTouch(new Vector2(360f, 300f));
 			Until(() => WalletManager.Instance.BatteryCount == 4, "the fuel to be spent");

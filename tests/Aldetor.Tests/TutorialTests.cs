@@ -38,7 +38,7 @@ namespace Aldetor.Tests
 			Until(() => Shows("[MissionButton]"), "the hangar");
 			Assert.Equal("true", user.Tutorial["Tutorial_Mission_Completed"]);
 			Assert.Equal(new[] { "started", "ambush", "completed" }, user.ClientEvents.Select(e => (string)e["data"]["context"]));
-			Assert.True(user.Missions.Count == 0 && user.Batteries == 5, "the tutorial reports no mission");
+			Assert.True(user.Missions.Count == 0 && user.Batteries == GameServer.Catalog.MaxBatteries, "the tutorial reports no mission");
 
 			Launch(port);
 			SignIn();
