@@ -1,4 +1,4 @@
-// The legacy main menu (UI_JOBS §2.16), reached only as a first scene: "MainMenu" with MainMenu (ship, weapon and mission selection), the level
+// The legacy main menu, reached only as a first scene: "MainMenu" with MainMenu (ship, weapon and mission selection), the level
 // list, GameStateManager, the LoadingCanvas, and a ScreenController whose bottom bar opens the old mission list and the equip-power-ups screen; the ability type configs.
 using System.Collections.Generic;
 using UnityEngine;

@@ -7,7 +7,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The Hangar scene (UI_JOBS §2.1, §2.3, §2.4): ship stats, spinning the ship, the bars, the fuel gate, the reward box, back, quit and resume.</summary>
+	/// <summary>The Hangar scene: ship stats, spinning the ship, the bars, the fuel gate, the reward box, back, quit and resume.</summary>
 	public class HangarTests : ServerTest
 	{
 		[Fact]

@@ -5,7 +5,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The legacy main menu (UI_JOBS §2.16, J71-J76), started in its own first scene; it needs no server. Mission loads are probed.</summary>
+	/// <summary>The legacy main menu, started in its own first scene; it needs no server. Mission loads are probed.</summary>
 	public class MainMenuTests : System.IDisposable
 	{
 		string loaded;

@@ -4,7 +4,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The hangar's guided step (UI_JOBS J57, J58): blocked buttons, story overlays and the highlight.</summary>
+	/// <summary>The hangar's guided step: blocked buttons, story overlays and the highlight.</summary>
 	public class MenuTutorialTests : ServerTest
 	{
 		[Fact]

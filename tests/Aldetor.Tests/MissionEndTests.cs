@@ -7,7 +7,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The end of a mission (GAMEPLAY_JOBS J8, J18–J20, UI_JOBS J67): the ship lost or the boss destroyed part by part and every group done,
+	/// <summary>The end of a mission: the ship lost or the boss destroyed part by part and every group done,
 	/// the quests, the report to the server, the level end screen and the hangar after it.</summary>
 	public class MissionEndTests : ServerTest
 	{

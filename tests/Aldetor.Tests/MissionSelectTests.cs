@@ -6,7 +6,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>Mission select (UI_JOBS §2.9): the sector chain and progress, selecting a sector and a difficulty, the launch.</summary>
+	/// <summary>Mission select: the sector chain and progress, selecting a sector and a difficulty, the launch.</summary>
 	public class MissionSelectTests : ServerTest
 	{
 		/// <summary>Sector 1 won on EASY with every quest and a score: sector 2 and MEDIUM open, sector 3 waits for sector 2.</summary>

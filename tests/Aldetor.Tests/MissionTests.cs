@@ -8,7 +8,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>A mission from the hangar (GAMEPLAY_JOBS J1–J7, J9–J17, J22; UI_JOBS J59–J66): start, flight, waves, weapons, kills, abilities, HUD and pause.</summary>
+	/// <summary>A mission from the hangar: start, flight, waves, weapons, kills, abilities, HUD and pause.</summary>
 	public class MissionTests : ServerTest
 	{
 		static int Count<T>(System.Func<T, bool> _which) where T : Object => Object.FindObjectsOfType<T>().Count(_which);

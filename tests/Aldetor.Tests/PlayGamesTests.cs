@@ -6,7 +6,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The Play Games panel (UI_JOBS J17, J52-J55) and the cloud-save conflict (J56).</summary>
+	/// <summary>The Play Games panel and the cloud-save conflict.</summary>
 	public class PlayGamesTests : ServerTest
 	{
 		[Fact]

@@ -7,7 +7,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The rating prompts after a won mission (UI_JOBS J45-J47) and what the server keeps of the answers.</summary>
+	/// <summary>The rating prompts after a won mission and what the server keeps of the answers.</summary>
 	public class RatingTests : ServerTest
 	{
 		string user;

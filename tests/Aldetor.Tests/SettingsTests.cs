@@ -6,7 +6,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The settings from the hangar's top bar (UI_JOBS J15, J16, J48-J51): volumes, checkboxes, support, cloud save, cheat screen.</summary>
+	/// <summary>The settings from the hangar's top bar: volumes, checkboxes, support, cloud save, cheat screen.</summary>
 	public class SettingsTests : ServerTest
 	{
 		internal static string CloudSave => File.ReadAllText(Path.Combine(Application.persistentDataPath, "SavedGames", "hyperforce_default"));

@@ -6,7 +6,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The shop (UI_JOBS §2.8): the offers, a purchase unpaid and (a test's own switch) paid, the ad for credits.</summary>
+	/// <summary>The shop: the offers, a purchase unpaid and (a test's own switch) paid, the ad for credits.</summary>
 	public class ShopTests : ServerTest
 	{
 		public ShopTests()

@@ -8,7 +8,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The start job (UI_JOBS §1.3): server selection, version check, register or login, sync, Play; and its error paths.</summary>
+	/// <summary>The start: server selection, version check, register or login, sync, Play; and its error paths.</summary>
 	public class StartupTests : System.IDisposable
 	{
 		readonly int port = FreePort();

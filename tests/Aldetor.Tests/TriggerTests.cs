@@ -7,7 +7,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The trigger level (GAMEPLAY_JOBS J7, UI_JOBS J69): the last sector's scene (sector 3), scripted with trigger volumes that the ship flies into.</summary>
+	/// <summary>The trigger level: the last sector's scene (sector 3), scripted with trigger volumes that the ship flies into.</summary>
 	public class TriggerTests : ServerTest
 	{
 		static Enemy[] Active(string _name) => Object.FindObjectsOfType<Enemy>().Where(e => e.name == _name && e.gameObject.activeInHierarchy).ToArray();

@@ -6,7 +6,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The tutorial mission (GAMEPLAY_JOBS J21, UI_JOBS J68): a new pilot's first Play, its lessons, the ambush, the rescue story, and
+	/// <summary>The tutorial mission: a new pilot's first Play, its lessons, the ambush, the rescue story, and
 	/// the state that sends the next start's Play straight to the hangar.</summary>
 	public class TutorialTests : ServerTest
 	{

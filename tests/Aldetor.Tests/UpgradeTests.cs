@@ -8,7 +8,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>Tech upgrades, abilities and the not-enough-credits overlay (UI_JOBS §2.5-§2.7), from the hangar.</summary>
+	/// <summary>Tech upgrades, abilities and the not-enough-credits overlay, from the hangar.</summary>
 	public class UpgradeTests : ServerTest
 	{
 		static void Cheat(string _user, int _credits) => Send(new CheatCurrencyCommand(_user, _credits));
