@@ -8,7 +8,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>A mission from the hangar (GAMEPLAY_JOBS J1–J7, J9–J17, J22; UI_JOBS J59–J66): start, flight, waves, weapons, kills, abilities, HUD and pause.</summary>
+	/// <summary>A mission from the hangar: start, flight, waves, weapons, kills, abilities, HUD and pause.</summary>
 	public class MissionTests : ServerTest
 	{
 		static int Count<T>(System.Func<T, bool> _which) where T : Object => Object.FindObjectsOfType<T>().Count(_which);
@@ -26,7 +26,7 @@ namespace Aldetor.Tests
 			float x = Ship.transform.position.x;
 			Step(30);
 			Assert.True(Ship.FlownPathDistance == 0f && Ship.transform.position.x != x && Bullets(10) == 0, "idles");
-			Assert.Equal(5, WalletManager.Instance.BatteryCount);
+			Assert.Equal(GameServer.Catalog.MaxBatteries, WalletManager.Instance.BatteryCount);
 
 			Input.SetTouch(new Vector2(360f, 300f));
 			Until(() => WalletManager.Instance.BatteryCount == 4, "the fuel to be spent");
@@ -162,9 +162,9 @@ namespace Aldetor.Tests
 					var unlock = new UpgradeAbilityCommand(user);
 					unlock.SetAbility(ship, ability);
 					Send(unlock);
-					var now = new FastForwardAbilityCommand(user);
-					now.SetAbility(ship, ability);
-					Send(now);
+					var fastForward = new FastForwardAbilityCommand(user);
+					fastForward.SetAbility(ship, ability);
+					Send(fastForward);
 					var buy = new BuyAbilityCommand(user);
 					buy.SetAbility(ship, ability);
 					Send(buy);

@@ -7,7 +7,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The rating prompts after a won mission (UI_JOBS J45-J47) and what the server keeps of the answers.</summary>
+	/// <summary>The rating prompts after a won mission and what the server keeps of the answers.</summary>
 	public class RatingTests : ServerTest
 	{
 		string user;
@@ -74,8 +74,8 @@ namespace Aldetor.Tests
 			EnterAfterWin();
 			Input.PressKey(KeyCode.Escape);
 			Until(() => !Shows("[YesButton]") && Events().SequenceEqual(new[] { "question/dismiss" }), "the dismissal");
-			var rating = server.GetUser(user);
-			Assert.True(!rating.RatingAnswered && rating.RatingCount == 1);
+			var serverUser = server.GetUser(user);
+			Assert.True(!serverUser.RatingAnswered && serverUser.RatingCount == 1);
 
 			GameContext.Instance.SetState("LAST_MISSION_WON", true);
 			Assert.False(AsksAgain());

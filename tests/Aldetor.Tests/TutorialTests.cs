@@ -6,7 +6,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>The tutorial mission (GAMEPLAY_JOBS J21, UI_JOBS J68): a new pilot's first Play, its lessons, the ambush, the rescue story, and
+	/// <summary>The tutorial mission: a new pilot's first Play, its lessons, the ambush, the rescue story, and
 	/// the state that sends the next start's Play straight to the hangar.</summary>
 	public class TutorialTests : ServerTest
 	{
@@ -38,7 +38,7 @@ namespace Aldetor.Tests
 			Until(() => Shows("[MissionButton]"), "the hangar");
 			Assert.Equal("true", user.Tutorial["Tutorial_Mission_Completed"]);
 			Assert.Equal(new[] { "started", "ambush", "completed" }, user.ClientEvents.Select(e => (string)e["data"]["context"]));
-			Assert.True(user.Missions.Count == 0 && user.Batteries == 5, "the tutorial reports no mission");
+			Assert.True(user.Missions.Count == 0 && user.Batteries == GameServer.Catalog.MaxBatteries, "the tutorial reports no mission");
 
 			Launch(port);
 			SignIn();

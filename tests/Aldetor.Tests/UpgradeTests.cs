@@ -8,7 +8,7 @@ using static Aldetor.Tests.TestHost;
 
 namespace Aldetor.Tests
 {
-	/// <summary>Tech upgrades, abilities and the not-enough-credits overlay (UI_JOBS §2.5-§2.7), from the hangar.</summary>
+	/// <summary>Tech upgrades, abilities and the not-enough-credits overlay, from the hangar.</summary>
 	public class UpgradeTests : ServerTest
 	{
 		static void Cheat(string _user, int _credits) => Send(new CheatCurrencyCommand(_user, _credits));
@@ -83,7 +83,7 @@ namespace Aldetor.Tests
 			Press("LevelButton");
 			ShipLevelScreen screen = null;
 			Until(() => (screen = Object.FindObjectOfType<ShipLevelScreen>()) != null, "the level screen");
-			((NotEnoughCreditsOverlay)screen.NotEnoughCreditsOverlay).FadeTime = 0f; // the overlay then shows at once
+			screen.NotEnoughCreditsOverlay.FadeTime = 0f; // the overlay then shows at once
 			Press("SecondaryWeapon/UpgradeButton");
 			Until(() => Shows("Text: You need 1000 more credits."), "the overlay");
 			Step(1);
