@@ -19,19 +19,19 @@ namespace aldetor {
 	
 	public DeviceInformation DeviceInfo {
 		get {
-			DeviceInformation _info = new DeviceInformation();
-			_info.platform = UnityEngine.Application.platform.ToString();
-			_info.name = UnityEngine.SystemInfo.deviceModel;
-			_info.gfxName = UnityEngine.SystemInfo.graphicsDeviceName;
-			_info.os = UnityEngine.SystemInfo.operatingSystem;
-			_info.year = GetDeviceYear();
-			_info.resX = (int) originalResolution.x;
-			_info.resY = (int) originalResolution.y;
-			_info.profile = "<unknown>";
+			DeviceInformation info = new DeviceInformation();
+			info.platform = UnityEngine.Application.platform.ToString();
+			info.name = UnityEngine.SystemInfo.deviceModel;
+			info.gfxName = UnityEngine.SystemInfo.graphicsDeviceName;
+			info.os = UnityEngine.SystemInfo.operatingSystem;
+			info.year = GetDeviceYear();
+			info.resX = (int) originalResolution.x;
+			info.resY = (int) originalResolution.y;
+			info.profile = "<unknown>";
 			if(currentConfig != null) {
-				_info.profile = currentConfig.name;
+				info.profile = currentConfig.name;
 			}
-			return _info;
+			return info;
 		}
 	}
 

@@ -37,19 +37,19 @@ namespace aldetor {
 	
 	public void AttachWeaponToShip(PlayerShip _ship, WeaponType _weaponType, PlayerWeaponConfig _weaponConfig) {
 		PooledObjectManager.PoolObjects(_weaponConfig.Weapon);
-		GameObject instance = null;
-		instance = (GameObject)GameObject.Instantiate(_weaponConfig.Weapon, Vector3.zero, Quaternion.identity);
-		instance.OnAllComponents<IWeapon>(true, delegate(IWeapon _wpn) {
+		GameObject weaponObject = null;
+		weaponObject = (GameObject)GameObject.Instantiate(_weaponConfig.Weapon, Vector3.zero, Quaternion.identity);
+		weaponObject.OnAllComponents<IWeapon>(true, delegate(IWeapon _wpn) {
 			_wpn.SetPlayerWeaponConfig(_weaponConfig);
 			_wpn.SetWeaponType(_weaponType);
 			_wpn.ActivateWeapon(false);
 			_wpn.SetTimeScaleUnconstrained(true);
 		});
-		instance.transform.SetParent(_ship.transform, false);
+		weaponObject.transform.SetParent(_ship.transform, false);
 		if(!currentPlayerWeapon.ContainsKey(_weaponType)) {
-			currentPlayerWeapon.Add(_weaponType, instance);
+			currentPlayerWeapon.Add(_weaponType, weaponObject);
 		} else {
-			currentPlayerWeapon[_weaponType] = instance;
+			currentPlayerWeapon[_weaponType] = weaponObject;
 		}
 	}
 	

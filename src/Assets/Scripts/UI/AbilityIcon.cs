@@ -41,12 +41,12 @@ namespace aldetor {
 		}
 
 		public bool DoSanityCheck() {
-			bool doTest = true;
+			bool sane = true;
 			if (GetComponent<CanvasGroup>() == null) {
 				Debug.LogWarning("Ability Icon needs a CanvasGroup attached!", gameObject);
-				doTest = false;
+				sane = false;
 			}
-			return doTest;
+			return sane;
 		}
 	}
 }

@@ -22,13 +22,13 @@ namespace aldetor
         {
             waitTime = Mathf.Max(0f, waitTime - Time.deltaTime);
             int hours = Mathf.FloorToInt(waitTime / 3600);
-            float tmp = waitTime - (hours * 60 * 60);
-            int minutes = Mathf.FloorToInt(tmp / 60);
-            tmp -= minutes * 60;
+            float remainingSeconds = waitTime - (hours * 60 * 60);
+            int minutes = Mathf.FloorToInt(remainingSeconds / 60);
+            remainingSeconds -= minutes * 60;
 
             string hourText = hours.ToString("00");
             string minText = minutes.ToString("00");
-            string secText = Mathf.FloorToInt(tmp).ToString("00");
+            string secText = Mathf.FloorToInt(remainingSeconds).ToString("00");
             Text.text = hourText + ":" + minText + ":" + secText;
         }
     }

@@ -56,13 +56,13 @@ namespace aldetor
             {
 
 
-                MissionConfig load = missionConfigs[i];
+                MissionConfig mission = missionConfigs[i];
 
                 GameObject obj = (GameObject)Instantiate(MissionButtonPrefab.gameObject, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(MissionButtonTransforms[i], false);
                 MissionSelectionButton sb = obj.GetComponent<MissionSelectionButton>();
 
-                sb.Init(load.Name, null);
+                sb.Init(mission.Name, null);
                 sb.SetHighlight(false);
                 int buttonId = i;
 

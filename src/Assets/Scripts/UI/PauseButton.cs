@@ -70,21 +70,21 @@ namespace aldetor.ui
 
 		public bool DoSanityCheck()
 		{
-			bool back = true;
+			bool sane = true;
 
 			if (GetComponent<Button>() == null)
 			{
 			    Debug.LogWarning("PauseButton does not have a Button attached!", gameObject);
-				back = false;
+				sane = false;
 			}
 
 			if (GetComponent<CanvasGroup>() == null)
 			{
 				Debug.LogWarning("PauseButton does not have a CanvasGroup attached!", gameObject);
-				back = false;
+				sane = false;
 			}
 
-			return back;
+			return sane;
 		}
 	}
 }

@@ -144,21 +144,21 @@ namespace aldetor
         {
             if (dragging)
             {
-                float maxDist = 0;
+                float minDist = 0;
                 RectTransform select = null;
 
                 for (int i = 0; i < dropAreas.Count; i++)
                 {
                     float mag = (dropAreas[i].position - DragImage.rectTransform.position).magnitude;
 
-                    if (select == null || mag < maxDist)
+                    if (select == null || mag < minDist)
                     {
                         select = dropAreas[i];
-                        maxDist = mag;
+                        minDist = mag;
                     }
                 }
 
-                if (maxDist < DragImage.rectTransform.sizeDelta.x )
+                if (minDist < DragImage.rectTransform.sizeDelta.x )
                 {
                     if (overlapedDropArea != select)
                     {

@@ -45,8 +45,8 @@ namespace aldetor.ui {
 			LocalDataManager.Instance.DeleteAllData();
 		}
 
-		void SelectServer(ServerInfo _config) {
-			selectedServer = _config;
+		void SelectServer(ServerInfo _server) {
+			selectedServer = _server;
 
 			ScreenController.Instance.ShowLoadingScreen("Checking Server Version", "Please wait ...");
 			GetVersionCommand versionCommand = new GetVersionCommand();
@@ -60,9 +60,9 @@ namespace aldetor.ui {
 			ScreenController.Instance.HideLoadingScreen();
 			ServerQueue.Instance.RemoveHandler<ServerVersionResponse>(onServerVersion);
 
-			var audioSlider = _serverResponse as ServerVersionResponse;
-			if (audioSlider != null) {
-				if (audioSlider.version >= ClientInfoManager.Instance.RequiredServerVersion) {
+			var versionResponse = _serverResponse as ServerVersionResponse;
+			if (versionResponse != null) {
+				if (versionResponse.version >= ClientInfoManager.Instance.RequiredServerVersion) {
 					if (config != null) {
 						if (config.autoClose) {
 							ScreenController.Instance.PopOverlay();

@@ -122,14 +122,14 @@ namespace aldetor.ui
 
 		public bool DoSanityCheck()
 		{
-			bool back = true;
+			bool sane = true;
 			if (GetComponent<CanvasGroup>() == null)
 			{
 				Debug.LogWarning("ShipStats does not have a CanvasGroup attached!", gameObject);
-				back = false;
+				sane = false;
 			}
 
-			return back;
+			return sane;
 		}
 	}
 }

@@ -27,7 +27,7 @@ namespace aldetor.ui
         public string[] LoadingTexts;
         int textIdx = 0;
 
-        float timeElapsed = 0;
+        float timeToNextText = 0;
 
         bool stateSynced = false;
         bool loopTexts = false;
@@ -69,15 +69,15 @@ namespace aldetor.ui
             {
                 if (stateSynced)
                 {
-                    timeElapsed = 0f;
+                    timeToNextText = 0f;
                 }
 
-                timeElapsed -= Time.deltaTime;
-                if (timeElapsed < 0f)
+                timeToNextText -= Time.deltaTime;
+                if (timeToNextText < 0f)
                 {
                     if (!stateSynced)
                     {
-                        timeElapsed += 4f;
+                        timeToNextText += 4f;
 
                         text.SetText(LoadingTexts[textIdx]);
 
@@ -318,11 +318,11 @@ namespace aldetor.ui
             sq.AddHandler<TutorialStateResponse>(onTutorialStateResponse);
             sq.AddHandler<ShipBalancingResponse>(onShipBalancingReceived);
 
-            GetUserCommand cmd = new GetUserCommand(LocalDataManager.Instance.GetUserId());
-            sq.QueueCommand(cmd, null);
+            GetUserCommand userCmd = new GetUserCommand(LocalDataManager.Instance.GetUserId());
+            sq.QueueCommand(userCmd, null);
 
-            GetBalancingCommand cmd2 = new GetBalancingCommand();
-            sq.QueueCommand(cmd2, null);
+            GetBalancingCommand balancingCmd = new GetBalancingCommand();
+            sq.QueueCommand(balancingCmd, null);
         }
 
         private void onShipBalancingReceived(IServerResponse _serverResponse)

@@ -18,15 +18,15 @@ namespace aldetor
         void Update()
         {
             var seconds = (int)(Time.realtimeSinceStartup - startTime);
-            var secondsLeft = seconds % 60;
+            var secondsPart = seconds % 60;
             var minutes = seconds / 60;
-            if (secondsLeft < 10)
+            if (secondsPart < 10)
             {
-                textComponent.text = minutes + ":0" + secondsLeft;
+                textComponent.text = minutes + ":0" + secondsPart;
             }
             else
             {
-                textComponent.text = minutes + ":" + secondsLeft;
+                textComponent.text = minutes + ":" + secondsPart;
             }
         }
     }

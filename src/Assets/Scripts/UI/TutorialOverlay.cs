@@ -165,15 +165,15 @@ namespace aldetor.ui
 			if(Mode == TutorialOverlayMode.Modal_Nonblocking && waitForTutorialId.Length == 0)
 			{
 				// touch somewhere
-				bool action = false;
+				bool touched = false;
 				Vector2 pos = new Vector2();
 				if(Input.touchCount > 0)
 				{
-					action = true;
+					touched = true;
 					pos = Input.touches[0].position;
 				}
 
-				if(BlockTouchOnPopup && action == true)
+				if(BlockTouchOnPopup && touched == true)
 				{
 					UnityEngine.EventSystems.PointerEventData pdata = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
 					pdata.position = pos;
@@ -182,11 +182,11 @@ namespace aldetor.ui
 
 					if(hits.Count > 0)
 					{
-						action = false;
+						touched = false;
 					}
 				}
 
-				if(action || externalTouch )
+				if(touched || externalTouch )
 				{
 					if(config != null && config.ClickedCallback != null)
 					{

@@ -20,7 +20,7 @@ namespace aldetor.ui
 
 		public float waitTime;
 
-		private float elapsedTime;
+		private float timeToNextText;
 		private int textIdx;
 
 		private State state;
@@ -36,10 +36,10 @@ namespace aldetor.ui
 
 		void Update()
 		{
-			this.elapsedTime -= Time.deltaTime;
-			if(this.elapsedTime < 0.0f)
+			this.timeToNextText -= Time.deltaTime;
+			if(this.timeToNextText < 0.0f)
 			{
-				this.elapsedTime += waitTime;
+				this.timeToNextText += waitTime;
 				string[] theText = this.UnknownText;
 
 				if(this.shownState == State.GameDown)

@@ -27,27 +27,27 @@ namespace aldetor {
 
 		private ValueEasing currencyEasing;
 
-		private CanvasGroup addCurrencyAlpha;
+		private CanvasGroup addCurrencyCanvasGroup;
 
-		private CanvasGroup buttonAlpha;
+		private CanvasGroup buttonCanvasGroup;
 
 		private QueuedAnimation queuedAnim = new QueuedAnimation();
 
 		private void Start() {
-			buttonAlpha = CloseButton.GetComponent<CanvasGroup>();
-			buttonAlpha.alpha = 0f;
+			buttonCanvasGroup = CloseButton.GetComponent<CanvasGroup>();
+			buttonCanvasGroup.alpha = 0f;
 			CloseButton.interactable = false;
 			CloseButton.onClick.AddListener(onCloseButtonClicked);
 
 			CurrencyText.text = origCurrency.ToString();
 			AdditionalCurrency.text = "+ "+addCurrency;
-			addCurrencyAlpha = AdditionalCurrency.GetComponent<CanvasGroup>();
-			addCurrencyAlpha.alpha = 0f;
+			addCurrencyCanvasGroup = AdditionalCurrency.GetComponent<CanvasGroup>();
+			addCurrencyCanvasGroup.alpha = 0f;
 
 			queuedAnim.Wait(CurrencyDelay, () => { });
 
 			queuedAnim.QueueAnim(0f, 1f, 0.4f, SplineEasing.BounceOut, (float val, bool _) => {
-				addCurrencyAlpha.alpha = val;
+				addCurrencyCanvasGroup.alpha = val;
 				AdditionalCurrency.transform.localScale = new Vector3(2f-val, 2f-val, 1f);
 			});
 			queuedAnim.QueueAnim(origCurrency, origCurrency + addCurrency, 1f, SplineEasing.Linear, (float _val, bool _finished) => {
@@ -55,7 +55,7 @@ namespace aldetor {
 			});
 
 			queuedAnim.QueueAnim(0f, 1f, 0.3f, SplineEasing.Linear, (float _val, bool _finished) => {
-				buttonAlpha.alpha = _val;
+				buttonCanvasGroup.alpha = _val;
 				if (_finished) {
 					CloseButton.interactable = true;
 				}

@@ -10,20 +10,20 @@ namespace aldetor.ui
         public float WaitTime;
         public float BlinkTime;
 
-        private CanvasGroup canvas;
+        private CanvasGroup canvasGroup;
 
         private float elapsedTime;
         private aldetor.util.ValueEasing alphaEasing;
 
         private void Start()
         {
-            this.canvas = GetComponent<CanvasGroup>();
-            if(this.canvas == null)
+            this.canvasGroup = GetComponent<CanvasGroup>();
+            if(this.canvasGroup == null)
             {
-                this.canvas = gameObject.AddComponent<CanvasGroup>();
+                this.canvasGroup = gameObject.AddComponent<CanvasGroup>();
             }
 
-            this.canvas.alpha = 0;
+            this.canvasGroup.alpha = 0;
         }
 
 
@@ -44,11 +44,11 @@ namespace aldetor.ui
             {
                 this.alphaEasing.Increase(Time.deltaTime);
 
-                this.canvas.alpha = this.alphaEasing.Current;
+                this.canvasGroup.alpha = this.alphaEasing.Current;
 
                 if(this.alphaEasing.EndReached)
                 {
-                    if(this.canvas.alpha>0.5f)
+                    if(this.canvasGroup.alpha>0.5f)
                     {
                         this.alphaEasing = new ValueEasing(1, 0, BlinkTime, SplineEasing.QuadIn);
                     }

@@ -109,7 +109,7 @@ namespace aldetor.ui.hangar
                 {
                     var options = new ShowOptions();
                     options.gamerSid = "hf-" + LocalDataManager.Instance.GetUserId();
-                    options.resultCallback = ResultCallback;
+                    options.resultCallback = onHangarAdvertismentResult;
 
                     GameContext.Instance.IgnoreSuspends();
                     Advertisement.Show("hangar", options);
@@ -138,7 +138,7 @@ namespace aldetor.ui.hangar
             }
         }
 
-        private void ResultCallback(ShowResult _showResult)
+        private void onHangarAdvertismentResult(ShowResult _showResult)
         {
             GameContext.Instance.RestoreSuspendBehaviour();
 
@@ -311,8 +311,8 @@ namespace aldetor.ui.hangar
                 }
                 else
                 {
-                    int localTimestamp = Mathf.Max(0, GameUtil.UnixTime() - ServerTimeManager.Instance.ServerToLocalTime(userRatingResponse.timestamp));
-                    if (userRatingResponse.count > 0 && localTimestamp < ratingConfig.GetWaitTime())
+                    int secondsSinceLastAsk = Mathf.Max(0, GameUtil.UnixTime() - ServerTimeManager.Instance.ServerToLocalTime(userRatingResponse.timestamp));
+                    if (userRatingResponse.count > 0 && secondsSinceLastAsk < ratingConfig.GetWaitTime())
                     {
                         return;
                     }

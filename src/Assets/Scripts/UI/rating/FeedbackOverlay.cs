@@ -44,10 +44,10 @@ namespace aldetor.ui.rating
 			this.config = _data as Config;
 			
 			BackgroundCatcher.onClick.AddListener(onClose);
-			FeedbackButton.onClick.AddListener(onRateButton);
+			FeedbackButton.onClick.AddListener(onFeedbackButton);
 		}
 
-		void onRateButton()
+		void onFeedbackButton()
 		{
 			if (this.config != null && this.config.FeedbackCallback != null)
 			{

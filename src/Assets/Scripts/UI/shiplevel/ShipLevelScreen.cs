@@ -48,7 +48,7 @@ namespace aldetor.ui.shiplevel
 		private Animation animationComp;
 		private Action animEndedCallback;
 		private aldetor.util.Vector3Easing cameraEasing;
-		private Vector3 originalCameraPosition;
+		private Vector3 originalCameraRotation;
 		private Camera mainCamera;
 		private SimpleTouchController simpletTouchController;
 		private HangarShip hangarShipComp;
@@ -64,7 +64,7 @@ namespace aldetor.ui.shiplevel
 			}
 
 			mainCamera = Camera.main;
-			originalCameraPosition = mainCamera.transform.rotation.eulerAngles;
+			originalCameraRotation = mainCamera.transform.rotation.eulerAngles;
 
 
 			hangarShipComp = FindObjectOfType<HangarShip>();
@@ -275,7 +275,7 @@ namespace aldetor.ui.shiplevel
 				});
 		}
 
-		private void onCurrencyChanged(int _i)
+		private void onCurrencyChanged(int _currency)
 		{
 			updateState();
 		}
@@ -310,7 +310,7 @@ namespace aldetor.ui.shiplevel
 			animationComp.Play(FadeOutAnim.name);
 			animEndedCallback = _callback;
 
-			cameraEasing = new aldetor.util.Vector3Easing(mainCamera.transform.rotation.eulerAngles, originalCameraPosition, CameraAnimTime, CameraEasing);
+			cameraEasing = new aldetor.util.Vector3Easing(mainCamera.transform.rotation.eulerAngles, originalCameraRotation, CameraAnimTime, CameraEasing);
 		}
 
 		public override SerializableData Serialize()

@@ -134,15 +134,15 @@ namespace aldetor.ui.ability
                 int stage = Mathf.CeilToInt(_level / 10.0f);
                 LevelNumber.text = stage.ToString();
 
-                int least = _level - (stage - 1) * 10;
+                int realLevel = _level - (stage - 1) * 10;
                 for (int i = 0; i < points.Length; ++i)
                 {
-                    if (i < least - 1)
+                    if (i < realLevel - 1)
                     {
                         points[i].SetState(LevelPoint.State.On);
                     }
 
-                    if (i == least - 1)
+                    if (i == realLevel - 1)
                     {
                         if (upgradeInProgress)
                         {
@@ -154,7 +154,7 @@ namespace aldetor.ui.ability
                         }
                     }
 
-                    if (i > least - 1)
+                    if (i > realLevel - 1)
                     {
                         points[i].SetState(LevelPoint.State.Off);
                     }

@@ -30,7 +30,7 @@ namespace aldetor.ui.ability
         private Vector3Easing cameraEasing;
 
         private Camera mainCamera;
-        private Vector3 originalCameraPosition;
+        private Vector3 originalCameraRotation;
         private SimpleTouchController touchController;
         private HangarShip hangarShipComp;
 
@@ -50,7 +50,7 @@ namespace aldetor.ui.ability
             }
 
             mainCamera = Camera.main;
-            originalCameraPosition = mainCamera.transform.rotation.eulerAngles;
+            originalCameraRotation = mainCamera.transform.rotation.eulerAngles;
             hangarShipComp = FindObjectOfType<HangarShip>();
             touchController = GetComponent<SimpleTouchController>();
         }
@@ -308,7 +308,7 @@ namespace aldetor.ui.ability
         {
             animationComp.Play(FadeOutAnim.name);
             animEndedCallback = _callback;
-            cameraEasing = new Vector3Easing(mainCamera.transform.rotation.eulerAngles, originalCameraPosition, CameraAnimTime, CameraEasing);
+            cameraEasing = new Vector3Easing(mainCamera.transform.rotation.eulerAngles, originalCameraRotation, CameraAnimTime, CameraEasing);
         }
         public override SerializableData Serialize()
         {
