@@ -15,7 +15,7 @@ namespace aldetor.ui
 
         public event Action<bool> ValueChanged;
 
-        public bool Enabled
+        public bool Checked
         {
             get
             {

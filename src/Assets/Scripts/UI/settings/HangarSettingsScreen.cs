@@ -48,10 +48,10 @@ namespace aldetor.ui.settings
             }
             this.config = _data as Config;
 
-            this.controllModeFreeCB.Enabled = LocalDataManager.Instance.UseFreeControlMode();
-            this.controllModeFollowCB.Enabled = !LocalDataManager.Instance.UseFreeControlMode();
-            this.NotificationsCB.Enabled = LocalDataManager.Instance.AreNotificationsAllowed();
-            this.CloudSaveCB.Enabled = (LocalDataManager.Instance.GetUseCloudSave());
+            this.controllModeFreeCB.Checked = LocalDataManager.Instance.UseFreeControlMode();
+            this.controllModeFollowCB.Checked = !LocalDataManager.Instance.UseFreeControlMode();
+            this.NotificationsCB.Checked = LocalDataManager.Instance.AreNotificationsAllowed();
+            this.CloudSaveCB.Checked = (LocalDataManager.Instance.GetUseCloudSave());
 
             this.musicSlider.value = AudioVolumeManager.Instance.MusicVolume;
             this.sfxSlider.value = AudioVolumeManager.Instance.SFXVolume;
@@ -92,7 +92,7 @@ namespace aldetor.ui.settings
         {
             if (_b && !LocalDataManager.Instance.GetGooglePlayAutoLogin())
             {
-                this.CloudSaveCB.Enabled = false;
+                this.CloudSaveCB.Checked = false;
 	
                 SettingsGoogleSignInOverlay.Config c = new SettingsGoogleSignInOverlay.Config();
                 c.CloseCallback = () =>
@@ -112,7 +112,7 @@ namespace aldetor.ui.settings
                         {
                             CloudSaveManager.Instance.EnableCloudSave();
                             LocalDataManager.Instance.StoreUseCloudSave(true);
-                            this.CloudSaveCB.Enabled = LocalDataManager.Instance.GetUseCloudSave();
+                            this.CloudSaveCB.Checked = LocalDataManager.Instance.GetUseCloudSave();
                         }
                     });
                 };
@@ -155,13 +155,13 @@ namespace aldetor.ui.settings
 
         void onFreeChecked(bool _b)
         {
-            this.controllModeFollowCB.Enabled = !_b;
+            this.controllModeFollowCB.Checked = !_b;
             LocalDataManager.Instance.SetFreeControlMode(_b);
         }
 
         void onFollowChecked(bool _b)
         {
-            this.controllModeFreeCB.Enabled = !_b;
+            this.controllModeFreeCB.Checked = !_b;
             LocalDataManager.Instance.SetFreeControlMode(!_b);
         }
 

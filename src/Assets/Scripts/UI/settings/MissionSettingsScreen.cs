@@ -42,8 +42,8 @@ namespace aldetor.ui.settings
 				AbortButton.gameObject.SetActive(config.AllowAbort);
 			}
 				
-			controllModeFreeCB.Enabled = LocalDataManager.Instance.UseFreeControlMode();
-			controllModeFollowCB.Enabled = !LocalDataManager.Instance.UseFreeControlMode();
+			controllModeFreeCB.Checked = LocalDataManager.Instance.UseFreeControlMode();
+			controllModeFollowCB.Checked = !LocalDataManager.Instance.UseFreeControlMode();
 			controllModeFollowCB.ValueChanged += onFollowChecked;
 			controllModeFreeCB.ValueChanged += onFreeChecked;
 
@@ -97,7 +97,7 @@ namespace aldetor.ui.settings
 
 		private void onFreeChecked(bool _b)
 		{
-			controllModeFollowCB.Enabled = !_b;
+			controllModeFollowCB.Checked = !_b;
 			LocalDataManager.Instance.SetFreeControlMode(_b);
 
 			if(touchController != null)
@@ -108,7 +108,7 @@ namespace aldetor.ui.settings
 
 		private void onFollowChecked(bool _b)
 		{
-			controllModeFreeCB.Enabled = !_b;
+			controllModeFreeCB.Checked = !_b;
 			LocalDataManager.Instance.SetFreeControlMode(!_b);
 
 			if(touchController != null)
