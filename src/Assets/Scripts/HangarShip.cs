@@ -22,8 +22,7 @@ namespace aldetor
 				PooledObjectManager.PoolObject(sortedShips[i].MenuShip.GetComponent<UniqueId>(),1);
 			}
 
-			var ship = PlayerShipManager.Instance.SelectedShip;
-			onSelectedShipChanged(ship);
+			onSelectedShipChanged(PlayerShipManager.Instance.SelectedShip);
 			PlayerShipManager.Instance.SelectedShipChanged += onSelectedShipChanged;
 		}
 	
@@ -87,7 +86,6 @@ namespace aldetor
 
 		private void onSelectedShipChanged(ShipConfig _shipConfig)
 		{
-			Quaternion rotation = Quaternion.identity;
 			if(this.ship != null)
 			{
 				FadeOut();

@@ -73,8 +73,7 @@ namespace aldetor {
 		nextTutorialDialogIdx = 0;
 		for(int i = 0; i < tutorialSteps.Length; i++) {
 			if(tutorialSteps[i].Screen == _screen) {
-				bool eval = tutorialSteps[i].tutorialConditions.Evaluate();
-				if(eval) {
+				if(tutorialSteps[i].tutorialConditions.Evaluate()) {
 					ApplyTutorialConfig(tutorialSteps[i]);
 					break;
 				}

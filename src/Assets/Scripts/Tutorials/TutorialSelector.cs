@@ -20,8 +20,7 @@ namespace aldetor
         {
 			if(Target)
 			{
-            	Vector3 cpos = mainCamera.WorldToScreenPoint(Target.position);
-            	this.transform.position = cpos;
+            	this.transform.position = mainCamera.WorldToScreenPoint(Target.position);
 			}
         } //Update
     }

@@ -169,12 +169,11 @@ namespace aldetor.ui {
 				}
 				else
 				{
-					CanvasGroup animObj = CreditDoublerIcon;
-					animObj.alpha = 0;
+					CreditDoublerIcon.alpha = 0;
 				}
 
 
-				float destroyedPercent = (float)data.pointsManager.DestroyedEnemies / (float)data.missionMeta.EnemyCount;
+				float destroyedPercent = (float)data.pointsManager.DestroyedEnemies / data.missionMeta.EnemyCount;
 				animations.QueueAnim(0, destroyedPercent, 0.5f, SplineEasing.Linear, (float val, bool _) => {
 					DestroyedEnemies.SetText( Mathf.FloorToInt(val * 100).ToString());
 					EnemyProgress.Progress = val;

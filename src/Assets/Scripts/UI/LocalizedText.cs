@@ -39,8 +39,7 @@ public class LocalizedText : MonoBehaviour, ISanityCheck {
 	}
 
 	public void SetText(string _1) {
-		string toSet = Text.Replace("##1##", _1);
-		SetTextInternal(toSet);
+		SetTextInternal(Text.Replace("##1##", _1));
 	}
 
 	public void SetText(int _1, int _2) {

@@ -121,8 +121,7 @@ namespace aldetor.ui
 		{
 			this.AbilityScreenButton.onClick.AddListener(this.onAbilityScreenButton);
 			{
-				HangarManager hm = HangarManager.Instance;
-				String shipId = hm.SelectedShipId;
+				String shipId = HangarManager.Instance.SelectedShipId;
 				ShipConfig sc = PlayerShipManager.Instance.GetById(shipId);
 				for (int i = 0; i < 3; ++ i) 
 				{
@@ -173,8 +172,7 @@ namespace aldetor.ui
 						int k = 0;
 						foreach(MissionQuestType type in Enum.GetValues(typeof(MissionQuestType)))
 						{
-							bool succeededQuest = MissionManager.Instance.HasSucceededQuest(missions[i].id, entry.Category, type);
-							entry.ToggleList.Toggles[k].Value = succeededQuest;
+							entry.ToggleList.Toggles[k].Value = MissionManager.Instance.HasSucceededQuest(missions[i].id, entry.Category, type);
 							k++;
 						}
 					}

@@ -122,8 +122,7 @@ namespace aldetor
         public override SerializableData Serialize()
         {
 
-            SerializableData data = new SerializableData();
-            return data;
+            return new SerializableData();
         }
 
         public override void Deserialize(SerializableData _data)

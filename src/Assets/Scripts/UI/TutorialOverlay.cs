@@ -59,7 +59,7 @@ namespace aldetor.ui
 
 			if(Mode == TutorialOverlayMode.Modal_Blocking)
 			{
-				this.BackgroundCatcher.onClick.AddListener(new UnityEngine.Events.UnityAction(this.onCloseButton));
+				this.BackgroundCatcher.onClick.AddListener(this.onCloseButton);
 			}
 			else
 			{
@@ -99,7 +99,7 @@ namespace aldetor.ui
 
 		void onCloseButton()
 		{
-			this.BackgroundCatcher.onClick.RemoveListener(new UnityEngine.Events.UnityAction(this.onCloseButton));
+			this.BackgroundCatcher.onClick.RemoveListener(this.onCloseButton);
 
 			if(config != null && config.ClickedCallback != null)
 			{

@@ -131,8 +131,7 @@ namespace aldetor {
 		}
 
 		public override SerializableData Serialize () {
-			SerializableData data = new SerializableData();
-			return data;
+			return new SerializableData();
 		}
 
 		public override void Deserialize (SerializableData _data) {

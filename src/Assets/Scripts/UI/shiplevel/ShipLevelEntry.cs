@@ -100,7 +100,7 @@ namespace aldetor.ui.shiplevel
 
 			if(upgradeInProgress)
 			{
-				UpgradeTimer.text = GameUtil.SecondsToText((int) Mathf.CeilToInt(completionTime - GameUtil.UnixTime()));
+				UpgradeTimer.text = GameUtil.SecondsToText(Mathf.CeilToInt(completionTime - GameUtil.UnixTime()));
 			}
 		}
 
@@ -114,7 +114,7 @@ namespace aldetor.ui.shiplevel
 			if(_level > 0)
 			{
 				//these pointssss represent only 10 entries
-				int page = Mathf.CeilToInt((float)_level / 10f);
+				int page = Mathf.CeilToInt(_level / 10f);
 				LevelNumber.text = page.ToString();
 				int realLevel = _level - ((page -1) * 10);
 

@@ -102,8 +102,7 @@ namespace aldetor.ui.ability
             }
             else
             {
-                int count = InventoryManager.Instance.GetAbilityCount(_abilityConfig.id);
-                icon.SetCount(count);
+                icon.SetCount(InventoryManager.Instance.GetAbilityCount(_abilityConfig.id));
             }
 
             ItemCost.text = abilityConfig.GetItemCost().ToString();
